@@ -80,7 +80,7 @@ public class FriendOperation : MonoBehaviour
             }
             else
             {
-                GameController.Instance.EnterBattle(battleEnum.Dekaron, data.id);
+                GameController.Instance.EnterBattle(battleEnum.Dekaron, data.id, null);
             }
         }
     }
@@ -115,7 +115,7 @@ public class FriendOperation : MonoBehaviour
             // The ticket is consumed only after the server accepts the raid; a refusal spends
             // nothing and starts no battle.
             Player.userPropFromID(propId);
-            GameController.Instance.EnterBattle(battleEnum.Plunder, data.id);
+            GameController.Instance.EnterBattle(battleEnum.Plunder, data.id, null);
         }
     }
     /// <summary>

@@ -123,7 +123,7 @@ public class GameDataManager : MonoBehaviour
 		// fx_List by name.
 		for(int i=0; i<fx_List.Count; i++)
 		{
-			pool.getFXObjectByKey(fx_List[i].name, fx_List[i]);
+			pool.getFXObjectByKey(fx_List[i].name, fx_List[i], Vector3.zero, Vector3.one, Vector3.zero);
 			fx_List[i].gameObject.SetActive(false);
 		}
 
@@ -141,7 +141,7 @@ public class GameDataManager : MonoBehaviour
 			bingqilin_prop = dataManager.getPropbyID(184001);
 			// The bonus health is floored from the prop's hp_add ratio. For example, 0.5 of 100 hp
 			// adds 50, giving 150.
-			ex_blood = Mathf.FloorToInt(bingqilin_prop.Propertyvalue.prop_attribute.hp_add * Player.hp);
+			ex_blood = Mathf.FloorToInt((float)bingqilin_prop.Propertyvalue.prop_attribute.hp_add * Player.hp);
 		}
 
 		CurrentEnergy = Player.hp + ex_blood;

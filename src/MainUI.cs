@@ -65,7 +65,7 @@ public class MainUI : MonoBehaviour
 
     void OnEnable()
     {
-        DataManager.instance.PlayBacksound(DataManager.MAINUI_SOUND);
+        DataManager.instance.PlayBacksound(DataManager.MAINUI_SOUND, true);
 
         ReMenuPositon();
         StarsParent.SetActive(this.gameObject.activeSelf);

@@ -1,0 +1,24 @@
+using System;
+
+namespace Start
+{
+    /// <summary>
+    /// Boots the game to its first scene, then runs one typed command a line (see Shell) and prints the screens.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            Console.OutputEncoding = System.Text.Encoding.UTF8;
+            Console.WriteLine(Shell.Boot());
+            string line;
+            while (!UnityEngine.Engine.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                if (line.Trim() == "quit")
+                    break;
+                Console.WriteLine(Shell.Execute(line));
+            }
+            return 0;
+        }
+    }
+}

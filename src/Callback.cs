@@ -1,0 +1,4 @@
+/// <summary>
+/// 无参回调
+/// </summary>
+public delegate void Callback();

@@ -1,0 +1,9 @@
+/// <summary>
+/// 障碍类型
+/// </summary>
+public enum ObstacleType
+{
+    normal,
+    Idle,
+    Move
+}

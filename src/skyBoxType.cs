@@ -1,0 +1,8 @@
+/// <summary>
+/// 天空盒类型
+/// </summary>
+public enum skyBoxType
+{
+    Nomal,
+    Music
+}

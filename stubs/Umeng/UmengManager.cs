@@ -1,0 +1,5 @@
+// Stands in for the Umeng SDK's UmengManager component (it only hosts the SDK on the phone).
+using UnityEngine;
+
+public class UmengManager : MonoBehaviour {
+}

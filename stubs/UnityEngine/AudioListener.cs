@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.AudioListener: nothing is heard headless.
+namespace UnityEngine
+{
+	public class AudioListener : Behaviour
+	{
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for UnityEngine.BoxCollider.
+namespace UnityEngine
+{
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+
+		public override Bounds bounds { get { return BoxBounds(center, size * 0.5f); } }
+	}
+}

@@ -1,0 +1,20 @@
+// Stands in for UnityEngine.SystemInfo: the device id (Engine.DeviceId, else a hash of the machine name).
+using System;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace UnityEngine
+{
+    public sealed class SystemInfo
+    {
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                if (Engine.DeviceId != null) return Engine.DeviceId;
+                byte[] hash = SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName));
+                return Convert.ToHexString(hash).ToLowerInvariant();
+            }
+        }
+    }
+}
