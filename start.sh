@@ -3,7 +3,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 port=${GAME_SERVER_PORT:-9102}
-dotnet build Game.slnx -nologo -v q >&2
+dotnet build Game.slnx -nologo -v q -clp:ErrorsOnly >&2
 dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$port" >/dev/null 2>&1 < <(tail -f /dev/null) &
 server=$!
 trap 'kill $server 2>/dev/null || true' EXIT

@@ -17,6 +17,9 @@ namespace Start
                 if (line.Trim() == "quit")
                     break;
                 Console.WriteLine(Shell.Execute(line));
+                foreach (Exception e in UnityEngine.Engine.Exceptions)
+                    Console.Error.WriteLine(e);
+                UnityEngine.Engine.Exceptions.Clear();
             }
             return 0;
         }

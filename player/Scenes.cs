@@ -18,6 +18,11 @@ namespace Start
                 GameObject hud = new GameObject("HUDText", typeof(HUDText));
                 hud.transform.parent = ui.transform;
                 ui.AddComponent<UIController>().hudText = hud.GetComponent<HUDText>();
+                GameObject finger = new GameObject("finger");
+                GameObject guide = new GameObject("FingerController");
+                guide.transform.parent = ui.transform;
+                finger.transform.parent = guide.transform;
+                guide.AddComponent<FingerController>().finger = finger;
             });
             Engine.RegisterScene(GameController.MAIN_SCENCE, () => new GameObject("General", typeof(General)));
             Engine.RegisterScene(GameController.LIGHTMAP_SCENCE, LightMapScene.Build);

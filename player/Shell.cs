@@ -22,9 +22,18 @@ namespace Start
             Directory.CreateDirectory(Engine.PersistentPath);
             Engine.Reset();
             Scenes.Register();
+            if (Engine.BusyChecks.Count == 0 || !Engine.BusyChecks.Contains(Loading))
+                Engine.BusyChecks.Add(Loading);
             Engine.LoadScene("checkversion");
             Engine.RunUntilIdle();
             return Screens();
+        }
+
+        /// <summary>The game is not idle while its loading screen is up: it moves the bar a step a frame.</summary>
+        static bool Loading()
+        {
+            LoadingUI loading = UnityEngine.Object.FindObjectOfType<LoadingUI>();
+            return loading != null && loading.gameObject.activeInHierarchy;
         }
 
         public static string Execute(string line)
@@ -33,16 +42,23 @@ namespace Start
             if (words.Length == 0)
                 return Screens();
             string arg = words.Length > 1 ? words[1].Trim() : null;
-            switch (words[0])
+            try
             {
-                case "press": Press(arg); break;
-                case "click": Click(arg); break;
-                case "swipe": Swipe(arg); break;
-                case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
-                case "pause": Engine.Pause(true); break;
-                case "resume": Engine.Pause(false); break;
-                case "wait": Engine.RunFor(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
-                default: return "unknown command: " + words[0];
+                switch (words[0])
+                {
+                    case "press": Press(arg); break;
+                    case "click": Click(arg); break;
+                    case "swipe": Swipe(arg); break;
+                    case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
+                    case "pause": Engine.Pause(true); break;
+                    case "resume": Engine.Pause(false); break;
+                    case "wait": Engine.RunFor(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+                    default: return "unknown command: " + words[0];
+                }
+            }
+            catch (Exception e) when (e is InvalidOperationException || e is ArgumentException || e is FormatException || e is NullReferenceException)
+            {
+                return e.Message;
             }
             Engine.RunUntilIdle();
             return Screens();
@@ -128,7 +144,8 @@ namespace Start
                 yield break;
             Transform ui = UIController.Instance.transform;
             foreach (Transform t in ui)
-                if (t.gameObject.activeSelf && t.GetComponent<Camera>() == null && t.GetComponent<HUDText>() == null)
+                if (t.gameObject.activeSelf && t.GetComponent<Camera>() == null && t.GetComponent<HUDText>() == null
+                    && t.GetComponent<FingerController>() == null)
                     yield return t;
         }
     }

@@ -12,7 +12,8 @@ public class PatchesRandomizerCS : MonoBehaviour
 	private Pool pool;
 	private SenceDataManager senceDataManager;
 	private List<string> sortKeys;
-	private int nextSortIndex;
+	//Patches 顺序开始循环的位置
+	private int cycleStart;
 	//前一块,当前块,下一块
 	private List<GameObject> patches = new List<GameObject>();
 	private int currentPatch;
@@ -34,7 +35,7 @@ public class PatchesRandomizerCS : MonoBehaviour
 		if(Util.isNew){
 			sortKeys.AddRange(keys.FindAll(k => k.Contains("_New")));
 		}
-		nextSortIndex = sortKeys.Count;
+		cycleStart = sortKeys.Count;
 		foreach(string s in senceDataManager.PatchSortConfig.text.Split(',')){
 			if(s.Trim().Length > 0){
 				sortKeys.Add(s.Trim());
@@ -52,7 +53,7 @@ public class PatchesRandomizerCS : MonoBehaviour
 	void addPatch()
 	{
 		int index = patches.Count;
-		string key = index < sortKeys.Count ? sortKeys[index] : sortKeys[nextSortIndex + (index - nextSortIndex) % (sortKeys.Count - nextSortIndex)];
+		string key = index < sortKeys.Count ? sortKeys[index] : sortKeys[cycleStart + (index - cycleStart) % (sortKeys.Count - cycleStart)];
 		float x = index * patchLength;
 		patches.Add(pool.getPatchObjectByKey(key, x));
 

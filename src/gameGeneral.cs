@@ -31,6 +31,8 @@ public class gameGeneral : MonoBehaviour
 		gameUI = GameUI.instance;
 		gameUI.resumeAction = gameDataManager.resumeGame;
 		gameUI.pauseBt.onClick.Add(new EventDelegate(PauseGame));
+		// The distance tip slides back 2 s after it has slid in.
+		gameUI.disTweenpos.SetOnFinished(new EventDelegate(gameUI.showDisEnd));
 
 		gameDataManager.deadAction = deadAction;
 		gameDataManager.inPitDeadAction = GameOver;

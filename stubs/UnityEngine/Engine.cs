@@ -212,30 +212,29 @@ namespace UnityEngine
             if (m != null) Run(b, m, null);
         }
 
-        static object Run(MonoBehaviour b, MethodInfo m, object arg)
+        // a script method; a returned IEnumerator runs as a coroutine unless asked for; exceptions are logged
+        static object Run(MonoBehaviour b, MethodInfo m, object arg, bool start = true)
         {
             try
             {
                 object r = m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { arg }, null);
-                IEnumerator routine = r as IEnumerator;
-                if (routine != null) StartCoroutine(b, routine, null);
+                if (start && r is IEnumerator) StartCoroutine(b, (IEnumerator)r, null);
                 return r;
             }
-            catch (Exception e)
-            {
-                Exceptions.Add(e);
-                Debug.LogError(e);
-                return null;
-            }
+            catch (Exception e) { Report(e); return null; }
+        }
+
+        static void Report(Exception e)
+        {
+            Exceptions.Add(e);
+            Debug.LogError(e);
         }
 
         // calls a method by name (StartCoroutine(string)) without starting what it returns
         internal static object Call(MonoBehaviour b, string name, object arg)
         {
             MethodInfo m = Method(b.GetType(), name, arg == null ? null : arg.GetType());
-            if (m == null) return null;
-            try { return m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { arg }, null); }
-            catch (Exception e) { Exceptions.Add(e); Debug.LogError(e); return null; }
+            return m == null ? null : Run(b, m, arg, false);
         }
 
         // SendMessage family: every script on the listed active objects that has the method
@@ -298,7 +297,7 @@ namespace UnityEngine
         {
             bool more;
             try { more = co.routine.MoveNext(); }
-            catch (Exception e) { Exceptions.Add(e); Debug.LogError(e); more = false; }
+            catch (Exception e) { Report(e); more = false; }
             if (co.done) return;
             if (!more)
             {

@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return now.keys.Contains(key); }
 
-        public static bool GetKey(KeyCode key) { return now.keys.Contains(key); }
-
         public static bool GetMouseButtonDown(int button) { return button == 0 && now.down; }
 
         public static bool GetMouseButton(int button) { return button == 0 && now.held; }
@@ -26,8 +24,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return mouse; } }
 
         public static Vector3 acceleration { get { return Vector3.zero; } }
-
-        public static int touchCount { get { return 0; } }
 
         internal static bool Pending { get { return queue.Count > 0; } }
 

@@ -11,8 +11,6 @@ namespace UnityEngine
         static JsonData specs;
         static readonly Dictionary<string, GameObject> loaded = new Dictionary<string, GameObject>();
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-
         // the same inactive template for a path each time (Instantiate copies it); unknown path → null
         public static Object Load(string path, Type systemTypeInstance)
         {

@@ -1,12 +1,7 @@
 // Stands in for UnityEngine.ScriptableObject: a data object (asset bundles hold them as JSON .asset files).
-using System;
-
 namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
-
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
     }
 }

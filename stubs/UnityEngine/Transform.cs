@@ -36,13 +36,9 @@ namespace UnityEngine
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
 
-        public Vector3 lossyScale { get { return (object)parentT == null ? ls : Mul(parentT.lossyScale, ls); } }
+        internal Vector3 lossyScale { get { return (object)parentT == null ? ls : Mul(parentT.lossyScale, ls); } }
 
         public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
-
-        public Vector3 right { get { return rotation * Vector3.right; } }
-
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 
@@ -52,9 +48,7 @@ namespace UnityEngine
 
         public Transform GetChild(int index) { return children[index]; }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
-
-        public void SetParent(Transform p, bool worldPositionStays)
+        internal void SetParent(Transform p, bool worldPositionStays)
         {
             if ((object)p == parentT) return;
             for (Transform t = p; t != null; t = t.parentT) if ((object)t == this) return;
@@ -72,19 +66,17 @@ namespace UnityEngine
             Engine.Refresh(go);
         }
 
-        public Vector3 TransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p)
         {
             Vector3 q = lp + lr * Mul(ls, p);
             return (object)parentT == null ? q : parentT.TransformPoint(q);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             if ((object)parentT != null) p = parentT.InverseTransformPoint(p);
             return Div(Quaternion.Inverse(lr) * (p - lp), ls);
         }
-
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
         public void Translate(Vector3 translation) { position = position + rotation * translation; }
 

@@ -16,13 +16,9 @@ namespace UnityEngine
         string failure;
         AssetBundle bundle;
 
-        public WWW(string url) : this(url, null, null) { }
+        public WWW(string url) : this(url, null) { }
 
-        public WWW(string url, WWWForm form) : this(url, form.data, "application/x-www-form-urlencoded") { }
-
-        public WWW(string url, byte[] postData) : this(url, postData, "application/x-www-form-urlencoded") { }
-
-        WWW(string url, byte[] post, string contentType)
+        public WWW(string url, WWWForm form)
         {
             this.url = url;
             Uri uri;
@@ -38,13 +34,13 @@ namespace UnityEngine
             else if (!uri.IsLoopback)
                 task = System.Threading.Tasks.Task.FromResult(Result(null, "Couldn't resolve host '" + uri.Host + "'"));
             else
-                task = System.Threading.Tasks.Task.Run(() => Fetch(uri, post, contentType));
+                task = System.Threading.Tasks.Task.Run(() => Fetch(uri, form == null ? null : form.data));
             Engine.downloads.Add(this);
         }
 
         static Tuple<byte[], string> Result(byte[] data, string error) { return Tuple.Create(data, error); }
 
-        static async System.Threading.Tasks.Task<Tuple<byte[], string>> Fetch(Uri uri, byte[] post, string contentType)
+        static async System.Threading.Tasks.Task<Tuple<byte[], string>> Fetch(Uri uri, byte[] post)
         {
             try
             {
@@ -53,7 +49,7 @@ namespace UnityEngine
                 else
                 {
                     ByteArrayContent body = new ByteArrayContent(post);
-                    body.Headers.TryAddWithoutValidation("Content-Type", contentType);
+                    body.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
                     r = await http.PostAsync(uri, body);
                 }
                 byte[] bytes = await r.Content.ReadAsByteArrayAsync();

@@ -14,11 +14,6 @@ namespace UnityEngine
 
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
-        public Dictionary<string, string> headers
-        {
-            get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
-        }
-
         public byte[] data
         {
             get { return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)))); }

@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Linq;
+using com.unity3d.player;
+using GameServer;
+using Start;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One device running the game through the start's shell, against the server stand-in on this machine (or, offline,
+/// against a closed local port). Devices are played one after the other; each keeps its own saved state.
+/// </summary>
+public sealed class Game : IDisposable
+{
+    public static Server Server;
+    public readonly string SaveDir;
+    public string Screen;
+
+    public Game(string device = "device-a", bool online = true, string saveDir = null)
+    {
+        if (online && Server == null)
+        {
+            Server = new Server(0);
+            Server.Start();
+        }
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", online ? "http://127.0.0.1:" + Server.Port + "/" : "http://127.0.0.1:9/");
+        SaveDir = saveDir ?? Directory.CreateTempSubdirectory("game-").FullName;
+        Engine.DeviceId = device;
+        Screen = Shell.Boot(SaveDir);
+    }
+
+    public static com.unity3d.player.Activity Phone { get { return (com.unity3d.player.Activity)UnityPlayer.currentActivity; } }
+
+    public string Do(string line)
+    {
+        Screen = Shell.Execute(line);
+        return Screen;
+    }
+
+    /// <summary>The next start of the same device, with what it saved.</summary>
+    public Game Restart(bool online = true)
+    {
+        return new Game(Engine.DeviceId, online, SaveDir);
+    }
+
+    public T Find<T>() where T : Component
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    public void Dispose()
+    {
+        Assert.Empty(Engine.Exceptions.Select(e => e.ToString()));
+    }
+}
