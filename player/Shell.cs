@@ -90,7 +90,7 @@ namespace Start
         {
             if (type == typeof(GameObject))
             {
-                Transform found = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == value);
+                Transform found = Under<Transform>(owner.transform).FirstOrDefault(t => t.name == value);
                 return found != null ? found.gameObject : new GameObject(value);
             }
             if (type.IsEnum)
@@ -117,7 +117,19 @@ namespace Start
 
         static IEnumerable<T> Active<T>() where T : Component
         {
-            return Engine.Roots.Where(r => r.activeSelf).SelectMany(r => r.GetComponentsInChildren<T>(false));
+            return Engine.Roots.SelectMany(r => Under<T>(r.transform));
+        }
+
+        /// <summary>The components of an active object and its active children (without making placeholder blanks).</summary>
+        static IEnumerable<T> Under<T>(Transform t) where T : Component
+        {
+            if (!t.gameObject.activeSelf)
+                yield break;
+            foreach (T c in t.gameObject.GetComponents<T>())
+                yield return c;
+            foreach (Transform child in t)
+                foreach (T c in Under<T>(child))
+                    yield return c;
         }
 
         /// <summary>Each active screen (a screen object loaded from "UI/...") with the texts of its active labels.</summary>
@@ -127,7 +139,7 @@ namespace Start
             foreach (Transform holder in ScreenHolders())
             {
                 sb.Append('[').Append(holder.name.Replace("(Clone)", "")).Append(']');
-                foreach (UILabel label in holder.GetComponentsInChildren<UILabel>(false))
+                foreach (UILabel label in Under<UILabel>(holder))
                     if (label.enabled && !string.IsNullOrEmpty(label.text))
                         sb.Append(" | ").Append(label.text.Replace("\n", " "));
                 sb.AppendLine();

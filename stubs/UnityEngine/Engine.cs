@@ -100,8 +100,16 @@ namespace UnityEngine
             clock += 0.02 * Time.timeScale;
             Time.Set(Time.frameCount + 1, Frame * Time.timeScale, Frame);
             Input.NextFrame();
-            foreach (WWW w in downloads.ToArray()) w.Finish();
-            downloads.Clear();
+            // the disk reads one local file or bundle a frame; requests to the server all answer
+            bool read = false;
+            foreach (WWW w in downloads.ToArray())
+            {
+                bool local = w.url.StartsWith("file://");
+                if (local && read) continue;
+                read |= local;
+                w.Finish();
+                downloads.Remove(w);
+            }
             if (loads.Count > 0)
             {
                 AsyncOperation op = loads[0];
