@@ -28,6 +28,8 @@ public sealed class Game : IDisposable
         }
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", online ? "http://127.0.0.1:" + Server.Port + "/" : "http://127.0.0.1:9/");
         SaveDir = saveDir ?? Directory.CreateTempSubdirectory("game-").FullName;
+        // a new process: the mail store is loaded again from this device's files
+        typeof(MailDataClass).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         Engine.DeviceId = device;
         Screen = Shell.Boot(SaveDir);
     }
