@@ -69,7 +69,8 @@ namespace Start
         {
             string[] parts = arg.Split(' ', 2);
             string[] cm = parts[0].Split('.');
-            MonoBehaviour target = Active<MonoBehaviour>().FirstOrDefault(b => b.GetType().Name == cm[0] && b.enabled);
+            int nth = Nth(ref cm[0]);
+            MonoBehaviour target = Active<MonoBehaviour>().Where(b => b.GetType().Name == cm[0] && b.enabled).Skip(nth).FirstOrDefault();
             if (target == null)
                 throw new InvalidOperationException("no active " + cm[0]);
             MethodInfo m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
@@ -84,6 +85,17 @@ namespace Start
                     values[i] = ps[i].HasDefaultValue ? ps[i].DefaultValue : null;
             }
             m.Invoke(target, values);
+        }
+
+        /// <summary>"Name#n" is the n-th (from 0) active one of that name, e.g. a row of a list.</summary>
+        static int Nth(ref string name)
+        {
+            int hash = name.IndexOf('#');
+            if (hash < 0)
+                return 0;
+            int n = int.Parse(name.Substring(hash + 1));
+            name = name.Substring(0, hash);
+            return n;
         }
 
         static object Convert(string value, Type type, Component owner)
@@ -101,7 +113,8 @@ namespace Start
         /// <summary>Sends OnClick to the active object of that name, as a tap does.</summary>
         static void Click(string name)
         {
-            GameObject go = Active<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+            int nth = Nth(ref name);
+            GameObject go = Active<Transform>().Select(t => t.gameObject).Where(g => g.name == name).Skip(nth).FirstOrDefault();
             if (go == null)
                 throw new InvalidOperationException("no active object " + name);
             go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
