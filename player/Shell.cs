@@ -48,6 +48,7 @@ namespace Start
                 {
                     case "press": Press(arg); break;
                     case "click": Click(arg); break;
+                    case "set": Set(arg); break;
                     case "swipe": Swipe(arg); break;
                     case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
                     case "pause": Engine.Pause(true); break;
@@ -105,6 +106,20 @@ namespace Start
             if (go == null)
                 throw new InvalidOperationException("no active object " + name);
             go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        }
+
+        /// <summary>Types into the active input field of that name, or moves the active slider of that name to a value.</summary>
+        static void Set(string arg)
+        {
+            string[] parts = arg.Split(' ', 2);
+            Transform t = Active<Transform>().FirstOrDefault(x => x.name == parts[0]);
+            if (t == null)
+                throw new InvalidOperationException("no active object " + parts[0]);
+            string value = parts.Length > 1 ? parts[1] : "";
+            if (t.GetComponent<UIInput>() != null)
+                t.GetComponent<UIInput>().value = value;
+            else
+                t.GetComponent<UIProgressBar>().value = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         static void Swipe(string dir)
