@@ -74,16 +74,15 @@ public class AchievementUI : MonoBehaviour
         if (vTemp < -300f)
         {
             vGridPosition = new Vector3(vGridPosition.x, vGridPosition.y - (vTemp + 300f), vGridPosition.z);
-            // When this tween ends, FinishMoveGridObj is expected to continue with the marker
-            // step.
-            TweenPosition.Begin(Grid_ItemList.gameObject, 1f, vGridPosition);
+            // When this tween ends, FinishMoveGridObj continues with the marker step.
+            TweenPosition.Begin(Grid_ItemList.gameObject, 1f, vGridPosition).SetOnFinished(FinishMoveGridObj);
             // Tells the items a move is under way so they hide their notice effects.
             BroadcastMessage("OnPanelDragStart", SendMessageOptions.DontRequireReceiver);
         }
         else if (vTemp > 300f)
         {
             vGridPosition = new Vector3(vGridPosition.x, vGridPosition.y - (vTemp - 300f), vGridPosition.z);
-            TweenPosition.Begin(Grid_ItemList.gameObject, 1f, vGridPosition);
+            TweenPosition.Begin(Grid_ItemList.gameObject, 1f, vGridPosition).SetOnFinished(FinishMoveGridObj);
             BroadcastMessage("OnPanelDragStart", SendMessageOptions.DontRequireReceiver);
         }
         else
@@ -133,7 +132,7 @@ public class AchievementUI : MonoBehaviour
         //////////////////////////////////
         if (mRouteInfoList[achievementState].sriiDistance <= Player.distance)
         {
-            TweenPosition.Begin(Sprite_SheepHead.gameObject, 0.5f, mRouteInfoList[achievementState].sriiPosition);
+            TweenPosition.Begin(Sprite_SheepHead.gameObject, 0.5f, mRouteInfoList[achievementState].sriiPosition).SetOnFinished(FinishMoveHeadObj);
             return true;
         }
         return false;
