@@ -48,6 +48,7 @@ namespace Start
                 {
                     case "press": Press(arg); break;
                     case "click": Click(arg); break;
+                    case "type": Type(arg); break;
                     case "swipe": Swipe(arg); break;
                     case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
                     case "pause": Engine.Pause(true); break;
@@ -69,7 +70,8 @@ namespace Start
         {
             string[] parts = arg.Split(' ', 2);
             string[] cm = parts[0].Split('.');
-            MonoBehaviour target = Active<MonoBehaviour>().FirstOrDefault(b => b.GetType().Name == cm[0] && b.enabled);
+            int n = Nth(ref cm[0]);
+            MonoBehaviour target = Active<MonoBehaviour>().Where(b => b.GetType().Name == cm[0] && b.enabled).ElementAtOrDefault(n);
             if (target == null)
                 throw new InvalidOperationException("no active " + cm[0]);
             MethodInfo m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
@@ -98,13 +100,35 @@ namespace Start
             return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
         }
 
+        /// <summary>"Name#N" names the N-th (from 1) active match, as a tap on the N-th row of a list; index from 0.</summary>
+        static int Nth(ref string name)
+        {
+            int at = name.LastIndexOf('#');
+            if (at < 0)
+                return 0;
+            int n = int.Parse(name.Substring(at + 1)) - 1;
+            name = name.Substring(0, at);
+            return n;
+        }
+
         /// <summary>Sends OnClick to the active object of that name, as a tap does.</summary>
         static void Click(string name)
         {
-            GameObject go = Active<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+            int n = Nth(ref name);
+            GameObject go = Active<Transform>().Select(t => t.gameObject).Where(g => g.name == name).ElementAtOrDefault(n);
             if (go == null)
                 throw new InvalidOperationException("no active object " + name);
             go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        }
+
+        /// <summary>Types the text into the active input field of that name: `type Name text`.</summary>
+        static void Type(string arg)
+        {
+            string[] parts = arg.Split(' ', 2);
+            UIInput input = Active<UIInput>().FirstOrDefault(i => i.name == parts[0]);
+            if (input == null)
+                throw new InvalidOperationException("no active input " + parts[0]);
+            input.value = parts.Length > 1 ? parts[1] : "";
         }
 
         static void Swipe(string dir)

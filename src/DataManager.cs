@@ -2034,6 +2034,7 @@ public class DataManager : MonoBehaviour
 				singleMailInfo.smiStatus = rqback_maillist_result.mail_status_first;
 				singleMailInfo.smiFunction = rqback_maillist_result.mail_status_second;
 				singleMailInfo.SmiContent = rqback_maillist_result.mail_content;
+				singleMailInfo.SmiContentFormat = rqback_maillist_result.mail_content;
 				singleMailInfo.smiSendID = rqback_maillist_result.mail_from;
 				singleMailInfo.smiSendTime = rqback_maillist_result.mail_create_at;
 				rqback_maillist_result_attachment rqback_maillist_result_attachment = JsonMapper.ToObject<rqback_maillist_result_attachment>(rqback_maillist_result.mail_attachment);

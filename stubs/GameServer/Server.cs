@@ -124,6 +124,12 @@ namespace GameServer
             }
         }
 
+        /// <summary>The mails sent to a player, deleted ones too.</summary>
+        public Store.Mail[] MailsTo(int playerId)
+        {
+            lock (store) return store.Mails.Where(m => m.To == playerId).ToArray();
+        }
+
         private void Loop()
         {
             while (listener.IsListening)
