@@ -52,7 +52,10 @@ namespace Start
                     case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
                     case "pause": Engine.Pause(true); break;
                     case "resume": Engine.Pause(false); break;
-                    case "wait": Engine.RunFor(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+                    case "wait":
+                        Engine.RunFor(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+                        if (Running()) return Screens();
+                        break;
                     default: return "unknown command: " + words[0];
                 }
             }
@@ -60,8 +63,22 @@ namespace Start
             {
                 return e.Message;
             }
-            Engine.RunUntilIdle();
+            // A live run is never idle (its coroutines step each frame): there a command runs a short slice.
+            for (int n = 0; n < 1500 && !Running(); n++)
+                if (Engine.RunUntilIdle(0.02f))
+                    break;
+            // a run that is told to go on (after the pause count-down) goes on in the next frame
+            if (Application.loadedLevelName == GameController.LIGHTMAP_SCENCE && !Running())
+                Engine.Step();
+            if (Running())
+                Engine.RunFor(0.5f);
             return Screens();
+        }
+
+        static bool Running()
+        {
+            return Application.loadedLevelName == GameController.LIGHTMAP_SCENCE && GameDataManager.instance != null
+                && !GameDataManager.instance.isGamePaused() && !Loading();
         }
 
         /// <summary>Calls a public handler on the active component of that class, as an editor-wired button does.</summary>
@@ -98,12 +115,22 @@ namespace Start
             return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Sends OnClick to the active object of that name, as a tap does.</summary>
-        static void Click(string name)
+        /// <summary>Sends OnClick to the active object of that name (the n-th of them: "Name n"), as a tap does.</summary>
+        static void Click(string arg)
         {
-            GameObject go = Active<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+            int space = arg.LastIndexOf(' '), n;
+            string name = arg;
+            if (space > 0 && int.TryParse(arg.Substring(space + 1), out n))
+                name = arg.Substring(0, space);
+            else
+                n = 1;
+            GameObject go = Active<Transform>().Select(t => t.gameObject).Where(g => g.name == name).Skip(n - 1).FirstOrDefault();
             if (go == null)
-                throw new InvalidOperationException("no active object " + name);
+                throw new InvalidOperationException("no active object " + arg);
+            // a tap reaches no object whose collider is switched off
+            Collider box = go.GetComponent<Collider>();
+            if (box != null && !box.enabled)
+                throw new InvalidOperationException(arg + " takes no taps now");
             go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
         }
 
@@ -140,7 +167,7 @@ namespace Start
             {
                 sb.Append('[').Append(holder.name.Replace("(Clone)", "")).Append(']');
                 foreach (UILabel label in Under<UILabel>(holder))
-                    if (label.enabled && !string.IsNullOrEmpty(label.text))
+                    if (Shown(label) && !string.IsNullOrEmpty(label.text))
                         sb.Append(" | ").Append(label.text.Replace("\n", " "));
                 sb.AppendLine();
             }
@@ -148,6 +175,19 @@ namespace Start
                 foreach (string text in UIController.Instance.hudText.texts)
                     sb.Append("(tip) ").AppendLine(text);
             return sb.ToString().TrimEnd();
+        }
+
+        /// <summary>Not faded out, nor resting at the off-screen start of a position tween (slid out).</summary>
+        static bool Shown(UILabel label)
+        {
+            for (Transform t = label.transform; t != null; t = t.parent)
+            {
+                TweenPosition slide = t.GetComponent<TweenPosition>();
+                if (slide != null && t.localPosition == slide.from
+                    && (Math.Abs(slide.from.x) > Screen.width / 2 || Math.Abs(slide.from.y) > Screen.height / 2))
+                    return false;
+            }
+            return label.isVisible;
         }
 
         static IEnumerable<Transform> ScreenHolders()
