@@ -52,7 +52,8 @@ namespace Start
             GameObject magnetism = Child(player.transform, "Magnetism").gameObject;
             magnetism.AddComponent<Magnetism>();
             GameObject xiaofeichuan = Child(magnetism.transform, "Xiaofeichuan").gameObject;
-            xiaofeichuan.transform.localPosition = new Vector3(0, 10, 0);
+            // the little airship that a magnet pulls pick-ups into flies above the runner's head
+            xiaofeichuan.transform.localPosition = new Vector3(0, 40, 0);
 
             ControllerScriptCS controller = player.AddComponent<ControllerScriptCS>();
             controller.weaponLists = weapons;
