@@ -70,6 +70,7 @@ public class ReliveUI : MonoBehaviour
 
         GameController.Instance.PayProp(p, delegate()
         {
+            GameController.Instance.OnGetProp(p.item_id, 1);
             UIController.Instance.ShowAlertUI("UI/Alert_yesUI", "提示", "购买成功", delegate(bool suc)
             {
                 // Re-running OnEnable replaces the bought prop with a new random offer.
