@@ -38,15 +38,6 @@ public class AccountTests : IDisposable
         return Post("admin/players").Cast<JsonData>().Single(p => (int)p["id"] == id);
     }
 
-    /// <summary>Logs in as a guest and closes the lucky draw and the sign-in: the main screen.</summary>
-    static void ToMainScreen(Game game, string login = "press LoginUI.OnTouristBtClick")
-    {
-        game.Do(login);
-        game.Do("press LucydrawUI.EnterGame");
-        if (game.Screen.Contains("[SigninUI]"))
-            game.Do("press SigninUI.signinclose");
-        Assert.Contains("[MainUI]", game.Screen);
-    }
 
     [Fact]
     public void GuestLoginUploadsThePlayerShowsTheLuckyDrawOnceADayAndTheNextStartShowsTheLoginAgain()
@@ -224,7 +215,7 @@ public class AccountTests : IDisposable
     {
         using (Game game = new Game("account-beat"))
         {
-            ToMainScreen(game);
+            game.ToMainScreen();
             int me = Player.ID;
 
             Game.Server.SendMail(me, 0, "account heartbeat", "{}");
@@ -269,7 +260,7 @@ public class AccountTests : IDisposable
         Game.Phone.WXUser = "account-wx-twice";
         using (Game game = new Game("account-twice"))
         {
-            ToMainScreen(game, "press LoginUI.OnWeiXinBtClick");
+            game.ToMainScreen("press LoginUI.OnWeiXinBtClick");
             Post("weixinLogin", "code=account-wx-twice&uuid=another-device");
             game.Do("wait 5");
             Assert.Contains("您的账号在另一设备登录，被迫下线!", game.Screen);
@@ -283,7 +274,7 @@ public class AccountTests : IDisposable
     {
         using (Game game = new Game("account-logout"))
         {
-            ToMainScreen(game);
+            game.ToMainScreen();
             int me = Player.ID;
             Player.pumpkin = 5678;
             game.Do("press MainUI.setbt_click");
@@ -311,7 +302,7 @@ public class AccountTests : IDisposable
             game.Do("press LoginUI.OnWeiXinBtClick");
             Assert.Contains("登录失败!", game.Screen);
             game.Do("click yesBt");
-            ToMainScreen(game);
+            game.ToMainScreen();
             Assert.Equal(0, Player.ID);
             game.Do("press MainUI.signbt_click");
             Assert.Contains("数据请求失败!", game.Screen);

@@ -34,6 +34,19 @@ public sealed class Game : IDisposable
         Screen = Shell.Boot(SaveDir);
     }
 
+    /// <summary>Logs in (as a guest unless told otherwise) and closes the day's lucky draw and sign-in: the main screen.</summary>
+    public Game ToMainScreen(string login = "press LoginUI.OnTouristBtClick")
+    {
+        if (Screen.Contains("[LoginUI]"))
+            Do(login);
+        if (Screen.Contains("[LucydrawUI]"))
+            Do("press LucydrawUI.EnterGame");
+        if (Screen.Contains("[SigninUI]"))
+            Do("press SigninUI.signinclose");
+        Assert.Contains("[MainUI]", Screen);
+        return this;
+    }
+
     public static com.unity3d.player.Activity Phone { get { return (com.unity3d.player.Activity)UnityPlayer.currentActivity; } }
 
     public string Do(string line)

@@ -16,10 +16,7 @@ public class MenuTests
 
     static Game OnMain(Game game)
     {
-        game.Do("press LoginUI.OnTouristBtClick");
-        if (game.Do("press LucydrawUI.EnterGame").Contains("[SigninUI]"))
-            game.Do("press SigninUI.signinclose");
-        return game;
+        return game.ToMainScreen();
     }
 
     static string Line(Game game, string screen)

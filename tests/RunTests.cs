@@ -11,10 +11,7 @@ public class RunTests
     /// <summary>A player who has done the tutorials, on the run-props screen; before() sets up what he owns.</summary>
     static Game Props(string device, bool tutorial = false, Action before = null)
     {
-        Game game = new Game(device);
-        game.Do("press LoginUI.OnTouristBtClick");
-        game.Do("press LucydrawUI.EnterGame");
-        game.Do("press SigninUI.signinclose");
+        Game game = new Game(device).ToMainScreen();
         if (!tutorial)
         {
             Player.isNew = 8;

@@ -9,12 +9,7 @@ public class ShopTests
     /// <summary>A fresh device on the main screen: 25 energy, 2000 pumpkins, 200 tomatoes.</summary>
     static Game OnMainScreen(string device)
     {
-        Game game = new Game(device);
-        game.Do("press LoginUI.OnTouristBtClick");
-        game.Do("press LucydrawUI.EnterGame");
-        game.Do("press SigninUI.signinclose");
-        Assert.Contains("[MainUI]", game.Screen);
-        return game;
+        return new Game(device).ToMainScreen();
     }
 
     [Fact]

@@ -19,9 +19,7 @@ public class SocialTests
     {
         Game game = new Game(d.Name, true, d.Dir);
         d.Dir = game.SaveDir;
-        if (game.Screen.Contains("[LoginUI]")) game.Do("press LoginUI.OnTouristBtClick");
-        if (game.Screen.Contains("[LucydrawUI]")) game.Do("press LucydrawUI.EnterGame");
-        if (game.Screen.Contains("[SigninUI]")) game.Do("press SigninUI.signinclose");
+        game.ToMainScreen();
         d.Id = Player.ID;
         return game;
     }
