@@ -11,17 +11,23 @@ namespace Start
         {
             Console.OutputEncoding = System.Text.Encoding.UTF8;
             Console.WriteLine(Shell.Boot());
+            Errors();
             string line;
             while (!UnityEngine.Engine.QuitRequested && (line = Console.ReadLine()) != null)
             {
                 if (line.Trim() == "quit")
                     break;
                 Console.WriteLine(Shell.Execute(line));
-                foreach (Exception e in UnityEngine.Engine.Exceptions)
-                    Console.Error.WriteLine(e);
-                UnityEngine.Engine.Exceptions.Clear();
+                Errors();
             }
             return 0;
+        }
+
+        static void Errors()
+        {
+            foreach (Exception e in UnityEngine.Engine.Exceptions)
+                Console.Error.WriteLine(e);
+            UnityEngine.Engine.Exceptions.Clear();
         }
     }
 }

@@ -16,17 +16,22 @@ namespace Start
     {
         public static string Boot(string saveDir = null)
         {
-            Engine.Reset();
+            Start(saveDir);
+            Engine.RunUntilIdle();
+            return Screens();
+        }
+
+        /// <summary>A fresh start of the player with this save folder: the first scene is loaded, no frame has run.</summary>
+        public static void Start(string saveDir = null)
+        {
             Engine.PersistentPath = saveDir ?? Environment.GetEnvironmentVariable("GAME_SAVE_DIR")
                 ?? Path.Combine(Path.GetDirectoryName(Engine.AssetsPath), "player", "save");
             Directory.CreateDirectory(Engine.PersistentPath);
             Engine.Reset();
             Scenes.Register();
-            if (Engine.BusyChecks.Count == 0 || !Engine.BusyChecks.Contains(Loading))
+            if (!Engine.BusyChecks.Contains(Loading))
                 Engine.BusyChecks.Add(Loading);
             Engine.LoadScene("checkversion");
-            Engine.RunUntilIdle();
-            return Screens();
         }
 
         /// <summary>The game is not idle while its loading screen is up: it moves the bar a step a frame.</summary>
@@ -102,7 +107,15 @@ namespace Start
                 else
                     values[i] = ps[i].HasDefaultValue ? ps[i].DefaultValue : null;
             }
-            m.Invoke(target, values);
+            try
+            {
+                m.Invoke(target, values);
+            }
+            catch (TargetInvocationException e)
+            {
+                // a handler that throws is logged and the game goes on, as the engine does for its own calls
+                Engine.Exceptions.Add(e.InnerException);
+            }
         }
 
         /// <summary>"Name#n" is the n-th (from 0) active one of that name, e.g. a row of a list.</summary>

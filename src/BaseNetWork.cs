@@ -62,12 +62,8 @@ public class BaseNetWork : MonoBehaviour
     /// </summary>
     public void touristLoginCall(CallBackWithParams<bool> cb)
     {
-        string uuid = Util.DeviceID;
-        if (GameController.Instance != null)
-        {
-            uuid = GameController.Instance.UUID;
-            GameController.Instance.UUID = uuid;
-        }
+        string uuid = GameController.Instance.UUID;
+        GameController.Instance.UUID = uuid;
         Send("touristLogin", Form("uuid", uuid), Typed<rqback_touristLogin>((succ, rqback) =>
         {
             if (succ)

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 滑动输入: a mouse/touch drag of at least minSwipeDistance pixels, or an arrow key, gives one
+/// 滑动输入: a mouse/touch drag of at least minSwipeDistance pixels gives one
 /// SwipeDirection. It reads Input only, so it works at timeScale 0.
 /// </summary>
 public class SwipeControlsCS : MonoBehaviour
@@ -17,15 +17,6 @@ public class SwipeControlsCS : MonoBehaviour
 	/// </summary>
 	public SwipeDirection getSwipeDirection()
 	{
-		if(Input.GetKeyDown(KeyCode.LeftArrow))
-			return SwipeDirection.Left;
-		if(Input.GetKeyDown(KeyCode.RightArrow))
-			return SwipeDirection.Right;
-		if(Input.GetKeyDown(KeyCode.UpArrow))
-			return SwipeDirection.Jump;
-		if(Input.GetKeyDown(KeyCode.DownArrow))
-			return SwipeDirection.Duck;
-
 		if(Input.GetMouseButtonDown(0))
 		{
 			startPos = Input.mousePosition;

@@ -160,17 +160,20 @@ public class gameGeneral : MonoBehaviour
 		ResultUI resultUI = UIController.Instance.ShowSecendUI(UIController.RESULTUI_PATH, false).GetComponent<ResultUI>();
 		resultUI.SetResultData(score, coin, distance, scoreAdd > 0 ? "+" + scoreAdd : null, coinAdd > 0 ? "+" + coinAdd : null, isNewRecord);
 		resultUI.backBt.onClick.Add(new EventDelegate(BackToMain));
-		resultUI.LvBt.onClick.Add(new EventDelegate(ShowDressUI));
+		// The run is over: dress-up opens in the main scene, once it has loaded.
+		resultUI.LvBt.onClick.Add(new EventDelegate(() => BackToMain(ShowDressUI)));
 	}
 
 	void BackToMain()
 	{
-		Time.timeScale = 1;
+		BackToMain(null);
+	}
+
+	void BackToMain(Callback then)
+	{
 		pool.clearPool();
 		UIController.Instance.DestroySecendUI();
-		UIController.Instance.DestroyGameUI();
-		destroySenceData();
-		GameController.Instance.LoadScence(GameController.MAIN_SCENCE);
+		GameController.Instance.LoadScence(GameController.MAIN_SCENCE, then);
 	}
 
 	void destroySenceData()

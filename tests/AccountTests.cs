@@ -12,15 +12,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Issue 5: logins, version check, heartbeat, token error, logout, offline.</summary>
-public class AccountTests : IDisposable
+public class AccountTests
 {
-    /// <summary>Leaves the phone's social app and user as the other tests expect them.</summary>
-    public void Dispose()
-    {
-        Game.Phone.WXInstalled = true;
-        Game.Phone.WXUser = "wx_user";
-    }
-
     /// <summary>Posts an action to the shared server as another client would; returns the result.</summary>
     static JsonData Post(string action, string form = "")
     {
@@ -111,15 +104,16 @@ public class AccountTests : IDisposable
     [Fact]
     public void SocialLoginOnAnotherDeviceDownloadsTheAccountAndTheFirstDeviceUploads()
     {
-        Game.Phone.WXUser = "account-wx-two";
         using (Game a = new Game("account-wx-a"))
         {
+            Game.Phone.WXUser = "account-wx-two";
             Player.pumpkin = 4567;
             a.Do("press LoginUI.OnWeiXinBtClick");
             Assert.Equal(4567, (int)Record(Player.ID)["coin"]);
         }
         using (Game b = new Game("account-wx-b"))
         {
+            Game.Phone.WXUser = "account-wx-two";
             b.Do("press LoginUI.OnWeiXinBtClick");
             Assert.Equal(4567, Player.pumpkin);
         }
@@ -141,19 +135,7 @@ public class AccountTests : IDisposable
     static List<string> StartWatching(Server server, string saveDir)
     {
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + server.Port + "/");
-        Engine.Reset();
-        Engine.PersistentPath = saveDir;
-        Engine.Reset();
-        Scenes.Register();
-        Engine.LoadScene("checkversion");
-        List<string> seen = new List<string>();
-        for (int i = 0; i < 1000 && !Shell.Screens().Contains("[LoginUI]"); i++)
-        {
-            Engine.Step();
-            seen.Add(Shell.Screens());
-        }
-        Assert.Empty(Engine.Exceptions);
-        return seen;
+        return Game.Watch(saveDir);
     }
 
     [Fact]
@@ -257,9 +239,9 @@ public class AccountTests : IDisposable
     [Fact]
     public void WhenTheAccountLogsInOnAnotherDeviceTheNextCallLogsThisOneOut()
     {
-        Game.Phone.WXUser = "account-wx-twice";
         using (Game game = new Game("account-twice"))
         {
+            Game.Phone.WXUser = "account-wx-twice";
             game.ToMainScreen("press LoginUI.OnWeiXinBtClick");
             Post("weixinLogin", "code=account-wx-twice&uuid=another-device");
             game.Do("wait 5");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using com.unity3d.player;
@@ -27,6 +28,8 @@ public sealed class Game : IDisposable
             Server.Start();
         }
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", online ? "http://127.0.0.1:" + Server.Port + "/" : "http://127.0.0.1:9/");
+        if (saveDir == null)
+            UnityPlayer.currentActivity = new com.unity3d.player.Activity();
         SaveDir = saveDir ?? Directory.CreateTempSubdirectory("game-").FullName;
         // a new process: the mail store is loaded again from this device's files
         typeof(MailDataClass).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
@@ -45,6 +48,20 @@ public sealed class Game : IDisposable
             Do("press SigninUI.signinclose");
         Assert.Contains("[MainUI]", Screen);
         return this;
+    }
+
+    /// <summary>Starts a device and keeps the screens of every frame until the login screen (at most 1000 frames).</summary>
+    public static List<string> Watch(string saveDir)
+    {
+        Shell.Start(saveDir);
+        List<string> seen = new List<string>();
+        for (int i = 0; i < 1000 && !Shell.Screens().Contains("[LoginUI]"); i++)
+        {
+            Engine.Step();
+            seen.Add(Shell.Screens());
+        }
+        Assert.Empty(Engine.Exceptions);
+        return seen;
     }
 
     public static com.unity3d.player.Activity Phone { get { return (com.unity3d.player.Activity)UnityPlayer.currentActivity; } }

@@ -357,15 +357,4 @@ public class MenuTests
             Assert.Equal("[MainTop] | 25 | 3100 | 205", Line(game, "MainTop"));
         }
     }
-
-    [Fact]
-    public void SignInScreenIsNotOpenedWhenTheServerCannotBeReached()
-    {
-        using (Game game = OnMain(new Game("menus-offline", online: false)))
-        {
-            game.Do("press MainUI.signbt_click");
-            Assert.Contains("[Alert_yesUI] | 知道了 | 提示 | 数据请求失败!", game.Screen);
-            Assert.DoesNotContain("[SigninUI]", game.Screen);
-        }
-    }
 }

@@ -437,16 +437,10 @@ public class RunTests
             Assert.Equal(pumpkin + 16 + 8, Player.pumpkin);
 
             int tomato = Player.tomato;
-            try
-            {
-                Game.Phone.WXInstalled = false;
-                Assert.Contains("请安装最新版微信客户端!", game.Do("click shareBt"));
-                game.Do("click yesBt");
-            }
-            finally
-            {
-                Game.Phone.WXInstalled = true;
-            }
+            Game.Phone.WXInstalled = false;
+            Assert.Contains("请安装最新版微信客户端!", game.Do("click shareBt"));
+            game.Do("click yesBt");
+            Game.Phone.WXInstalled = true;
             Assert.Contains("[GetGiftUI] | 恭喜获得", game.Do("click shareBt"));
             game.Do("press GetGiftUI.OnGetBtnClick");
             Assert.Equal(tomato + 50, Player.tomato);

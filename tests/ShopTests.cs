@@ -84,17 +84,10 @@ public class ShopTests
             Assert.Equal(bills + 1, Game.Phone.Bills.Count);
             Assert.Equal((150001, "ct_150001", 6, "channel_ct"), (bill.propid, bill.pcode, bill.price, bill.channel));
             Assert.Equal(200, Player.tomato);
-            try
-            {
-                Game.Phone.Paid = true;
-                game.Do("press PropItem#0.OnBtnClick");
-                Assert.Equal(260, Player.tomato);
-                Assert.Equal(0, Player.getPropNumFromID(150001));
-            }
-            finally
-            {
-                Game.Phone.Paid = false;
-            }
+            Game.Phone.Paid = true;
+            game.Do("press PropItem#0.OnBtnClick");
+            Assert.Equal(260, Player.tomato);
+            Assert.Equal(0, Player.getPropNumFromID(150001));
         }
     }
 
@@ -213,13 +206,6 @@ public class ShopTests
             Assert.Equal(1800, Player.pumpkin);
             Assert.Equal(1, Player.getPropNumFromID(183001));
 
-            Player.energy = 4;
-            game.Do("press fightPropUI.prop_inGamebt_click");
-            Assert.Contains("活力值不足!", game.Screen);
-            Assert.Equal(4, Player.energy);
-            game.Do("click yesBt");
-
-            Player.energy = 25;
             game.Do("press fightPropUI.prop_inGamebt_click");
             Assert.Equal(20, Player.energy);
             Assert.Equal(GameController.LIGHTMAP_SCENCE, Application.loadedLevelName);

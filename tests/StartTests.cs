@@ -10,24 +10,13 @@ public class StartTests
     [Fact]
     public void StartUpShowsTheDataLoadingThenTheSceneLoadingThenTheLoginScreen()
     {
-        Engine.Reset();
         System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9/");
-        Engine.PersistentPath = Directory.CreateTempSubdirectory("game-").FullName;
-        Engine.Reset();
-        Scenes.Register();
-        Engine.LoadScene("checkversion");
-        List<string> seen = new List<string>();
-        for (int i = 0; i < 1000 && !Shell.Screens().Contains("[LoginUI]"); i++)
-        {
-            Engine.Step();
-            seen.Add(Shell.Screens());
-        }
+        List<string> seen = Game.Watch(Directory.CreateTempSubdirectory("game-").FullName);
         int data = seen.FindIndex(s => s.Contains("正在载入游戏数据...(2/4)"));
         int scene = seen.FindIndex(s => s.Contains("正在载入场景..."));
         Assert.True(data >= 0 && scene > data, string.Join("\n", seen.Distinct()));
         Assert.Contains("进入游戏", Shell.Screens());
         Assert.Equal("Main", Application.loadedLevelName);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]

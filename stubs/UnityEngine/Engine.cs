@@ -72,7 +72,7 @@ namespace UnityEngine
             }
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); downloads.Clear(); loads.Clear();
             doomed.Clear(); Exceptions.Clear();
-            clock = realClock = 0;
+            clock = realClock = fixedDue = 0;
             Time.Set(0, 0, 0);
             Time.timeScale = 1;
             Input.Clear();
@@ -93,6 +93,8 @@ namespace UnityEngine
             Application.loadedLevelName = name;
             build();
         }
+
+        static double fixedDue;
 
         public static void Step()
         {
@@ -123,7 +125,8 @@ namespace UnityEngine
                 }
             }
             Phase(null);
-            if (Time.timeScale > 0)
+            // FixedUpdate steps of 0.02 s of scaled time: one a frame at timeScale 1, fewer when slowed, none at 0
+            for (fixedDue += Frame * Time.timeScale; fixedDue > 0.02 - 1e-6; fixedDue -= 0.02)
             {
                 Phase("FixedUpdate");
                 Physics.Simulate();
