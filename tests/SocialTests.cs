@@ -210,10 +210,9 @@ public class SocialTests
         }
     }
 
-    [Fact]
-    public void BattleResultsOfChallengePlunderAndRevengeGoToTheServerAndTheMail()
+    /// <summary>a and b become friends, a holds fragments to plunder, and b challenges a: 500 points over 300 m.</summary>
+    static void Challenge(Dev a, Dev b)
     {
-        Dev a = new Dev("social-battle-a"), b = new Dev("social-battle-b");
         Befriend(a, b);
         using (Game g = Enter(a))
         {
@@ -222,13 +221,20 @@ public class SocialTests
         }
         using (Game g = Enter(b))
         {
-            // a challenge: the score goes to the friend as a challenge mail
             g.Do("press MainUI.friendsbt_click");
             g.Do("press FriendItem#0.OnAddBtnClick");
             g.Do("press FriendOperation.OPDekaron");
             RunEnds(g, battleEnum.Dekaron, 500, 300);
-            Assert.Contains("\"challenge_integral\":500", Game.Server.MailsTo(a.Id).Last(m => m.mail_category == 2).mail_content);
         }
+    }
+
+    [Fact]
+    public void BattleResultsOfChallengePlunderAndRevengeGoToTheServerAndTheMail()
+    {
+        Dev a = new Dev("social-battle-a"), b = new Dev("social-battle-b");
+        Challenge(a, b);
+        // the score goes to the friend as a challenge mail
+        Assert.Contains("\"challenge_integral\":500", Game.Server.MailsTo(a.Id).Last(m => m.mail_category == 2).mail_content);
         using (Game g = Enter(b))
         {
             // a plunder costs a ticket; a longer distance than the friend's best wins
@@ -292,19 +298,7 @@ public class SocialTests
     public void ChallengeAndPlunderRefusalsAndTooFewPumpkinsForAGift()
     {
         Dev a = new Dev("social-refuse-a"), b = new Dev("social-refuse-b");
-        Befriend(a, b);
-        using (Game g = Enter(a))
-        {
-            Player.fragment = new[] { new player_fragment { id = 1, num = 3 } };
-            g.Do("resume");
-        }
-        using (Game g = Enter(b))
-        {
-            g.Do("press MainUI.friendsbt_click");
-            g.Do("press FriendItem#0.OnAddBtnClick");
-            g.Do("press FriendOperation.OPDekaron");
-            RunEnds(g, battleEnum.Dekaron, 500, 300);
-        }
+        Challenge(a, b);
         try
         {
             Game.Server.ProtectSeconds = 3600;
