@@ -986,7 +986,7 @@ public class DataManager : MonoBehaviour
 			return;
 		}
 		// Entries are changed in place. Any entry at zero or below, not just the used id, is
-		// dropped, and no entries left stores null rather than an empty array.
+		// dropped, and no entries left stores an empty array.
 		List<player_fragment> list = new List<player_fragment>();
 		player_fragment[] array = fragment;
 		foreach (player_fragment player_fragment in array)
@@ -1011,7 +1011,7 @@ public class DataManager : MonoBehaviour
 		}
 		else
 		{
-			Player.fragment = null;
+			Player.fragment = new player_fragment[0];
 		}
 	}
 

@@ -424,6 +424,9 @@ public class GameUI : MonoBehaviour
         timeShowSprite.fillAmount = 0;
         addTweenPosition.ResetToBeginning();
         StopAllCoroutines();
+        // the equipment's cooldown goes on
+        if (!collider.enabled)
+            StartCoroutine("coldTime");
     }
 
     IEnumerator ShowDisEnd()

@@ -1,4 +1,5 @@
 using LitJson;
+using UnityEngine;
 
 /// <summary>
 /// 计费SDK: the phone's billing is reached through AndroidNativeClass.
@@ -31,7 +32,16 @@ public static class SDKHandler
         receipt.pcode = store != null ? store.channel_id : string.Empty;
         receipt.price = rmb;
         receipt.channel = Channel.CurIAPChannel;
-        if (AndroidNativeClass.CallAndroidMethod<bool>("Pay", new object[] { JsonMapper.ToJson(receipt) }) && onSuccess != null)
+        if (!AndroidNativeClass.CallAndroidMethod<bool>("Pay", new object[] { JsonMapper.ToJson(receipt) }))
+        {
+            return;
+        }
+        // the first purchase unlocks the first-purchase gift (FIRST_CHARGE_STATE 1, see MainUI)
+        if (PlayerPrefs.GetInt("FIRST_CHARGE_STATE", 0) == 0)
+        {
+            PlayerPrefs.SetInt("FIRST_CHARGE_STATE", 1);
+        }
+        if (onSuccess != null)
         {
             onSuccess();
         }

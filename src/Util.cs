@@ -46,12 +46,11 @@ public static class Util
 
     /// <summary>
     /// A bundle unpacked by a hot update (under getfilePath()) wins over the one shipped in StreamingAssets.
-    /// Bundles may be folders, so both kinds are tested.
     /// </summary>
     public static string getAssetbundleUrl(string bundleFileName)
     {
         string path = getfilePath() + "/" + bundleFileName;
-        if (Directory.Exists(path) || File.Exists(path))
+        if (Path.Exists(path))
         {
             return "file://" + path;
         }
@@ -75,10 +74,15 @@ public static class Util
     }
 
     /// <summary>
-    /// Headless there is no renderer, so the bundle's materials need no shader rebinding.
+    /// Binds the bundle's materials to the player's shaders of the same names (a bundle may be built on another platform).
     /// </summary>
     public static void RefreshShader(AssetBundle bundle)
     {
+        foreach (Object o in bundle.LoadAll(typeof(Material)))
+        {
+            Material material = (Material)o;
+            material.shader = Shader.Find(material.shader.name);
+        }
     }
 
     #region 新手引导

@@ -221,9 +221,9 @@ public class MenuTests
     {
         using (Game game = OnMain("menus-fragments"))
         {
-            Player.fragment = new[] { new player_fragment { id = 1, num = 12 }, new player_fragment { id = 2, num = 4 } };
+            Player.fragment = new[] { new player_fragment { id = 1, num = 10 } };
             game.Do("press MainUI.fragmentbt_click");
-            Assert.Equal("[FragmentUI] | 12 | 卡丁车碎片 | 集齐10个碎片可合成卡丁车 | 4 | 冰淇淋碎片 | 集齐5个碎片可合成冰淇淋", Line(game, "FragmentUI"));
+            Assert.Equal("[FragmentUI] | 10 | 卡丁车碎片 | 集齐10个碎片可合成卡丁车 | 0 | 冰淇淋碎片 | 集齐5个碎片可合成冰淇淋", Line(game, "FragmentUI"));
             FragmentItem[] items = game.Find<FragmentUI>().GetComponentsInChildren<FragmentItem>();
             // too few pieces: the combine button takes no taps
             Assert.False(items[1].BtnCol.enabled);
@@ -231,9 +231,10 @@ public class MenuTests
 
             game.Do("press FragmentItem.OnCompoundsBtnClick");
             Assert.Equal(1, Player.getPropNumFromID(101001));
-            Assert.Equal(2, DataManager.instance.getFragmentNum(1));
+            // the last pieces are used up
+            Assert.Equal(0, DataManager.instance.getFragmentNum(1));
             Assert.False(items[0].BtnCol.enabled);
-            Assert.StartsWith("[FragmentUI] | 2 | 卡丁车碎片", Line(game, "FragmentUI"));
+            Assert.StartsWith("[FragmentUI] | 0 | 卡丁车碎片", Line(game, "FragmentUI"));
         }
     }
 

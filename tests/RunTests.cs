@@ -301,12 +301,11 @@ public class RunTests
             Assert.Equal(50, Data.getCurrentEnergy());
             Until(game, () => Runner.aLayer == AnimLayer.Base);
             Assert.Contains("no taps", game.Do("click zbTran"));
-            // a transform stops the cool-down (it cancels the screen's coroutines): step round the one at 4250
-            Until(game, () => X > 4100);
-            game.Do("swipe left");
-            Until(game, () => X > 4300);
-            game.Do("swipe right");
+            // the cool-down goes on through the transform at 4250
+            Until(game, () => Runner.aLayer == AnimLayer.Dayang);
+            Assert.False(GameUI.instance.zbTran.GetComponent<BoxCollider>().enabled);
             Until(game, () => GameUI.instance.zbTran.GetComponent<BoxCollider>().enabled, 21);
+            Until(game, () => Runner.aLayer == AnimLayer.Base);
             game.Do("click zbTran");
             Assert.Equal(AnimLayer.Kart, Runner.aLayer);
         }

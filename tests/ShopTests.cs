@@ -92,6 +92,28 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheFirstPurchaseGiftOpensTheShopUntilAPaidPurchaseThenIsClaimedOnce()
+    {
+        using (Game game = OnMainScreen("shop-first"))
+        {
+            Assert.Contains("首充奖励", game.Do("press MainUI.activitiesbt_click"));
+            game.Do("press GetGiftUI.OnGetBtnClick");
+            Assert.Contains("[ShopUI]", game.Screen);
+            Game.Phone.Paid = true;
+            game.Do("press PropItem#0.OnBtnClick");
+            Assert.Equal(260, Player.tomato);
+            game.Do("press ShopUI.shopbackbt_click");
+            game.Do("press MainUI.activitiesbt_click");
+            game.Do("press GetGiftUI.OnGetBtnClick");
+            Assert.Contains("[GetGiftUI] | 恭喜获得", game.Screen);
+            game.Do("press GetGiftUI.OnGetBtnClick");
+            Assert.Equal(360, Player.tomato);
+            Assert.Equal(1, Player.getPropNumFromID(101001));
+            Assert.False(game.Find<MainUI>().activitiesbt.gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
     public void DressUpEquipsDecoratesAndLevelsUpToTheTop()
     {
         using (Game game = OnMainScreen("shop-dress"))

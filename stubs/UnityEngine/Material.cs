@@ -7,6 +7,7 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+		public Shader shader = new Shader();
 
 		public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
 
