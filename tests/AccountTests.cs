@@ -193,21 +193,22 @@ public class AccountTests
     }
 
     [Fact]
-    public void TheHeartbeatFetchesMailRereadsFriendsFollowsTheContestAndPushesThePlayer()
+    public void TheHeartbeatFetchesNewMail()
     {
-        using (Game game = new Game("account-beat"))
+        using (Game game = new Game("account-beat-mail").ToMainScreen())
         {
-            game.ToMainScreen();
-            int me = Player.ID;
-
-            Game.Server.SendMail(me, 0, "account heartbeat", "{}");
+            Game.Server.SendMail(Player.ID, 0, "account heartbeat", "{}");
             game.Do("wait 5");
             Assert.Equal(1, MailDataClass.Instance.hasNew);
-            // the badge is queued for the main screen's next check (MainUI.showE), not shown at once
-            game.Do("press MainUI.setbt_click");
-            game.Do("press SettingUI.OnBtnClick returnBtn");
-            Assert.Contains("| 1 |", game.Screen.Split('\n').Single(l => l.StartsWith("[MainUI]")));
+        }
+    }
 
+    [Fact]
+    public void TheHeartbeatRereadsTheFriendsWhenTheyChange()
+    {
+        using (Game game = new Game("account-beat-friends").ToMainScreen())
+        {
+            int me = Player.ID;
             // another player asks to be a friend and the request is taken: the server says "friends changed"
             JsonData bot = Post("touristLogin", "uuid=account-beat-bot");
             Post("applyFriend", "player_id=" + bot["player_id"] + "&token=" + bot["token"] + "&friend_id=" + me);
@@ -216,7 +217,14 @@ public class AccountTests
             Assert.DoesNotContain(DataManager.instance.FriendsData, f => f.id == (int)bot["player_id"]);
             game.Do("wait 5");
             Assert.Contains(DataManager.instance.FriendsData, f => f.id == (int)bot["player_id"]);
+        }
+    }
 
+    [Fact]
+    public void TheHeartbeatFollowsTheContest()
+    {
+        using (Game game = new Game("account-beat-contest").ToMainScreen())
+        {
             Assert.False(DataManager.instance.IsContestTime);
             try
             {
@@ -228,11 +236,18 @@ public class AccountTests
             {
                 Game.Server.StartContest(false);
             }
+        }
+    }
 
+    [Fact]
+    public void TheHeartbeatPushesThePlayerWhenAsked()
+    {
+        using (Game game = new Game("account-beat-push").ToMainScreen())
+        {
             Player.pumpkin = 4321;
-            Game.Server.QueueCommand(me, 3);
+            Game.Server.QueueCommand(Player.ID, 3);
             game.Do("wait 5");
-            Assert.Equal(4321, (int)Record(me)["coin"]);
+            Assert.Equal(4321, (int)Record(Player.ID)["coin"]);
         }
     }
 

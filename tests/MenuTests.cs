@@ -52,8 +52,14 @@ public class MenuTests
             Assert.StartsWith("[MainUI] | 欢迎来到小羊肖恩大跑酷！", Line(game, "MainUI"));
             game.Do("wait 8");
             Assert.StartsWith("[MainUI] | 每日签到，好礼不断！", Line(game, "MainUI"));
+        }
+    }
 
-            // energy refills one a minute up to 25, shown when the bar is refreshed
+    [Fact]
+    public void EnergyRefillsOneAMinuteUpTo25AndShowsWhenTheBarIsRefreshed()
+    {
+        using (Game game = OnMain("menus-energy"))
+        {
             Player.energy = 20;
             Player.energyRefreshTime = DateTime.Now.AddMinutes(-3).ToString();
             game.Do("press MainUI.setbt_click");
@@ -61,7 +67,14 @@ public class MenuTests
             Player.energyRefreshTime = DateTime.Now.AddMinutes(-30).ToString();
             game.Do("press SettingUI.OnBtnClick returnBtn");
             Assert.Equal("[MainTop] | 25 | 2000 | 200", Line(game, "MainTop"));
+        }
+    }
 
+    [Fact]
+    public void EachMainScreenButtonOpensItsScreenAndItsBackButtonReturns()
+    {
+        using (Game game = OnMain("menus-buttons"))
+        {
             string[][] buttons =
             {
                 new[] { "setbt_click", "SettingUI", "SettingUI.OnBtnClick returnBtn" },
@@ -82,16 +95,6 @@ public class MenuTests
                 Assert.DoesNotContain("[" + b[1] + "]", game.Screen);
                 Assert.Contains("[MainUI]", game.Screen);
             }
-
-            // the first-purchase gift is only shown: closing it grants nothing, taking it leads to the shop
-            game.Do("press MainUI.activitiesbt_click");
-            Assert.Equal("[GetGiftUI] | 首充奖励 | 立即领取 | X100 | X1 | 购买VIP或充值任意金额即可领取礼包", Line(game, "GetGiftUI"));
-            game.Do("press GetGiftUI.CloseBtnClick");
-            Assert.DoesNotContain("[GetGiftUI]", game.Screen);
-            game.Do("press MainUI.activitiesbt_click");
-            game.Do("press GetGiftUI.OnGetBtnClick");
-            Assert.Contains("[ShopUI]", game.Screen);
-            Assert.Equal(new[] { 2000, 200, 0 }, Totals(101001));
         }
     }
 
@@ -114,8 +117,8 @@ public class MenuTests
             Assert.Equal("1", Mark("achivementbt"));
             Assert.Equal("10", MainUI.Instance.FramentNumLabel.text);
             Assert.Contains("bagbt", Noticed());
-            if (DateTime.Now.Day <= 28)
-                Assert.Contains("signbt", Noticed());
+            // days after the 28th have no sign-in
+            Assert.Equal(DateTime.Now.Day <= 28, Noticed().Contains("signbt"));
         }
     }
 
@@ -154,8 +157,8 @@ public class MenuTests
     {
         using (Game game = new Game("menus-draw"))
         {
-            if (DateTime.Now.Hour == 0)
-                return; // free turns are given back whenever read in hour 0 (Player.freeRewardTimes)
+            // free turns are given back whenever read in hour 0 (Player.freeRewardTimes): then every spin is free
+            bool refill = DateTime.Now.Hour == 0;
             game.Do("press LoginUI.OnTouristBtClick");
             Assert.EndsWith("| 免费", Line(game, "LucydrawUI"));
             List<Reward> wheel = DataManager.instance.getRandomRewardbyType(1);
@@ -168,18 +171,33 @@ public class MenuTests
                 string shown = Line(game, "GetGiftUI");
                 game.Do("press GetGiftUI.OnGetBtnClick");
                 int[] gained = Totals(ids).Zip(before, (a, b) => a - b).ToArray();
-                if (spin == 2)
+                if (spin == 2 && !refill)
                     gained[0] += 500;
                 Reward prize = wheel.Single(r => gained.SequenceEqual(Totals(r.Fix, ids)));
                 Assert.True(prize.probability > 0);
                 Assert.Contains("| X" + gained.Max(), shown);
-                Assert.EndsWith(spin == 0 ? "| 免费" : "| 500", Line(game, "LucydrawUI"));
+                Assert.EndsWith(spin == 0 || refill ? "| 免费" : "| 500", Line(game, "LucydrawUI"));
                 game.Do("wait 5");
                 Assert.True(MainTop.Instance.enabled);
             }
+        }
+    }
 
+    [Fact]
+    public void APaidLuckyDrawSpinWithTooFewPumpkinsIsRefused()
+    {
+        using (Game game = OnMain("menus-draw-short"))
+        {
+            Player.freeRewardTimes = 0;
             Player.pumpkin = 499;
+            game.Do("press MainUI.gotTurntable");
             game.Do("press LucydrawItem.OngoBtnClick");
+            if (DateTime.Now.Hour == 0)
+            {
+                // the free turns come back in hour 0
+                Assert.Contains("[GetGiftUI]", game.Screen);
+                return;
+            }
             Assert.Contains("[Alert_yesUI] | 前往商店 | 提示 | 南瓜不足!", game.Screen);
             Assert.DoesNotContain("[GetGiftUI]", game.Screen);
             Assert.Equal(499, Player.pumpkin);

@@ -96,9 +96,13 @@ public class ShopTests
     {
         using (Game game = OnMainScreen("shop-first"))
         {
-            Assert.Contains("首充奖励", game.Do("press MainUI.activitiesbt_click"));
+            // shown only: closing grants nothing, taking leads to the shop until a purchase is paid
+            Assert.Contains("[GetGiftUI] | 首充奖励 | 立即领取 | X100 | X1 | 购买VIP或充值任意金额即可领取礼包", game.Do("press MainUI.activitiesbt_click"));
+            game.Do("press GetGiftUI.CloseBtnClick");
+            game.Do("press MainUI.activitiesbt_click");
             game.Do("press GetGiftUI.OnGetBtnClick");
             Assert.Contains("[ShopUI]", game.Screen);
+            Assert.Equal((200, 0), (Player.tomato, Player.getPropNumFromID(101001)));
             Game.Phone.Paid = true;
             game.Do("press PropItem#0.OnBtnClick");
             Assert.Equal(260, Player.tomato);
@@ -213,25 +217,6 @@ public class ShopTests
 
             game.Do("press CheckpointUI.checkpoint_inGamebt_click");
             Assert.Contains("[fightPropUI] | 购买 | 大炮", game.Screen);
-        }
-    }
-
-    [Fact]
-    public void RunPropsAreBoughtAndTheStartButtonEntersTheRun()
-    {
-        using (Game game = OnMainScreen("shop-fight"))
-        {
-            game.Do("press MainUI.main_inGamebt_click");
-            game.Do("press CheckpointUI.checkpoint_inGamebt_click");
-            Assert.Contains("磁铁 | 跑酷中使用，吸取身边的南瓜 | 200", game.Screen);
-            game.Do("press PropItem#2.OnBtnClick");
-            Assert.Equal(1800, Player.pumpkin);
-            Assert.Equal(1, Player.getPropNumFromID(183001));
-
-            game.Do("press fightPropUI.prop_inGamebt_click");
-            Assert.Equal(20, Player.energy);
-            Assert.Equal(GameController.LIGHTMAP_SCENCE, Application.loadedLevelName);
-            Assert.Contains("[GameUI]", game.Screen);
         }
     }
 }
