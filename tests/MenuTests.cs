@@ -46,12 +46,14 @@ public class MenuTests
     [Fact]
     public void MainScreenShowsTheTotalsAndTheMarqueeAndEachButtonOpensItsScreen()
     {
-        using (Game game = OnMain("menus-main"))
+        using (Game game = new Game("menus-main"))
         {
+            Game.Server.Marquee.AddRange(new[] { "第一条公告", "第二条公告" });
+            OnMain(game);
             Assert.Equal("[MainTop] | 25 | 2000 | 200", Line(game, "MainTop"));
-            Assert.StartsWith("[MainUI] | 欢迎来到小羊肖恩大跑酷！", Line(game, "MainUI"));
+            Assert.StartsWith("[MainUI] | 第一条公告", Line(game, "MainUI"));
             game.Do("wait 8");
-            Assert.StartsWith("[MainUI] | 每日签到，好礼不断！", Line(game, "MainUI"));
+            Assert.StartsWith("[MainUI] | 第二条公告", Line(game, "MainUI"));
 
             // energy refills one a minute up to 25, shown when the bar is refreshed
             Player.energy = 20;

@@ -41,7 +41,7 @@ namespace GameServer
         public int MinChallengeDistance;
         /// <summary>Age after which friend requests (errno 16) and challenges (errno 20) expire.</summary>
         public int ExpireSeconds = 3 * 86400;
-        public readonly List<string> Marquee = new List<string> { "欢迎来到小羊肖恩大跑酷！", "每日签到，好礼不断！", "邀请好友一起跑，赢取挑战大奖！" };
+        public readonly List<string> Marquee = new List<string>();
 
         private readonly Store store = new Store();
         private readonly Dictionary<string, int> codes = new Dictionary<string, int>();
