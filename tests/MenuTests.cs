@@ -221,22 +221,27 @@ public class MenuTests
     [Fact]
     public void FragmentsOfAFullSetAreSynthesisedIntoTheirProp()
     {
-        using (Game game = OnMain("menus-fragments"))
+        // the server makes a piece of each fragment an hour: six hours on, the next start brings them
+        Game first = OnMain("menus-fragments");
+        Game.Server.MoveClock(6 * 3600);
+        using (Game game = OnMain(first.Restart()))
         {
-            Player.fragment = new[] { new player_fragment { id = 1, num = 12 }, new player_fragment { id = 2, num = 4 } };
             game.Do("press MainUI.fragmentbt_click");
-            Assert.Equal("[FragmentUI] | 12 | 卡丁车碎片 | 集齐10个碎片可合成卡丁车 | 4 | 冰淇淋碎片 | 集齐5个碎片可合成冰淇淋", Line(game, "FragmentUI"));
+            Assert.Equal("[FragmentUI] | 6 | 卡丁车碎片 | 集齐10个碎片可合成卡丁车 | 6 | 冰淇淋碎片 | 集齐5个碎片可合成冰淇淋", Line(game, "FragmentUI"));
             FragmentItem[] items = game.Find<FragmentUI>().GetComponentsInChildren<FragmentItem>();
             // too few pieces: the combine button takes no taps
-            Assert.False(items[1].BtnCol.enabled);
-            Assert.True(items[0].BtnCol.enabled);
-
-            game.Do("press FragmentItem.OnCompoundsBtnClick");
-            Assert.Equal(1, Player.getPropNumFromID(101001));
-            Assert.Equal(2, DataManager.instance.getFragmentNum(1));
             Assert.False(items[0].BtnCol.enabled);
-            Assert.StartsWith("[FragmentUI] | 2 | 卡丁车碎片", Line(game, "FragmentUI"));
+            Assert.True(items[1].BtnCol.enabled);
+
+            game.Do("press FragmentItem#1.OnCompoundsBtnClick");
+            Assert.Equal(1, Player.getPropNumFromID(184001));
+            Assert.Equal(1, DataManager.instance.getFragmentNum(2));
+            Assert.False(items[1].BtnCol.enabled);
+            Assert.EndsWith("| 1 | 冰淇淋碎片 | 集齐5个碎片可合成冰淇淋", Line(game, "FragmentUI"));
         }
+        // the server took them
+        using (OnMain(first.Restart()))
+            Assert.Equal(1, DataManager.instance.getFragmentNum(2));
     }
 
     /// <summary>Takes the gift on screen and checks that what it showed is what was granted.</summary>
@@ -357,6 +362,19 @@ public class MenuTests
             game.Do("press GetGiftUI.OnGetBtnClick");
             Assert.Equal(new[] { 3100, 205, 2, 0 }, Totals(192001, 151001));
             Assert.Equal("[MainTop] | 25 | 3100 | 205", Line(game, "MainTop"));
+        }
+    }
+
+    [Fact]
+    public void SynthesisIsRefusedWhenTheServerHoldsTooFewPieces()
+    {
+        using (Game game = OnMain("menus-fragments-few"))
+        {
+            // a full set on the device only
+            Player.fragment = new[] { new player_fragment { id = 2, num = 5 } };
+            game.Do("press MainUI.fragmentbt_click");
+            Assert.Contains("[Alert_yesUI] | 知道了 | 提示 | 合成失败", game.Do("press FragmentItem#1.OnCompoundsBtnClick"));
+            Assert.Equal((0, 5), (Player.getPropNumFromID(184001), DataManager.instance.getFragmentNum(2)));
         }
     }
 }

@@ -210,15 +210,11 @@ public class SocialTests
         }
     }
 
-    /// <summary>a and b become friends, a holds fragments to plunder, and b challenges a: 500 points over 300 m.</summary>
+    /// <summary>a and b become friends, both make fragments for three hours (3 of each), and b challenges a: 500 points over 300 m.</summary>
     static void Challenge(Dev a, Dev b)
     {
         Befriend(a, b);
-        using (Game g = Enter(a))
-        {
-            Player.fragment = new[] { new player_fragment { id = 1, num = 3 } };
-            g.Do("resume");
-        }
+        Game.Server.MoveClock(3 * 3600);
         using (Game g = Enter(b))
         {
             g.Do("press MainUI.friendsbt_click");

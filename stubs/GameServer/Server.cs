@@ -17,7 +17,7 @@ namespace GameServer
 {
     public class Server
     {
-        public const int ErrBadRequest = 1, ErrNotFriend = 2, ErrAlready = 3, ErrBadCode = 4, ErrNoPlayer = 179008;
+        public const int ErrBadRequest = 1, ErrNotFriend = 2, ErrAlready = 3, ErrBadCode = 4, ErrTooFew = 5, ErrNoPlayer = 179008;
         public const int ErrRequestExpired = 16, ErrProtected = 17, ErrSelf = 18, ErrChallengeSent = 19, ErrChallengeExpired = 20, ErrDistance = 21;
         /// <summary>ERRORNO.Token验证失败: a stale token (the account logged in again elsewhere).</summary>
         public const int ErrToken = 1001;
@@ -100,6 +100,12 @@ namespace GameServer
                 if (a == null) throw new Refusal(ErrNoPlayer);
                 store.Queue(a, command, new Store.Body { unread = store.Unread(a), started = ContestStarted });
             }
+        }
+
+        /// <summary>Moves the server's clock on: fragments come, mails and protection age.</summary>
+        public void MoveClock(int seconds)
+        {
+            lock (store) store.Ahead += seconds;
         }
 
         public void AddInvitationCode(string code, int rewardId)
@@ -240,6 +246,7 @@ namespace GameServer
                 case "command": QueueCommand(I(p, "player"), I(p, "command")); break;
                 case "upgrade": ForceUpgrade = I(p, "force") != 0; break;
                 case "resources": OfferResources(I(p, "resversion"), p.GetValues("zip") ?? new string[0]); break;
+                case "clock": MoveClock(I(p, "seconds")); break;
                 case "code": AddInvitationCode(S(p, "code"), I(p, "reward")); break;
                 case "goods": SetGoods(I(p, "id"), I(p, "pumpkin", 0), I(p, "tomato", 0), I(p, "rmb", 0)); break;
                 case "marquee": Marquee.Add(S(p, "text")); break;
@@ -297,7 +304,7 @@ namespace GameServer
                 case "acceptChallenge": return AcceptChallenge(me, I(p, "mail_id"), I(p, "integral"));
                 case "openPlunderRevenge":
                     Store.Account target = Other(me, I(p, "friend_id"));
-                    if (target.ProtectedUntil > Store.Now) throw new Refusal(ErrProtected);
+                    if (target.ProtectedUntil > store.Now) throw new Refusal(ErrProtected);
                     me.PlunderTarget = target.Id;
                     return new object[0];
                 case "getPlunderRevengeResult": return Plunder(me, Other(me, I(p, "friend_id")), I(p, "distance"), I(p, "mode"));
@@ -308,9 +315,7 @@ namespace GameServer
                 case "signin": return Signin(me, I(p, "flag", 1) == 0, false);
                 case "signamended": return Signin(me, false, true);
                 case "invitationcode": return Invitation(me, S(p, "code"));
-                case "fragmentssynthetic":
-                    if (I(p, "fragment_id") <= 0 || I(p, "count") <= 0) throw new Refusal(ErrBadRequest);
-                    return new { };
+                case "fragmentssynthetic": return Synthesise(store.View(me), I(p, "fragment_id"), I(p, "count"));
             }
             throw new Refusal(ErrBadRequest);
         }
@@ -361,7 +366,7 @@ namespace GameServer
 
         private bool Fresh(Store.Mail m)
         {
-            return m.mail_status_first != 2 && Store.Now - m.mail_create_at <= ExpireSeconds;
+            return m.mail_status_first != 2 && store.Now - m.mail_create_at <= ExpireSeconds;
         }
 
         private object Upload(Store.Account me, string data)
@@ -375,6 +380,8 @@ namespace GameServer
             {
                 throw new Refusal(ErrBadRequest);
             }
+            // the fragments are the server's: plunders and synthesis move them, not the device
+            if (r != null) r.fragment = store.View(me).fragment;
             me.Data = r ?? me.Data;
             return store.View(me);
         }
@@ -420,7 +427,7 @@ namespace GameServer
 
         private void CanChallenge(Store.Account me, Store.Account to)
         {
-            if (to.ProtectedUntil > Store.Now) throw new Refusal(ErrProtected);
+            if (to.ProtectedUntil > store.Now) throw new Refusal(ErrProtected);
             if (store.Mails.Any(m => m.mail_category == 2 && m.mail_from == me.Id && m.To == to.Id && Fresh(m))) throw new Refusal(ErrChallengeSent);
             if (me.Data.singleDistance < MinChallengeDistance) throw new Refusal(ErrDistance);
         }
@@ -464,15 +471,24 @@ namespace GameServer
         {
             if (mode == 0 && me.PlunderTarget != target.Id) throw new Refusal(ErrBadRequest);
             me.PlunderTarget = 0;
-            Store.Piece most = target.Data.fragment == null ? null : target.Data.fragment.Where(f => f.num > 0).OrderByDescending(f => f.num).FirstOrDefault();
+            Store.Piece most = store.View(target).fragment.Where(f => f.num > 0).OrderByDescending(f => f.num).FirstOrDefault();
             if (distance <= target.Data.singleDistance || most == null) return new { goods = new object[0] };
             most.num--;
-            Store.Piece mine = (me.Data.fragment ?? new Store.Piece[0]).FirstOrDefault(f => f.id == most.id);
-            if (mine == null) me.Data.fragment = (me.Data.fragment ?? new Store.Piece[0]).Append(mine = new Store.Piece { id = most.id }).ToArray();
-            mine.num++;
-            target.ProtectedUntil = Store.Now + ProtectSeconds;
+            Store.Held(store.View(me), most.id).num++;
+            target.ProtectedUntil = store.Now + ProtectSeconds;
             store.Send(me.Id, target, 3, Store.Who(me), "{}");
             return new { goods = new[] { new { goods_id = most.id, goods_num = 1 } } };
+        }
+
+        /// <summary>Makes count props of a fragment from fragment_num pieces each of the stored record; too few are refused.</summary>
+        private object Synthesise(Store.Record r, int id, int count)
+        {
+            int need = 0;
+            foreach (JsonData f in store.Fragments) if ((int)f["id"] == id) need = (int)f["fragment_num"] * count;
+            Store.Piece held = r.fragment.FirstOrDefault(f => f.id == id);
+            if (need <= 0 || held == null || held.num < need) throw new Refusal(ErrTooFew);
+            held.num -= need;
+            return new { };
         }
 
         /// <summary>The top 20 by score; the contest list shows the contest integral as the integral.</summary>

@@ -1,6 +1,8 @@
-// Stands in for the game server's storage: accounts, uploaded player records, mails and queued heartbeat commands, in memory.
+// Stands in for the game server's storage: accounts, uploaded player records, mails and queued heartbeat commands, in memory,
+// and the server's clock, by which each player's fragments come as the game's fragment table says.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using LitJson;
 
@@ -87,13 +89,26 @@ namespace GameServer
             public HashSet<string> UsedCodes = new HashSet<string>();
             public long ProtectedUntil;
             public int PlunderTarget;
+            /// <summary>When the account began and when its fragments were last made, on the server's clock.</summary>
+            public int Born, Produced;
         }
 
         public readonly List<Account> Accounts = new List<Account>();
         public readonly List<Mail> Mails = new List<Mail>();
+        /// <summary>The game's fragment table (sts_config_fragment), from the nearest Assets/ up from this program.</summary>
+        public readonly JsonData Fragments = FragmentTable();
+        /// <summary>Seconds the server's clock is moved on (admin hook clock).</summary>
+        public int Ahead;
         private int nextPlayer = 10001, nextMail = 1;
 
-        public static int Now { get { return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
+        public int Now { get { return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + Ahead; } }
+
+        private static JsonData FragmentTable()
+        {
+            DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
+            while (d.Parent != null && !Directory.Exists(Path.Combine(d.FullName, "Assets"))) d = d.Parent;
+            return JsonMapper.ToObject(File.ReadAllText(Path.Combine(d.FullName, "Assets", "StreamingAssets", "system_configfile.assetbundle", "sts_config_fragment.txt")));
+        }
 
         /// <summary>Finds or makes the account of a login (from "tourist" with a device id, "weixin" with a code) and gives it a new token.</summary>
         public Account Login(string from, string key, string uuid)
@@ -101,7 +116,7 @@ namespace GameServer
             Account a = Accounts.Find(x => x.Key == from + ":" + key);
             if (a == null)
             {
-                a = new Account { Id = nextPlayer++, Key = from + ":" + key, From = from, Uuid = uuid ?? "" };
+                a = new Account { Id = nextPlayer++, Key = from + ":" + key, From = from, Uuid = uuid ?? "", Born = Now, Produced = Now };
                 Accounts.Add(a);
             }
             a.Token = Guid.NewGuid().ToString("N");
@@ -118,9 +133,10 @@ namespace GameServer
             return Accounts.OrderByDescending(a => score(a.Data)).ThenBy(a => a.Id).ToList();
         }
 
-        /// <summary>The stored record with the server's own id and total rank, strings never null.</summary>
+        /// <summary>The stored record with the fragments made up to now, the server's own id and total rank, strings never null.</summary>
         public Record View(Account a)
         {
+            Produce(a);
             Record r = a.Data;
             r.id = a.Id;
             r.rank = Ranked(x => x.integral).IndexOf(a) + 1;
@@ -130,6 +146,29 @@ namespace GameServer
             r.useprops = r.useprops ?? "";
             r.fragment = r.fragment ?? new Piece[0];
             return r;
+        }
+
+        /// <summary>Each fragment's output_num every output_time seconds since the account began, while fewer than hold_max_num are held.</summary>
+        private void Produce(Account a)
+        {
+            int now = Now;
+            foreach (JsonData f in Fragments)
+            {
+                int every = (int)f["Output"]["output_time"];
+                int made = ((now - a.Born) / every - (a.Produced - a.Born) / every) * (int)f["Output"]["output_num"];
+                if (made <= 0) continue;
+                Piece p = Held(a.Data, (int)f["id"]);
+                p.num = Math.Max(p.num, Math.Min(p.num + made, (int)f["hold_max_num"]));
+            }
+            a.Produced = now;
+        }
+
+        /// <summary>The record's pieces of a fragment, added (none held) if missing.</summary>
+        public static Piece Held(Record r, int id)
+        {
+            Piece p = (r.fragment ?? new Piece[0]).FirstOrDefault(f => f.id == id);
+            if (p == null) r.fragment = (r.fragment ?? new Piece[0]).Append(p = new Piece { id = id }).ToArray();
+            return p;
         }
 
         public Friend Row(Account a, int place)
