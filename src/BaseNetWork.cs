@@ -121,15 +121,19 @@ public class BaseNetWork : MonoBehaviour
     }
 
     /// <summary>
-    /// 掠夺(mode 0)/复仇(mode 1)结果: 抢到碎片即为胜利
+    /// 掠夺(mode 0)/复仇(mode 1)结果: 抢到碎片即为胜利, 碎片加到本机
     /// </summary>
     public void getPlunderRevengeResultCall(CallBackWithParams<bool, bool> cb, int friendId, int curDistance, int mode)
     {
         Send("getPlunderRevengeResult", Form("friend_id", friendId, "distance", curDistance, "mode", mode),
             Typed<rqback_getPlunderRevengeResult>((succ, rqback) =>
             {
+                bool win = succ && rqback.result != null && rqback.result.goods != null && rqback.result.goods.Length > 0;
+                if (win)
+                    foreach (rqback_getPlunderRevengeResult_result_goods goods in rqback.result.goods)
+                        DataManager.instance.AddFragment(goods.goods_id, goods.goods_num);
                 if (cb != null)
-                    cb(succ, succ && rqback.result != null && rqback.result.goods != null && rqback.result.goods.Length > 0);
+                    cb(succ, win);
             }));
     }
 

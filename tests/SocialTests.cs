@@ -330,4 +330,32 @@ public class SocialTests
             Game.Server.ProtectSeconds = 0;
         }
     }
+
+    [Fact]
+    public void APlunderedPieceStaysWithTheWinnerOnBothDevicesAfterBackgroundAndBack()
+    {
+        Dev a = new Dev("social-prize-a"), b = new Dev("social-prize-b");
+        Challenge(a, b);
+        using (Enter(a)) { }
+        using (Game g = Enter(b))
+        {
+            DataManager.instance.AddProp(192001, 1);
+            g.Do("press MainUI.friendsbt_click");
+            g.Do("press FriendItem#0.OnAddBtnClick");
+            g.Do("press FriendOperation.OPPlunder");
+            RunEnds(g, battleEnum.Plunder, 100, 1000);
+            // the prize is on the winner's device at once
+            Assert.Equal(4, DataManager.instance.getFragmentNum(1));
+            g.Do("pause");
+            g.Do("resume");
+        }
+        // a's device still held 3 when it went on again
+        foreach ((Dev d, int kart) in new[] { (a, 2), (b, 4) })
+            using (Game g = Enter(d))
+            {
+                g.Do("pause");
+                g.Do("resume");
+                Assert.Contains("[FragmentUI] | " + kart + " | 卡丁车碎片", g.Do("press MainUI.fragmentbt_click"));
+            }
+    }
 }
