@@ -358,4 +358,33 @@ public class SocialTests
                 Assert.Contains("[FragmentUI] | " + kart + " | 卡丁车碎片", g.Do("press MainUI.fragmentbt_click"));
             }
     }
+
+    [Fact]
+    public void ThankingAGiftSendsTheGiverAThankYouMail()
+    {
+        Dev a = new Dev("social-thanks-a"), b = new Dev("social-thanks-b");
+        Befriend(a, b);
+        using (Game g = Enter(b))
+        {
+            g.Do("press MainUI.friendsbt_click");
+            g.Do("press FriendItem#0.OnAddBtnClick");
+            g.Do("press FriendOperation.OPGive");
+            g.Do("press PropItem.OnBtnClick");
+        }
+        using (Game g = Enter(a))
+        {
+            g.Do("press MainUI.emailbt_click");
+            g.Do("click MailItem#0");
+            g.Do("click Btn_Receive");
+            g.Do("press GetGiftUI.OnGetBtnClick");
+            g.Do("click Btn_Thank");
+            g.Do("click yesBt");
+            g.Do("click Btn_Close");
+        }
+        using (Game g = Enter(b))
+        {
+            g.Do("press MainUI.emailbt_click");
+            Assert.Contains("谢谢您的礼物", g.Do("click MailItem#0"));
+        }
+    }
 }

@@ -291,6 +291,9 @@ namespace GameServer
                     return store.Mails.Where(m => m.To == me.Id && m.mail_status_first != 2 && m.mail_id > last).ToArray();
                 case "readMail":
                     Store.Mail read = Mine(me, I(p, "mail_id"));
+                    // a gift (5) first reported thanked (function 11) sends its giver a thank-you mail (7)
+                    Store.Account giver = read.mail_category == 5 && read.mail_status_second != 11 && I(p, "function", 0) == 11 ? store.Find(read.mail_from) : null;
+                    if (giver != null) store.Send(me.Id, giver, 7, Store.Who(me), "{}");
                     read.mail_status_first = I(p, "status");
                     read.mail_status_second = I(p, "function", read.mail_status_second);
                     return new { };
