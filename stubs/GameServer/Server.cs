@@ -33,7 +33,7 @@ namespace GameServer
         /// <summary>checkVersion answers upgrade 1 (forced) while set.</summary>
         public bool ForceUpgrade;
         public bool ContestStarted { get; private set; }
-        /// <summary>Reward id (sts_config_reward; 501 = 兑换码礼包) for an invitation code that is a player id, and for a won challenge.</summary>
+        /// <summary>Reward id (sts_config_reward; 501 = 兑换码礼包) for a won challenge.</summary>
         public int RewardId = 501;
         /// <summary>How long a plundered player is protected (errno 17); 0 = never.</summary>
         public int ProtectSeconds;
@@ -45,7 +45,6 @@ namespace GameServer
 
         private readonly Store store = new Store();
         private readonly Dictionary<string, int> codes = new Dictionary<string, int>();
-        private readonly SortedDictionary<int, object> goods = new SortedDictionary<int, object>();
         private readonly SortedDictionary<int, string[]> offers = new SortedDictionary<int, string[]>();
         private HttpListener listener;
 
@@ -111,12 +110,6 @@ namespace GameServer
         public void AddInvitationCode(string code, int rewardId)
         {
             lock (store) codes[code] = rewardId;
-        }
-
-        /// <summary>Sets a shop price (getShoplist); the list is empty until set.</summary>
-        public void SetGoods(int goodsId, int pumpkin, int tomato, int rmb)
-        {
-            lock (store) goods[goodsId] = new { goods_id = goodsId, goods_num = 1, price = new { pumpkin, tomato, rmb } };
         }
 
         /// <summary>Sends a system mail (category 0 notice, 1 gift; attachment {"reward_id":n} or {"goods":[...]}); returns its id.</summary>
@@ -248,7 +241,6 @@ namespace GameServer
                 case "resources": OfferResources(I(p, "resversion"), p.GetValues("zip") ?? new string[0]); break;
                 case "clock": MoveClock(I(p, "seconds")); break;
                 case "code": AddInvitationCode(S(p, "code"), I(p, "reward")); break;
-                case "goods": SetGoods(I(p, "id"), I(p, "pumpkin", 0), I(p, "tomato", 0), I(p, "rmb", 0)); break;
                 case "marquee": Marquee.Add(S(p, "text")); break;
                 case "mail": return SendMail(I(p, "player"), I(p, "category"), p["content"] ?? "", p["attachment"] ?? "{}");
                 case "players": return store.Accounts.Select(store.View).ToArray();
@@ -314,7 +306,8 @@ namespace GameServer
                 case "getAllRanklist": return Ranks(me, r => r.integral, false);
                 case "getWeekRanklist": return Ranks(me, r => r.sigleintefral, false);
                 case "getActRanklist": return Ranks(me, r => r.contestintegral, true);
-                case "getShoplist": return goods.Values.ToArray();
+                // the server sets no prices of its own: the game's tables decide
+                case "getShoplist": return new object[0];
                 case "signin": return Signin(me, I(p, "flag", 1) == 0, false);
                 case "signamended": return Signin(me, false, true);
                 case "invitationcode": return Invitation(me, S(p, "code"));
@@ -530,15 +523,11 @@ namespace GameServer
             return new { awards = new object[0], signin };
         }
 
-        /// <summary>A code from the table, or another player's id (RewardId); each code once per player.</summary>
+        /// <summary>A code from the table; each code once per player.</summary>
         private object Invitation(Store.Account me, string code)
         {
-            int reward, id;
-            if (!codes.TryGetValue(code, out reward))
-            {
-                reward = int.TryParse(code, out id) && id != me.Id && store.Find(id) != null ? RewardId : 0;
-            }
-            if (reward <= 0) throw new Refusal(ErrBadCode);
+            int reward;
+            if (!codes.TryGetValue(code, out reward) || reward <= 0) throw new Refusal(ErrBadCode);
             if (!me.UsedCodes.Add(code)) throw new Refusal(ErrAlready);
             return reward;
         }
