@@ -16,9 +16,6 @@ namespace com.unity3d.player
         // Billing answers unpaid unless a test sets this; each bill asked for is kept.
         public bool Paid;
         public List<AndroidPayReceipt> Bills = new List<AndroidPayReceipt>();
-        // Prices the billing SDK sets per item id (none: the game's tables decide).
-        public Dictionary<int, int> Prices = new Dictionary<int, int>();
-        public string BillingChannel;
         public List<AndroidNotification> Notifications = new List<AndroidNotification>();
         public int MoreGameCalls;
 
@@ -53,15 +50,15 @@ namespace com.unity3d.player
                 Notifications.RemoveAll(a => a.id == n.id);
         }
 
+        // The billing SDK's start for the game's channel: nothing here depends on it.
         public void InitSDK(string channel)
         {
-            BillingChannel = channel;
         }
 
+        // The billing SDK sets no price of its own: the game's tables decide.
         public int getPrice(int itemId)
         {
-            int price;
-            return Prices.TryGetValue(itemId, out price) ? price : 0;
+            return 0;
         }
 
         public bool Pay(string receipt)

@@ -6,8 +6,6 @@ namespace UnityEngine
 	{
 		string current;
 
-		public bool IsPlaying(string name) { return current != null && current == name; }
-
 		public bool Play(string animation)
 		{
 			current = animation;

@@ -13,8 +13,6 @@ namespace UnityEngine
 
         public static string loadedLevelName { get; internal set; } = "";
 
-        public static string dataPath { get { return Engine.AssetsPath; } }
-
         public static string streamingAssetsPath { get { return Engine.AssetsPath + "/StreamingAssets"; } }
 
         public static string persistentDataPath { get { Directory.CreateDirectory(Engine.PersistentPath); return Engine.PersistentPath; } }

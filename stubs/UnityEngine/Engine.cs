@@ -27,7 +27,7 @@ namespace UnityEngine
         const float Frame = 0.02f;
         static string assetsPath, persistentPath;
 
-        // Folder of the game's Assets (Application.dataPath); by default the nearest Assets/ up from the current dir.
+        // Folder of the game's Assets; by default the nearest Assets/ up from the current dir.
         public static string AssetsPath
         {
             get
@@ -73,7 +73,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); downloads.Clear(); loads.Clear();
             doomed.Clear(); Exceptions.Clear();
             clock = realClock = fixedDue = 0;
-            Time.Set(0, 0, 0);
+            Time.Set(0, 0);
             Time.timeScale = 1;
             Input.Clear();
             Resources.Clear();
@@ -100,7 +100,7 @@ namespace UnityEngine
         {
             realClock += 0.02;
             clock += 0.02 * Time.timeScale;
-            Time.Set(Time.frameCount + 1, Frame * Time.timeScale, Frame);
+            Time.Set(Time.frameCount + 1, Frame * Time.timeScale);
             Input.NextFrame();
             // the disk reads one local file or bundle a frame; requests to the server all answer
             bool read = false;

@@ -34,7 +34,5 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => (object)i.owner == this && i.name == methodName); }
 
         public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => (object)i.owner == this && i.name == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -65,8 +65,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return prefs.ContainsKey(key); }
 
-        public static void DeleteKey(string key) { prefs.Remove(key); Save(); }
-
         public static void DeleteAll() { prefs.Clear(); Save(); }
     }
 }

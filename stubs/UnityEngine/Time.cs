@@ -9,8 +9,6 @@ namespace UnityEngine
 
         public static float deltaTime { get; private set; }
 
-        public static float unscaledDeltaTime { get; private set; }
-
         public static float smoothDeltaTime { get { return deltaTime; } }
 
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -23,11 +21,10 @@ namespace UnityEngine
 
         public static float timeScale { get { return scale; } set { scale = Math.Max(0, value); } }
 
-        internal static void Set(int frame, float delta, float unscaledDelta)
+        internal static void Set(int frame, float delta)
         {
             frameCount = frame;
             deltaTime = delta;
-            unscaledDeltaTime = unscaledDelta;
         }
     }
 }

@@ -7,7 +7,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly System.Threading.Tasks.Task<Tuple<byte[], string>> task;
@@ -94,7 +94,5 @@ namespace UnityEngine
                 return bundle;
             }
         }
-
-        public void Dispose() { }
     }
 }
