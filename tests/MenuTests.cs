@@ -44,14 +44,16 @@ public class MenuTests
     }
 
     [Fact]
-    public void MainScreenShowsTheTotalsAndTheMarqueeAndEachButtonOpensItsScreen()
+    public void MainScreenShowsTheTotalsAndTheMarquee()
     {
-        using (Game game = OnMain("menus-main"))
+        using (Game game = new Game("menus-main"))
         {
+            Game.Server.Marquee.AddRange(new[] { "第一条公告", "第二条公告" });
+            OnMain(game);
             Assert.Equal("[MainTop] | 25 | 2000 | 200", Line(game, "MainTop"));
-            Assert.StartsWith("[MainUI] | 欢迎来到小羊肖恩大跑酷！", Line(game, "MainUI"));
+            Assert.StartsWith("[MainUI] | 第一条公告", Line(game, "MainUI"));
             game.Do("wait 8");
-            Assert.StartsWith("[MainUI] | 每日签到，好礼不断！", Line(game, "MainUI"));
+            Assert.StartsWith("[MainUI] | 第二条公告", Line(game, "MainUI"));
         }
     }
 
@@ -237,23 +239,25 @@ public class MenuTests
     [Fact]
     public void FragmentsOfAFullSetAreSynthesisedIntoTheirProp()
     {
-        using (Game game = OnMain("menus-fragments"))
+        // the server makes a piece of each fragment an hour: ten hours on, the next start brings them
+        Game first = OnMain("menus-fragments");
+        Game.Server.MoveClock(10 * 3600);
+        using (Game game = OnMain(first.Restart()))
         {
-            Player.fragment = new[] { new player_fragment { id = 1, num = 10 } };
             game.Do("press MainUI.fragmentbt_click");
-            Assert.Equal("[FragmentUI] | 10 | 卡丁车碎片 | 集齐10个碎片可合成卡丁车 | 0 | 冰淇淋碎片 | 集齐5个碎片可合成冰淇淋", Line(game, "FragmentUI"));
+            Assert.Equal("[FragmentUI] | 10 | 卡丁车碎片 | 集齐10个碎片可合成卡丁车 | 10 | 冰淇淋碎片 | 集齐5个碎片可合成冰淇淋", Line(game, "FragmentUI"));
             FragmentItem[] items = game.Find<FragmentUI>().GetComponentsInChildren<FragmentItem>();
-            // too few pieces: the combine button takes no taps
-            Assert.False(items[1].BtnCol.enabled);
-            Assert.True(items[0].BtnCol.enabled);
-
-            game.Do("press FragmentItem.OnCompoundsBtnClick");
-            Assert.Equal(1, Player.getPropNumFromID(101001));
-            // the last pieces are used up
-            Assert.Equal(0, DataManager.instance.getFragmentNum(1));
-            Assert.False(items[0].BtnCol.enabled);
-            Assert.StartsWith("[FragmentUI] | 0 | 卡丁车碎片", Line(game, "FragmentUI"));
+            game.Do("press FragmentItem#0.OnCompoundsBtnClick");
+            game.Do("press FragmentItem#1.OnCompoundsBtnClick");
+            game.Do("press FragmentItem#1.OnCompoundsBtnClick");
+            Assert.Equal((1, 2), (Player.getPropNumFromID(101001), Player.getPropNumFromID(184001)));
+            // the last pieces are used up: too few are left, the combine buttons take no taps
+            Assert.Equal("[FragmentUI] | 0 | 卡丁车碎片 | 集齐10个碎片可合成卡丁车 | 0 | 冰淇淋碎片 | 集齐5个碎片可合成冰淇淋", Line(game, "FragmentUI"));
+            Assert.False(items[0].BtnCol.enabled || items[1].BtnCol.enabled);
         }
+        // the server took them
+        using (OnMain(first.Restart()))
+            Assert.Equal(0, DataManager.instance.getFragmentNum(1) + DataManager.instance.getFragmentNum(2));
     }
 
     /// <summary>Takes the gift on screen and checks that what it showed is what was granted.</summary>
@@ -374,6 +378,19 @@ public class MenuTests
             game.Do("press GetGiftUI.OnGetBtnClick");
             Assert.Equal(new[] { 3100, 205, 2, 0 }, Totals(192001, 151001));
             Assert.Equal("[MainTop] | 25 | 3100 | 205", Line(game, "MainTop"));
+        }
+    }
+
+    [Fact]
+    public void SynthesisIsRefusedWhenTheServerHoldsTooFewPieces()
+    {
+        using (Game game = OnMain("menus-fragments-few"))
+        {
+            // a full set on the device only
+            Player.fragment = new[] { new player_fragment { id = 2, num = 5 } };
+            game.Do("press MainUI.fragmentbt_click");
+            Assert.Contains("[Alert_yesUI] | 知道了 | 提示 | 合成失败", game.Do("press FragmentItem#1.OnCompoundsBtnClick"));
+            Assert.Equal((0, 5), (Player.getPropNumFromID(184001), DataManager.instance.getFragmentNum(2)));
         }
     }
 }

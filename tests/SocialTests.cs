@@ -210,15 +210,11 @@ public class SocialTests
         }
     }
 
-    /// <summary>a and b become friends, a holds fragments to plunder, and b challenges a: 500 points over 300 m.</summary>
+    /// <summary>a and b become friends, both make fragments for three hours (3 of each), and b challenges a: 500 points over 300 m.</summary>
     static void Challenge(Dev a, Dev b)
     {
         Befriend(a, b);
-        using (Game g = Enter(a))
-        {
-            Player.fragment = new[] { new player_fragment { id = 1, num = 3 } };
-            g.Do("resume");
-        }
+        Game.Server.MoveClock(3 * 3600);
         using (Game g = Enter(b))
         {
             g.Do("press MainUI.friendsbt_click");
@@ -332,6 +328,63 @@ public class SocialTests
         finally
         {
             Game.Server.ProtectSeconds = 0;
+        }
+    }
+
+    [Fact]
+    public void APlunderedPieceStaysWithTheWinnerOnBothDevicesAfterBackgroundAndBack()
+    {
+        Dev a = new Dev("social-prize-a"), b = new Dev("social-prize-b");
+        Challenge(a, b);
+        using (Enter(a)) { }
+        using (Game g = Enter(b))
+        {
+            DataManager.instance.AddProp(192001, 1);
+            g.Do("press MainUI.friendsbt_click");
+            g.Do("press FriendItem#0.OnAddBtnClick");
+            g.Do("press FriendOperation.OPPlunder");
+            RunEnds(g, battleEnum.Plunder, 100, 1000);
+            // the prize is on the winner's device at once
+            Assert.Equal(4, DataManager.instance.getFragmentNum(1));
+            g.Do("pause");
+            g.Do("resume");
+        }
+        // a's device still held 3 when it went on again
+        foreach ((Dev d, int kart) in new[] { (a, 2), (b, 4) })
+            using (Game g = Enter(d))
+            {
+                g.Do("pause");
+                g.Do("resume");
+                Assert.Contains("[FragmentUI] | " + kart + " | 卡丁车碎片", g.Do("press MainUI.fragmentbt_click"));
+            }
+    }
+
+    [Fact]
+    public void ThankingAGiftSendsTheGiverAThankYouMail()
+    {
+        Dev a = new Dev("social-thanks-a"), b = new Dev("social-thanks-b");
+        Befriend(a, b);
+        using (Game g = Enter(b))
+        {
+            g.Do("press MainUI.friendsbt_click");
+            g.Do("press FriendItem#0.OnAddBtnClick");
+            g.Do("press FriendOperation.OPGive");
+            g.Do("press PropItem.OnBtnClick");
+        }
+        using (Game g = Enter(a))
+        {
+            g.Do("press MainUI.emailbt_click");
+            g.Do("click MailItem#0");
+            g.Do("click Btn_Receive");
+            g.Do("press GetGiftUI.OnGetBtnClick");
+            g.Do("click Btn_Thank");
+            g.Do("click yesBt");
+            g.Do("click Btn_Close");
+        }
+        using (Game g = Enter(b))
+        {
+            g.Do("press MainUI.emailbt_click");
+            Assert.Contains("谢谢您的礼物", g.Do("click MailItem#0"));
         }
     }
 }

@@ -17,7 +17,7 @@ namespace GameServer
 {
     public class Server
     {
-        public const int ErrBadRequest = 1, ErrNotFriend = 2, ErrAlready = 3, ErrBadCode = 4, ErrNoPlayer = 179008;
+        public const int ErrBadRequest = 1, ErrNotFriend = 2, ErrAlready = 3, ErrBadCode = 4, ErrTooFew = 5, ErrNoPlayer = 179008;
         public const int ErrRequestExpired = 16, ErrProtected = 17, ErrSelf = 18, ErrChallengeSent = 19, ErrChallengeExpired = 20, ErrDistance = 21;
         /// <summary>ERRORNO.Token验证失败: a stale token (the account logged in again elsewhere).</summary>
         public const int ErrToken = 1001;
@@ -33,7 +33,7 @@ namespace GameServer
         /// <summary>checkVersion answers upgrade 1 (forced) while set.</summary>
         public bool ForceUpgrade;
         public bool ContestStarted { get; private set; }
-        /// <summary>Reward id (sts_config_reward; 501 = 兑换码礼包) for an invitation code that is a player id, and for a won challenge.</summary>
+        /// <summary>Reward id (sts_config_reward; 501 = 兑换码礼包) for a won challenge.</summary>
         public int RewardId = 501;
         /// <summary>How long a plundered player is protected (errno 17); 0 = never.</summary>
         public int ProtectSeconds;
@@ -41,11 +41,10 @@ namespace GameServer
         public int MinChallengeDistance;
         /// <summary>Age after which friend requests (errno 16) and challenges (errno 20) expire.</summary>
         public int ExpireSeconds = 3 * 86400;
-        public readonly List<string> Marquee = new List<string> { "欢迎来到小羊肖恩大跑酷！", "每日签到，好礼不断！", "邀请好友一起跑，赢取挑战大奖！" };
+        public readonly List<string> Marquee = new List<string>();
 
         private readonly Store store = new Store();
         private readonly Dictionary<string, int> codes = new Dictionary<string, int>();
-        private readonly SortedDictionary<int, object> goods = new SortedDictionary<int, object>();
         private readonly SortedDictionary<int, string[]> offers = new SortedDictionary<int, string[]>();
         private HttpListener listener;
 
@@ -102,15 +101,15 @@ namespace GameServer
             }
         }
 
+        /// <summary>Moves the server's clock on: fragments come, mails and protection age.</summary>
+        public void MoveClock(int seconds)
+        {
+            lock (store) store.Ahead += seconds;
+        }
+
         public void AddInvitationCode(string code, int rewardId)
         {
             lock (store) codes[code] = rewardId;
-        }
-
-        /// <summary>Sets a shop price (getShoplist); the list is empty until set.</summary>
-        public void SetGoods(int goodsId, int pumpkin, int tomato, int rmb)
-        {
-            lock (store) goods[goodsId] = new { goods_id = goodsId, goods_num = 1, price = new { pumpkin, tomato, rmb } };
         }
 
         /// <summary>Sends a system mail (category 0 notice, 1 gift; attachment {"reward_id":n} or {"goods":[...]}); returns its id.</summary>
@@ -240,8 +239,8 @@ namespace GameServer
                 case "command": QueueCommand(I(p, "player"), I(p, "command")); break;
                 case "upgrade": ForceUpgrade = I(p, "force") != 0; break;
                 case "resources": OfferResources(I(p, "resversion"), p.GetValues("zip") ?? new string[0]); break;
+                case "clock": MoveClock(I(p, "seconds")); break;
                 case "code": AddInvitationCode(S(p, "code"), I(p, "reward")); break;
-                case "goods": SetGoods(I(p, "id"), I(p, "pumpkin", 0), I(p, "tomato", 0), I(p, "rmb", 0)); break;
                 case "marquee": Marquee.Add(S(p, "text")); break;
                 case "mail": return SendMail(I(p, "player"), I(p, "category"), p["content"] ?? "", p["attachment"] ?? "{}");
                 case "players": return store.Accounts.Select(store.View).ToArray();
@@ -284,6 +283,9 @@ namespace GameServer
                     return store.Mails.Where(m => m.To == me.Id && m.mail_status_first != 2 && m.mail_id > last).ToArray();
                 case "readMail":
                     Store.Mail read = Mine(me, I(p, "mail_id"));
+                    // a gift (5) first reported thanked (function 11) sends its giver a thank-you mail (7)
+                    Store.Account giver = read.mail_category == 5 && read.mail_status_second != 11 && I(p, "function", 0) == 11 ? store.Find(read.mail_from) : null;
+                    if (giver != null) store.Send(me.Id, giver, 7, Store.Who(me), "{}");
                     read.mail_status_first = I(p, "status");
                     read.mail_status_second = I(p, "function", read.mail_status_second);
                     return new { };
@@ -297,20 +299,19 @@ namespace GameServer
                 case "acceptChallenge": return AcceptChallenge(me, I(p, "mail_id"), I(p, "integral"));
                 case "openPlunderRevenge":
                     Store.Account target = Other(me, I(p, "friend_id"));
-                    if (target.ProtectedUntil > Store.Now) throw new Refusal(ErrProtected);
+                    if (target.ProtectedUntil > store.Now) throw new Refusal(ErrProtected);
                     me.PlunderTarget = target.Id;
                     return new object[0];
                 case "getPlunderRevengeResult": return Plunder(me, Other(me, I(p, "friend_id")), I(p, "distance"), I(p, "mode"));
                 case "getAllRanklist": return Ranks(me, r => r.integral, false);
                 case "getWeekRanklist": return Ranks(me, r => r.sigleintefral, false);
                 case "getActRanklist": return Ranks(me, r => r.contestintegral, true);
-                case "getShoplist": return goods.Values.ToArray();
+                // the server sets no prices of its own: the game's tables decide
+                case "getShoplist": return new object[0];
                 case "signin": return Signin(me, I(p, "flag", 1) == 0, false);
                 case "signamended": return Signin(me, false, true);
                 case "invitationcode": return Invitation(me, S(p, "code"));
-                case "fragmentssynthetic":
-                    if (I(p, "fragment_id") <= 0 || I(p, "count") <= 0) throw new Refusal(ErrBadRequest);
-                    return new { };
+                case "fragmentssynthetic": return Synthesise(store.View(me), I(p, "fragment_id"), I(p, "count"));
             }
             throw new Refusal(ErrBadRequest);
         }
@@ -361,7 +362,7 @@ namespace GameServer
 
         private bool Fresh(Store.Mail m)
         {
-            return m.mail_status_first != 2 && Store.Now - m.mail_create_at <= ExpireSeconds;
+            return m.mail_status_first != 2 && store.Now - m.mail_create_at <= ExpireSeconds;
         }
 
         private object Upload(Store.Account me, string data)
@@ -375,6 +376,8 @@ namespace GameServer
             {
                 throw new Refusal(ErrBadRequest);
             }
+            // the fragments are the server's: plunders and synthesis move them, not the device
+            if (r != null) r.fragment = store.View(me).fragment;
             me.Data = r ?? me.Data;
             return store.View(me);
         }
@@ -420,7 +423,7 @@ namespace GameServer
 
         private void CanChallenge(Store.Account me, Store.Account to)
         {
-            if (to.ProtectedUntil > Store.Now) throw new Refusal(ErrProtected);
+            if (to.ProtectedUntil > store.Now) throw new Refusal(ErrProtected);
             if (store.Mails.Any(m => m.mail_category == 2 && m.mail_from == me.Id && m.To == to.Id && Fresh(m))) throw new Refusal(ErrChallengeSent);
             if (me.Data.singleDistance < MinChallengeDistance) throw new Refusal(ErrDistance);
         }
@@ -464,15 +467,24 @@ namespace GameServer
         {
             if (mode == 0 && me.PlunderTarget != target.Id) throw new Refusal(ErrBadRequest);
             me.PlunderTarget = 0;
-            Store.Piece most = target.Data.fragment == null ? null : target.Data.fragment.Where(f => f.num > 0).OrderByDescending(f => f.num).FirstOrDefault();
+            Store.Piece most = store.View(target).fragment.Where(f => f.num > 0).OrderByDescending(f => f.num).FirstOrDefault();
             if (distance <= target.Data.singleDistance || most == null) return new { goods = new object[0] };
             most.num--;
-            Store.Piece mine = (me.Data.fragment ?? new Store.Piece[0]).FirstOrDefault(f => f.id == most.id);
-            if (mine == null) me.Data.fragment = (me.Data.fragment ?? new Store.Piece[0]).Append(mine = new Store.Piece { id = most.id }).ToArray();
-            mine.num++;
-            target.ProtectedUntil = Store.Now + ProtectSeconds;
+            Store.Held(store.View(me), most.id).num++;
+            target.ProtectedUntil = store.Now + ProtectSeconds;
             store.Send(me.Id, target, 3, Store.Who(me), "{}");
             return new { goods = new[] { new { goods_id = most.id, goods_num = 1 } } };
+        }
+
+        /// <summary>Makes count props of a fragment from fragment_num pieces each of the stored record; too few are refused.</summary>
+        private object Synthesise(Store.Record r, int id, int count)
+        {
+            int need = 0;
+            foreach (JsonData f in store.Fragments) if ((int)f["id"] == id) need = (int)f["fragment_num"] * count;
+            Store.Piece held = r.fragment.FirstOrDefault(f => f.id == id);
+            if (need <= 0 || held == null || held.num < need) throw new Refusal(ErrTooFew);
+            held.num -= need;
+            return new { };
         }
 
         /// <summary>The top 20 by score; the contest list shows the contest integral as the integral.</summary>
@@ -511,15 +523,11 @@ namespace GameServer
             return new { awards = new object[0], signin };
         }
 
-        /// <summary>A code from the table, or another player's id (RewardId); each code once per player.</summary>
+        /// <summary>A code from the table; each code once per player.</summary>
         private object Invitation(Store.Account me, string code)
         {
-            int reward, id;
-            if (!codes.TryGetValue(code, out reward))
-            {
-                reward = int.TryParse(code, out id) && id != me.Id && store.Find(id) != null ? RewardId : 0;
-            }
-            if (reward <= 0) throw new Refusal(ErrBadCode);
+            int reward;
+            if (!codes.TryGetValue(code, out reward) || reward <= 0) throw new Refusal(ErrBadCode);
             if (!me.UsedCodes.Add(code)) throw new Refusal(ErrAlready);
             return reward;
         }
