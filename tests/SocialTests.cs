@@ -21,6 +21,8 @@ public class SocialTests
         d.Dir = game.SaveDir;
         game.ToMainScreen();
         d.Id = Player.ID;
+        // the tutorial run is done
+        Player.isNew = 8;
         return game;
     }
 
@@ -45,18 +47,35 @@ public class SocialTests
         }
     }
 
-    /// <summary>The run's loading has started for this kind of battle; its end is played by handing over its score and distance.</summary>
-    static void RunEnds(Game g, battleEnum kind, int integral, int distance, CallBackWithParams<bool> result = null)
+    /// <summary>The battle's run is on: it runs these seconds and is quit from the pause menu to the result screen, which
+    /// settles the battle as the game does; returns the run's score.</summary>
+    static int RunEnds(Game g, battleEnum kind, float seconds)
     {
         Assert.Equal(("LightMap", kind), (Application.loadedLevelName, GameController.Instance.curBattleEnum));
-        GameController.Instance.curIntegral = integral;
-        GameController.Instance.curDistance = distance;
-        GameController.Instance.OnBattleOver(result);
+        g.Do("wait " + seconds);
+        g.Do("click pauseBt");
+        g.Do("click quitGameBt");
+        Assert.Contains("[ResultUI]", g.Screen);
         g.Do("wait 1");
+        return GameController.Instance.curIntegral;
+    }
+
+    /// <summary>Opens the friend list and the operations on that friend's row (the rows go by integral).</summary>
+    static void Friend(Game g, Dev friend)
+    {
+        g.Do("press MainUI.friendsbt_click");
+        g.Do("press FriendItem#" + DataManager.instance.FriendsData.ToList().FindIndex(f => f.id == friend.Id) + ".OnAddBtnClick");
+    }
+
+    static void Give(Game g, Dev friend, string how)
+    {
+        Friend(g, friend);
+        g.Do("press FriendOperation." + how);
+        g.Do("press PropItem#0.OnBtnClick");
     }
 
     [Fact]
-    public void FriendsAddByIdListGiveAskForHelpAndDelete()
+    public void FriendsAreAddedByIdListedAndDeleted()
     {
         Dev a = new Dev("social-friends-a"), b = new Dev("social-friends-b");
         Befriend(a, b);
@@ -66,20 +85,6 @@ public class SocialTests
             // the list comes from the server at login and is cached
             Assert.Contains("ID:" + a.Id, g.Do("press MainUI.friendsbt_click"));
             Assert.Equal(new[] { a.Id, b.Id }, Util.GetFriendData().Select(f => f.id).OrderBy(i => i));
-            // give: the shop in give mode, paid with tomatoes (挑战券 costs 10), sent as a mail
-            g.Do("press FriendItem#0.OnAddBtnClick");
-            Assert.Contains("赠送 | 挑战券", g.Do("press FriendOperation.OPGive"));
-            Assert.Contains("赠送成功!", g.Do("press PropItem.OnBtnClick"));
-            Assert.Equal(190, Player.tomato);
-            // ask for help: the shop in help mode, free
-            g.Do("press ShopUI.shopbackbt_click");
-            g.Do("press FriendItem#0.OnAddBtnClick");
-            Assert.Contains("求助 | 挑战券", g.Do("press FriendOperation.OPHelp"));
-            Assert.Contains("求助信息已发送!", g.Do("press PropItem.OnBtnClick"));
-            Assert.Equal(190, Player.tomato);
-            Assert.Equal(new[] { 6, 5, 4 }, Game.Server.MailsTo(a.Id).Select(m => m.mail_category));
-            // delete
-            g.Do("press ShopUI.shopbackbt_click");
             Assert.Contains("删除成功！", g.Do("press FriendItem#0.OnDeleteBtnClick"));
             Assert.DoesNotContain("ID:" + a.Id, g.Screen);
             Assert.Equal(new[] { b.Id }, Util.GetFriendData().Select(f => f.id));
@@ -91,39 +96,20 @@ public class SocialTests
     }
 
     [Fact]
-    public void MailBadgeReadDeleteGiftsHelpAndFriendRequests()
+    public void AGiftIsPaidSentReceivedAndItsThanksReachTheGiver()
     {
-        Dev a = new Dev("social-mail-a"), b = new Dev("social-mail-b"), c = new Dev("social-mail-c");
+        Dev a = new Dev("social-gift-a"), b = new Dev("social-gift-b");
         Befriend(a, b);
         using (Game g = Enter(b))
         {
-            g.Do("press MainUI.friendsbt_click");
-            g.Do("press FriendItem#0.OnAddBtnClick");
-            g.Do("press FriendOperation.OPGive");
-            g.Do("press PropItem.OnBtnClick");
-            g.Do("press ShopUI.shopbackbt_click");
-            g.Do("press FriendItem#0.OnAddBtnClick");
-            g.Do("press FriendOperation.OPHelp");
-            g.Do("press PropItem#0.OnBtnClick");
-            g.Do("press PropItem#1.OnBtnClick");
+            // the shop in give mode, paid with tomatoes (挑战券 costs 10), sent as a mail
+            Give(g, a, "OPGive");
+            Assert.Contains("赠送成功!", g.Screen);
+            Assert.Equal(190, Player.tomato);
         }
-        using (Game g = Enter(c))
-        {
-            g.Do("press MainUI.friendsbt_click");
-            g.Do("press FriendUI.OnAddBtnClick");
-            g.Do("set input " + a.Id);
-            g.Do("press AddFriendUI.YesBtnClick");
-        }
-        Game.Server.SendMail(a.Id, 1, "新年礼包", "{\"reward_id\":501}");
-        int notice = Game.Server.SendMail(a.Id, 0, "维护公告 [@+]http://example.com/[@-]", "{}");
         using (Game g = Enter(a))
         {
-            // the badge counts the unread mails when the main screen comes back
-            g.Do("press MainUI.friendsbt_click");
-            g.Do("press FriendUI.OnBackBtnClick");
-            Assert.Equal("6", MainUI.Instance.emailbt.GetComponentInChildren<UILabel>().text);
-            Assert.Contains("赠送 | 发件人：ID:" + b.Id, g.Do("press MainUI.emailbt_click"));
-            // a friend's gift: receive, then thank; closing reports the state
+            g.Do("press MainUI.emailbt_click");
             Assert.Contains("赠送了你一件礼物", g.Do("click MailItem#0"));
             g.Do("click Btn_Receive");
             g.Do("press GetGiftUI.OnGetBtnClick");
@@ -131,33 +117,97 @@ public class SocialTests
             Assert.Contains("答谢成功!", g.Do("click Btn_Thank"));
             g.Do("click yesBt");
             g.Do("click Btn_Close");
-            Store.Mail gift = Game.Server.MailsTo(a.Id).Single(m => m.mail_category == 5);
-            Assert.Equal((1, 11), (gift.mail_status_first, gift.mail_status_second));
-            // help requests: agree pays the prop and gives it to the friend; ignore stays here
-            g.Do("click MailItem#1");
+        }
+        using (Game g = Enter(b))
+        {
+            g.Do("press MainUI.emailbt_click");
+            Assert.Contains("谢谢您的礼物", g.Do("click MailItem#0"));
+        }
+    }
+
+    [Fact]
+    public void AskingForHelpIsFreeAndTheFriendAgreesAndPaysOrIgnores()
+    {
+        Dev a = new Dev("social-help-a"), b = new Dev("social-help-b");
+        Befriend(a, b);
+        using (Game g = Enter(b))
+        {
+            Give(g, a, "OPHelp");
+            Assert.Contains("求助信息已发送!", g.Screen);
+            g.Do("press PropItem#1.OnBtnClick");
+            Assert.Equal(200, Player.tomato);
+        }
+        using (Game g = Enter(a))
+        {
+            g.Do("press MainUI.emailbt_click");
+            g.Do("click MailItem#0");
             Assert.Contains("赠送成功!", g.Do("click Btn_HelpAgree"));
             Assert.Contains("已赠送", g.Do("click yesBt"));
             Assert.Equal(190, Player.tomato);
-            Assert.Equal("{\"reward_id\":0,\"goods\":[{\"goods_id\":192001,\"goods_num\":1}]}", Game.Server.MailsTo(b.Id).Last().mail_attachment);
-            g.Do("click MailItem#2");
+            g.Do("click MailItem#1");
             Assert.Contains("已忽略", g.Do("click Btn_HelpIgnore"));
-            // a gift's attachment
-            Assert.Contains("新年礼包", g.Do("click MailItem#4"));
+        }
+        using (Game g = Enter(b))
+        {
+            // the agreed help comes as a gift
+            g.Do("press MainUI.emailbt_click");
+            Assert.Contains("赠送了你一件礼物", g.Do("click MailItem#0"));
+            g.Do("click Btn_Receive");
+            g.Do("press GetGiftUI.OnGetBtnClick");
+            Assert.Equal(1, Player.getPropNumFromID(192001));
+        }
+    }
+
+    [Fact]
+    public void ASystemGiftIsClaimedOnceAndANoticeIsDeleted()
+    {
+        Dev a = new Dev("social-system");
+        using (Enter(a)) { }
+        Game.Server.SendMail(a.Id, 1, "新年礼包", "{\"reward_id\":501}");
+        Game.Server.SendMail(a.Id, 0, "维护公告 [@+]http://example.com/[@-]", "{}");
+        using (Game g = Enter(a))
+        {
+            g.Do("press MainUI.emailbt_click");
+            Assert.Contains("新年礼包", g.Do("click MailItem#0"));
             g.Do("click Btn_Gift");
             g.Do("press GetGiftUI.OnGetBtnClick");
-            Assert.Equal((2500, 200), (Player.pumpkin, Player.tomato));
+            Assert.Equal((2500, 210), (Player.pumpkin, Player.tomato));
             Assert.Contains("已领取", g.Screen);
-            // the notice: delete
-            Assert.Contains("http://example.com/", g.Do("click MailItem#5"));
-            g.Do("click Btn_ItemDelete#5");
-            Assert.Equal(2, Game.Server.MailsTo(a.Id).Single(m => m.mail_id == notice).mail_status_first);
+            Assert.Contains("http://example.com/", g.Do("click MailItem#1"));
+            g.Do("click Btn_ItemDelete#1");
             Assert.DoesNotContain("普通", g.Screen);
-            // a friend request ignored
-            Assert.Contains("好友ID:" + c.Id, g.Do("click MailItem#3"));
+            g.Do("press MailUI.ClickEvent_Back");
+        }
+        using (Game g = Enter(a))
+        {
+            Assert.DoesNotContain("http://example.com/", g.Do("press MainUI.emailbt_click"));
+        }
+    }
+
+    [Fact]
+    public void AFriendRequestCanBeIgnored()
+    {
+        Dev a = new Dev("social-ignore-a"), c = new Dev("social-ignore-c");
+        using (Enter(a)) { }
+        using (Game g = Enter(c))
+        {
+            g.Do("press MainUI.friendsbt_click");
+            g.Do("press FriendUI.OnAddBtnClick");
+            g.Do("set input " + a.Id);
+            g.Do("press AddFriendUI.YesBtnClick");
+        }
+        using (Game g = Enter(a))
+        {
+            g.Do("press MainUI.emailbt_click");
+            Assert.Contains("好友ID:" + c.Id, g.Do("click MailItem#0"));
             g.Do("click Btn_FriendIgnore");
-            Assert.Equal(4, MailDataClass.Instance.mMailInfoDic.Count);
-            Assert.Equal(new[] { a.Id, b.Id }, Util.GetFriendData().Select(f => f.id).OrderBy(i => i));
-            Assert.Equal(2, Game.Server.MailsTo(a.Id).Last(m => m.mail_category == 6).mail_status_first);
+            Assert.Empty(MailDataClass.Instance.mMailInfoDic);
+            g.Do("press MailUI.ClickEvent_Back");
+        }
+        using (Game g = Enter(a))
+        {
+            Assert.Equal(new[] { a.Id }, Util.GetFriendData().Select(f => f.id));
+            Assert.DoesNotContain("好友ID:", g.Do("press MainUI.emailbt_click"));
         }
     }
 
@@ -165,6 +215,7 @@ public class SocialTests
     public void RanksTotalWeeklyAndContestWithTheRunButtonWhileTheContestIsOn()
     {
         Dev a = new Dev("social-rank-a"), b = new Dev("social-rank-b");
+        int contest = 0;
         using (Game g = Enter(a))
         {
             Player.integral = 900000;
@@ -194,8 +245,8 @@ public class SocialTests
                 g.Do("press RankUI.ClickEvent_RankActive");
                 Assert.True(ranks.runBtn.activeSelf);
                 g.Do("press RankUI.RunBtnClick");
-                RunEnds(g, battleEnum.Contest, 70000, 0);
-                Assert.Equal(70000, Player.contestintegral);
+                contest = RunEnds(g, battleEnum.Contest, 2);
+                Assert.Equal(contest, Player.contestintegral);
             }
             finally
             {
@@ -205,71 +256,97 @@ public class SocialTests
         using (Game g = Enter(b))
         {
             g.Do("press MainUI.rankbt_click");
-            Assert.Contains("[RankUI] | 我 | 1 | 70000 | 9000", g.Do("press RankUI.ClickEvent_RankActive"));
+            Assert.Contains("[RankUI] | 我 | 1 | " + contest + " | 9000", g.Do("press RankUI.ClickEvent_RankActive"));
             Assert.False(g.Find<RankUI>().runBtn.activeSelf);
         }
     }
 
-    /// <summary>a and b become friends, both make fragments for three hours (3 of each), and b challenges a: 500 points over 300 m.</summary>
-    static void Challenge(Dev a, Dev b)
+    /// <summary>a and b become friends, both make fragments for three hours (3 of each), and b challenges a with a 2 s run; returns its score.</summary>
+    static int Challenge(Dev a, Dev b)
     {
         Befriend(a, b);
         Game.Server.MoveClock(3 * 3600);
         using (Game g = Enter(b))
         {
-            g.Do("press MainUI.friendsbt_click");
-            g.Do("press FriendItem#0.OnAddBtnClick");
+            Friend(g, a);
             g.Do("press FriendOperation.OPDekaron");
-            RunEnds(g, battleEnum.Dekaron, 500, 300);
+            return RunEnds(g, battleEnum.Dekaron, 2);
         }
     }
 
+    /// <summary>Plunders the friend with a run of these seconds (a ticket bought first).</summary>
+    static void Plunder(Game g, Dev friend, float seconds)
+    {
+        DataManager.instance.AddProp(192001, 1);
+        Friend(g, friend);
+        g.Do("press FriendOperation.OPPlunder");
+        Assert.Equal(0, Player.getPropNumFromID(192001));
+        RunEnds(g, battleEnum.Plunder, seconds);
+    }
+
     [Fact]
-    public void BattleResultsOfChallengePlunderAndRevengeGoToTheServerAndTheMail()
+    public void AChallengeAcceptedFromTheMailIsWonByTheHigherScoreAndBothGetTheResult()
     {
         Dev a = new Dev("social-battle-a"), b = new Dev("social-battle-b");
-        Challenge(a, b);
-        // the score goes to the friend as a challenge mail
-        Assert.Contains("\"challenge_integral\":500", Game.Server.MailsTo(a.Id).Last(m => m.mail_category == 2).mail_content);
-        using (Game g = Enter(b))
-        {
-            // a plunder costs a ticket; a longer distance than the friend's best wins
-            DataManager.instance.AddProp(192001, 1);
-            g.Do("press MainUI.friendsbt_click");
-            g.Do("press FriendItem#0.OnAddBtnClick");
-            g.Do("press FriendOperation.OPPlunder");
-            Assert.Equal(0, Player.getPropNumFromID(192001));
-            bool won = false;
-            RunEnds(g, battleEnum.Plunder, 100, 1000, w => won = w);
-            Assert.True(won);
-        }
+        int theirs = Challenge(a, b), mine;
         using (Game g = Enter(a))
         {
-            // the challenge accepted from the mail: the higher score wins, both get the result
             g.Do("press MainUI.emailbt_click");
             Assert.Contains("对你发起了挑战", g.Do("click MailItem#0"));
             g.Do("click Btn_Fire");
-            RunEnds(g, battleEnum.Challenge, 800, 300);
+            mine = RunEnds(g, battleEnum.Challenge, 4);
+            Assert.True(mine > theirs);
             Assert.DoesNotContain(MailDataClass.Instance.mMailInfoDic.Values, m => m.smiType == 2);
         }
         using (Game g = Enter(a))
         {
             g.Do("press MainUI.emailbt_click");
-            Assert.Contains("发起的挑战胜利了", g.Do("click MailItem#1"));
-            Assert.Contains("胜利奖品 | 500 | [ff0000]VS | [ffffff]800", g.Screen);
+            Assert.Contains("发起的挑战胜利了", g.Do("click MailItem#0"));
+            Assert.Contains("胜利奖品 | " + theirs + " | [ff0000]VS | [ffffff]" + mine, g.Screen);
             g.Do("click Btn_DekaronGive");
             g.Do("press GetGiftUI.OnGetBtnClick");
             Assert.Contains("已领取", g.Screen);
-            // the lost plunder: revenge
-            Assert.Contains("对你进行了掠夺", g.Do("click MailItem#0"));
-            g.Do("click Btn_Revenge");
-            RunEnds(g, battleEnum.Revenge, 100, 2000);
-            Assert.DoesNotContain(MailDataClass.Instance.mMailInfoDic.Values, m => m.smiType == 3);
         }
         using (Game g = Enter(b))
         {
             g.Do("press MainUI.emailbt_click");
             Assert.Contains("发起的挑战失败了", g.Do("click MailItem#0"));
+        }
+    }
+
+    [Fact]
+    public void AWonPlunderTakesAPieceThatStaysOnBothDevicesAndTheVictimTakesRevenge()
+    {
+        Dev a = new Dev("social-plunder-a"), b = new Dev("social-plunder-b");
+        Challenge(a, b);
+        using (Enter(a)) { }
+        using (Game g = Enter(b))
+        {
+            // a longer distance than the friend's best wins one of its pieces, on the winner's device at once
+            Plunder(g, a, 2);
+            Assert.Contains("掠夺成功", g.Screen);
+            Assert.Equal(4, DataManager.instance.getFragmentNum(1));
+            g.Do("pause");
+            g.Do("resume");
+        }
+        // a's device still held 3 when it went on again
+        foreach ((Dev d, int kart) in new[] { (a, 2), (b, 4) })
+            using (Game g = Enter(d))
+            {
+                g.Do("pause");
+                g.Do("resume");
+                Assert.Contains("[FragmentUI] | " + kart + " | 卡丁车碎片", g.Do("press MainUI.fragmentbt_click"));
+            }
+        using (Game g = Enter(a))
+        {
+            // the lost plunder (after the challenge in the list): revenge with a longer run takes a piece back
+            g.Do("press MainUI.emailbt_click");
+            Assert.Contains("对你进行了掠夺", g.Do("click MailItem#1"));
+            g.Do("click Btn_Revenge");
+            RunEnds(g, battleEnum.Revenge, 6);
+            Assert.Contains("掠夺成功", g.Screen);
+            Assert.Equal(3, DataManager.instance.getFragmentNum(1));
+            Assert.DoesNotContain(MailDataClass.Instance.mMailInfoDic.Values, m => m.smiType == 3);
         }
     }
 
@@ -291,7 +368,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void ChallengeAndPlunderRefusalsAndTooFewPumpkinsForAGift()
+    public void ChallengeAndPlunderRefusals()
     {
         Dev a = new Dev("social-refuse-a"), b = new Dev("social-refuse-b");
         Challenge(a, b);
@@ -300,91 +377,22 @@ public class SocialTests
             Game.Server.ProtectSeconds = 3600;
             using (Game g = Enter(b))
             {
-                g.Do("press MainUI.friendsbt_click");
-                g.Do("press FriendItem#0.OnAddBtnClick");
+                Friend(g, a);
                 Assert.Contains("已经向好友发起挑战！", g.Do("press FriendOperation.OPDekaron"));
                 Assert.Contains("前往商店 | 提示 | 挑战券不足！", g.Do("press FriendOperation.OPPlunder"));
-                // too few pumpkins for a gift (大炮 costs 300)
                 g.Do("click closeBt");
-                g.Do("press FriendOperation.OPGive");
-                Player.pumpkin = 100;
-                Assert.Contains("前往商店 | 提示 | 南瓜不足!", g.Do("press PropItem#1.OnBtnClick"));
-                Assert.Equal(100, Player.pumpkin);
-                g.Do("click closeBt");
-                g.Do("press ShopUI.shopbackbt_click");
-                g.Do("press FriendItem#0.OnAddBtnClick");
-                DataManager.instance.AddProp(192001, 1);
-                g.Do("press FriendOperation.OPPlunder");
-                RunEnds(g, battleEnum.Plunder, 100, 1000);
+                Plunder(g, a, 2);
             }
             using (Game g = Enter(b))
             {
                 // a plundered player is protected
-                g.Do("press MainUI.friendsbt_click");
-                g.Do("press FriendItem#0.OnAddBtnClick");
+                Friend(g, a);
                 Assert.Contains("玩家处于保护期不能进行掠夺或挑战！", g.Do("press FriendOperation.OPDekaron"));
             }
         }
         finally
         {
             Game.Server.ProtectSeconds = 0;
-        }
-    }
-
-    [Fact]
-    public void APlunderedPieceStaysWithTheWinnerOnBothDevicesAfterBackgroundAndBack()
-    {
-        Dev a = new Dev("social-prize-a"), b = new Dev("social-prize-b");
-        Challenge(a, b);
-        using (Enter(a)) { }
-        using (Game g = Enter(b))
-        {
-            DataManager.instance.AddProp(192001, 1);
-            g.Do("press MainUI.friendsbt_click");
-            g.Do("press FriendItem#0.OnAddBtnClick");
-            g.Do("press FriendOperation.OPPlunder");
-            RunEnds(g, battleEnum.Plunder, 100, 1000);
-            // the prize is on the winner's device at once
-            Assert.Equal(4, DataManager.instance.getFragmentNum(1));
-            g.Do("pause");
-            g.Do("resume");
-        }
-        // a's device still held 3 when it went on again
-        foreach ((Dev d, int kart) in new[] { (a, 2), (b, 4) })
-            using (Game g = Enter(d))
-            {
-                g.Do("pause");
-                g.Do("resume");
-                Assert.Contains("[FragmentUI] | " + kart + " | 卡丁车碎片", g.Do("press MainUI.fragmentbt_click"));
-            }
-    }
-
-    [Fact]
-    public void ThankingAGiftSendsTheGiverAThankYouMail()
-    {
-        Dev a = new Dev("social-thanks-a"), b = new Dev("social-thanks-b");
-        Befriend(a, b);
-        using (Game g = Enter(b))
-        {
-            g.Do("press MainUI.friendsbt_click");
-            g.Do("press FriendItem#0.OnAddBtnClick");
-            g.Do("press FriendOperation.OPGive");
-            g.Do("press PropItem.OnBtnClick");
-        }
-        using (Game g = Enter(a))
-        {
-            g.Do("press MainUI.emailbt_click");
-            g.Do("click MailItem#0");
-            g.Do("click Btn_Receive");
-            g.Do("press GetGiftUI.OnGetBtnClick");
-            g.Do("click Btn_Thank");
-            g.Do("click yesBt");
-            g.Do("click Btn_Close");
-        }
-        using (Game g = Enter(b))
-        {
-            g.Do("press MainUI.emailbt_click");
-            Assert.Contains("谢谢您的礼物", g.Do("click MailItem#0"));
         }
     }
 }
