@@ -410,6 +410,25 @@ public class RunTests
     }
 
     [Fact]
+    public void TheLvButtonsOpenDressUpOverTheReliveScreenAndAfterTheRunInTheMainScene()
+    {
+        using (Game game = Run("run-dress", () => Player.hp = 10))
+        {
+            Until(game, () => X > 1000);
+            game.Do("swipe left");
+            Until(game, () => Data.isEnergyZero());
+            game.Do("wait 3");
+            Assert.Contains("[DressUI]", game.Do("click Lv"));
+            Assert.Contains("[ReliveUI]", game.Do("press DressUI.OnBackBtnClick"));
+            Assert.DoesNotContain("[DressUI]", game.Screen);
+            game.Do("click quit");
+            Assert.Contains("[DressUI]", game.Do("click LvBt"));
+            Assert.Equal("Main", Application.loadedLevelName);
+            Assert.Contains("[MainUI]", game.Do("press DressUI.OnBackBtnClick"));
+        }
+    }
+
+    [Fact]
     public void TheResultCountsUpWithBonusesAndIsKeptThenShareGivesAGiftAndBackGoesToTheMainScreen()
     {
         using (Game game = Run("run-result", () =>
