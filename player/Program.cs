@@ -10,6 +10,7 @@ namespace Start
         public static int Main(string[] args)
         {
             Console.OutputEncoding = System.Text.Encoding.UTF8;
+            Shell.Loads = Console.WriteLine;
             Console.WriteLine(Shell.Boot());
             Errors();
             string line;

@@ -14,10 +14,13 @@ namespace Start
     /// </summary>
     public static class Shell
     {
+        /// <summary>Where each new line of the loading screen goes, which covers the others while up (the player prints it).</summary>
+        public static Action<string> Loads;
+
         public static string Boot(string saveDir = null)
         {
             Start(saveDir);
-            Engine.RunUntilIdle();
+            Settle();
             return Screens();
         }
 
@@ -56,8 +59,8 @@ namespace Start
                     case "set": Set(arg); break;
                     case "swipe": Swipe(arg); break;
                     case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
-                    case "pause": Engine.Pause(true); break;
-                    case "resume": Engine.Pause(false); break;
+                    case "pause": Engine.Pause(true); return Settle() + Reminders();
+                    case "resume": Engine.Pause(false); return Settle() + Reminders();
                     case "wait":
                         Engine.RunFor(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
                         if (Running()) return Screens();
@@ -69,10 +72,23 @@ namespace Start
             {
                 return e.Message;
             }
+            return Settle();
+        }
+
+        /// <summary>Frames until the game is idle (at most 30 s), each new line of the loading screen to Loads; the screens.</summary>
+        static string Settle()
+        {
+            HashSet<string> shown = new HashSet<string>();
             // A live run is never idle (its coroutines step each frame): there a command runs a short slice.
             for (int n = 0; n < 1500 && !Running(); n++)
-                if (Engine.RunUntilIdle(0.02f))
+            {
+                bool idle = Engine.RunUntilIdle(0.02f);
+                if (Loads != null && Loading())
+                    foreach (string line in Screens().Split(Environment.NewLine).Where(l => l.StartsWith("[LoadingUI]") && shown.Add(l)))
+                        Loads(line);
+                if (idle)
                     break;
+            }
             // a run that is told to go on (after the pause count-down) goes on in the next frame
             if (Application.loadedLevelName == GameController.LIGHTMAP_SCENCE && !Running())
                 Engine.Step();
@@ -81,35 +97,39 @@ namespace Start
             return Screens();
         }
 
+        /// <summary>The reminders that the phone holds, as it would show them.</summary>
+        static string Reminders()
+        {
+            List<AndroidNotification> held = ((com.unity3d.player.Activity)com.unity3d.player.UnityPlayer.currentActivity).Notifications;
+            return Environment.NewLine + (held.Count == 0 ? "(phone) no reminders" : string.Join(Environment.NewLine,
+                held.Select(n => "(phone) " + n.title + " | " + n.content + " | in " + n.seconds + " s")));
+        }
+
         static bool Running()
         {
             return Application.loadedLevelName == GameController.LIGHTMAP_SCENCE && GameDataManager.instance != null
                 && !GameDataManager.instance.isGamePaused() && !Loading();
         }
 
-        /// <summary>Calls a public handler on the active component of that class, as an editor-wired button does.</summary>
+        /// <summary>
+        /// Calls a public handler (no parameter, or one GameObject named by arg) on the active component of that class
+        /// on a screen under UIController, as an editor-wired button does; nothing else.
+        /// </summary>
         static void Press(string arg)
         {
             string[] parts = arg.Split(' ', 2);
             string[] cm = parts[0].Split('.');
             int nth = Nth(ref cm[0]);
-            MonoBehaviour target = Active<MonoBehaviour>().Where(b => b.GetType().Name == cm[0] && b.enabled).Skip(nth).FirstOrDefault();
+            MonoBehaviour target = ScreenHolders().SelectMany(Under<MonoBehaviour>).Where(b => b.GetType().Name == cm[0] && b.enabled).Skip(nth).FirstOrDefault();
             if (target == null)
-                throw new InvalidOperationException("no active " + cm[0]);
-            MethodInfo m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .First(x => x.Name == cm[1] && x.GetParameters().Length <= (parts.Length > 1 ? 1 : 0) + x.GetParameters().Count(p => p.IsOptional));
-            ParameterInfo[] ps = m.GetParameters();
-            object[] values = new object[ps.Length];
-            for (int i = 0; i < ps.Length; i++)
-            {
-                if (i == 0 && parts.Length > 1)
-                    values[i] = Convert(parts[1], ps[i].ParameterType, target);
-                else
-                    values[i] = ps[i].HasDefaultValue ? ps[i].DefaultValue : null;
-            }
+                throw new InvalidOperationException("no active " + cm[0] + " on a screen");
+            Type[] takes = parts.Length > 1 ? new[] { typeof(GameObject) } : Type.EmptyTypes;
+            MethodInfo m = target.GetType().GetMethod(cm[1], BindingFlags.Public | BindingFlags.Instance, takes);
+            if (m == null)
+                throw new InvalidOperationException("no button handler " + parts[0]);
             try
             {
-                m.Invoke(target, values);
+                m.Invoke(target, parts.Length > 1 ? new object[] { Named(parts[1], target) } : null);
             }
             catch (TargetInvocationException e)
             {
@@ -129,16 +149,10 @@ namespace Start
             return n;
         }
 
-        static object Convert(string value, Type type, Component owner)
+        static GameObject Named(string value, Component owner)
         {
-            if (type == typeof(GameObject))
-            {
-                Transform found = Under<Transform>(owner.transform).FirstOrDefault(t => t.name == value);
-                return found != null ? found.gameObject : new GameObject(value);
-            }
-            if (type.IsEnum)
-                return Enum.Parse(type, value);
-            return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+            Transform found = Under<Transform>(owner.transform).FirstOrDefault(t => t.name == value);
+            return found != null ? found.gameObject : new GameObject(value);
         }
 
         /// <summary>Sends OnClick to the active object of that name, as a tap does.</summary>

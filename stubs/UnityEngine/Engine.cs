@@ -47,7 +47,7 @@ namespace UnityEngine
             set { persistentPath = value; PlayerPrefs.Load(); }
         }
 
-        // SystemInfo.deviceUniqueIdentifier when set (two devices in one test); else derived from the machine name
+        // SystemInfo.deviceUniqueIdentifier when set (two devices in one test); else derived from the machine and save folder
         public static string DeviceId { get; set; }
 
         public static bool QuitRequested { get; set; }
