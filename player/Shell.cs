@@ -123,6 +123,12 @@ namespace Start
             MonoBehaviour target = ScreenHolders().SelectMany(Under<MonoBehaviour>).Where(b => b.GetType().Name == cm[0] && b.enabled).Skip(nth).FirstOrDefault();
             if (target == null)
                 throw new InvalidOperationException("no active " + cm[0] + " on a screen");
+            // with each of its tappable buttons hidden or switched off (greyed), it takes no taps
+            Collider[] boxes = target.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                .Where(f => f.FieldType == typeof(UIButton)).Select(f => (UIButton)f.GetValue(target))
+                .Select(b => b != null ? b.GetComponent<Collider>() : null).Where(c => c != null).ToArray();
+            if (boxes.Length > 0 && !boxes.Any(c => c.enabled && c.gameObject.activeInHierarchy))
+                throw new InvalidOperationException(parts[0] + " takes no taps now");
             Type[] takes = parts.Length > 1 ? new[] { typeof(GameObject) } : Type.EmptyTypes;
             MethodInfo m = target.GetType().GetMethod(cm[1], BindingFlags.Public | BindingFlags.Instance, takes);
             if (m == null)
