@@ -229,7 +229,23 @@ namespace Start
             if (UIController.Instance != null && UIController.Instance.hudText != null)
                 foreach (string text in UIController.Instance.hudText.texts)
                     sb.Append("(tip) ").AppendLine(text);
+            Component pointed = Fingered();
+            if (pointed != null && pointed.gameObject.activeInHierarchy)
+            {
+                int n = Active<Transform>().Where(t => t.name == pointed.name).ToList().IndexOf(pointed.transform);
+                sb.Append("(finger) ").Append(pointed.name).AppendLine(n > 0 ? "#" + n : "");
+            }
             return sb.ToString().TrimEnd();
+        }
+
+        /// <summary>What the guide's finger points at while it is up (FingerController.ShowFinger keeps it in its step's delegate).</summary>
+        static Component Fingered()
+        {
+            FingerController guide = FingerController.instance;
+            if (guide == null || !guide.finger.activeSelf)
+                return null;
+            EventDelegate step = (EventDelegate)typeof(FingerController).GetField("eventDelegate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(guide);
+            return step != null ? step.parameters[0].value as Component : null;
         }
 
         /// <summary>Not faded out, nor resting at the off-screen start of a position tween (slid out).</summary>

@@ -82,6 +82,7 @@ public class DressUI: MonoBehaviour
     void OnEnable()
     {
         InitPlayer();
+        upBtn.GetComponent<UIButton>().IniGuidState();
         IniGrid();
         if (Player.decoration == 0 && Player.equipment == 0)
         {
