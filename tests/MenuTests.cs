@@ -357,4 +357,20 @@ public class MenuTests
             Assert.Equal("[MainTop] | 25 | 3100 | 205", Line(game, "MainTop"));
         }
     }
+
+    [Fact]
+    public void ANewPlayerIsShownTheGuideOnDressUpFriendsAndRunProps()
+    {
+        using (Game game = OnMain("menus-guides"))
+        {
+            Assert.Contains("(finger) upBtn", game.Do("press MainUI.mybt_click"));
+            game.Do("click upBtn");
+            Assert.Equal(1, Player.New_dressUI);
+            game.Do("press DressUI.OnBackBtnClick");
+            Assert.Contains("(finger) addBtn", game.Do("press MainUI.friendsbt_click"));
+            game.Do("press FriendUI.OnBackBtnClick");
+            game.Do("press MainUI.main_inGamebt_click");
+            Assert.Contains("(finger) Button#2", game.Do("press CheckpointUI.checkpoint_inGamebt_click"));
+        }
+    }
 }

@@ -212,4 +212,36 @@ public class ShopTests
             Assert.Contains("[GameUI]", game.Screen);
         }
     }
+
+    [Fact]
+    public void TheDailyFreeGiftIsTakenOnceADay()
+    {
+        using (Game game = OnMainScreen("shop-free"))
+        {
+            game.Do("press MainUI.shopbt_click");
+            Assert.Contains("领取 | 每日活力 | 每日免费领取5点活力 | 免费", game.Screen);
+            game.Do("press PropItem#7.OnBtnClick");
+            Assert.Equal((30, 200), (Player.energy, Player.tomato));
+            Assert.Contains("takes no taps now", game.Do("press PropItem#7.OnBtnClick"));
+            Assert.Equal(30, Player.energy);
+        }
+    }
+
+    [Fact]
+    public void APaidVipIsClaimedOnceADay()
+    {
+        using (Game game = OnMainScreen("shop-vip"))
+        {
+            game.Do("press MainUI.shopbt_click");
+            game.Do("press ShopUI.OnPreciousTogClick");
+            Assert.Contains("购买 | VIP | 每天可领10番茄，共300番茄 | RMB:30", game.Screen);
+            Game.Phone.Paid = true;
+            Assert.Contains("领取 | VIP", game.Do("press PropItem#2.OnBtnClick"));
+            Assert.Equal((1, 200), (Player.getPropNumFromID(153001), Player.tomato));
+            game.Do("press PropItem#2.OnBtnClick");
+            game.Do("press GetGiftUI.OnGetBtnClick");
+            Assert.Equal(210, Player.tomato);
+            Assert.Contains("takes no taps now", game.Do("press PropItem#2.OnBtnClick"));
+        }
+    }
 }
