@@ -235,7 +235,21 @@ namespace Start
                 int n = Active<Transform>().Where(t => t.name == pointed.name).ToList().IndexOf(pointed.transform);
                 sb.Append("(finger) ").Append(pointed.name).AppendLine(n > 0 ? "#" + n : "");
             }
+            if (GameUI.instance != null && GameUI.instance.newGuide.gameObject.activeInHierarchy)
+                sb.Append("(arrow) ").AppendLine(Arrow(GameUI.instance.newGuide.localEulerAngles.z));
             return sb.ToString().TrimEnd();
+        }
+
+        /// <summary>The swipe the run tutorial's arrow shows, from the turn GameUI.showNewGuide gave it (90: left, -90: right, 0: up, 180: down).</summary>
+        static string Arrow(float z)
+        {
+            switch (((int)Math.Round(z / 90f) % 4 + 4) % 4)
+            {
+                case 1: return "left";
+                case 3: return "right";
+                case 2: return "down";
+                default: return "up";
+            }
         }
 
         /// <summary>What the guide's finger points at while it is up (FingerController.ShowFinger keeps it in its step's delegate).</summary>
