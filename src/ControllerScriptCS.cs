@@ -611,7 +611,7 @@ public class ControllerScriptCS : MonoBehaviour {
 		}
 		
 		if(Application.isEditor)
-			value = ((Input.mousePosition.x - Screen.height/2f) / ((Screen.height)/2f)) * 4.5f;
+			value = ((Input.mousePosition.x - Screen.width/2f) / ((Screen.height)/2f)) * 4.5f;
 		else
 			value = rotSign * Input.acceleration.x* 4.5f;
 		

@@ -55,7 +55,7 @@ public class DynamicObjCollider : MonoBehaviour
             {
                 // Walk speed 240 and time 4 give 20 − 150 = −130, so the floor of 10 applies.
                 speed = gameDataManager.fCurrentWalkSpeed/12 - radius/time;
-                if (speed<0)
+                if (speed<10)
                 {
                     speed = 10;
                 }

@@ -59,8 +59,8 @@ public class LucydrawItem :MonoBehaviour
 			}else{
                 Item_Prop[] list = rd.Fix.prop;
                 if (list == null) {
-                    // A slot with no prop data stops filling all later slots.
-                    return;
+                    // A slot with no prop data keeps its placeholder; the later slots are filled.
+                    continue;
                 }
                 foreach (Item_Prop pro in list) {
                     if (pro.id <= 0) {

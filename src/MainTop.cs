@@ -112,8 +112,8 @@ public class MainTop : MonoBehaviour
             str += ":";
         }
 
-        // Nothing is appended for zero remaining seconds after hours, so 3600 gives "01:".
-        if (t > 0) {
+        // Minutes and seconds are always shown, so 3600 gives "01:00:00".
+        if (t >= 0) {
             int m = (int)(t / 60);
             if (m < 10) {
                 str += "0" + m;
@@ -123,7 +123,7 @@ public class MainTop : MonoBehaviour
             }
             str += ":";
             t -= m * 60;
-            if (t > 0) {
+            if (t >= 0) {
                 if (t < 10) {
                     str += "0" + t;
                 } else {

@@ -148,7 +148,7 @@ public class PowerupCollider : MonoBehaviour
     private System.Collections.IEnumerator TurnBig(Transform obj)
     {
         bool isOver = false;
-        newV = obj.localScale;
+        Vector3 newV = obj.localScale;
         while (!isOver)
         {
             // Growth is 2 units per second on each axis, so a scale of 1 reaches the cap of 2 in

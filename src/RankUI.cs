@@ -45,12 +45,12 @@ public class RankUI : MonoBehaviour
 		this.Btn_RankActive.value = false;
 		this.Btn_RankTotal.value = true;
 
+		// The own row uses Player.rank until synced data brings currentRank.
+		ResetMine(Player.rank);
+
 		//vi 第一次变更显示内容
 		//#. 已经选中的状态无法响应事件
 		this.OnSyncData(this.mCurrentRankType);
-		
-		// The own row uses Player.rank until synced data brings currentRank.
-		ResetMine(Player.rank);
 	}
 
 	private void ResetMine(int rank)
