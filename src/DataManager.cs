@@ -435,7 +435,8 @@ public class DataManager : MonoBehaviour
 		}
 		set
 		{
-			bool flag = (this.showTips <= 0) ? false : true;
+			// Read through the getter, so a value not yet loaded is compared as stored.
+			bool flag = this.ShowTips;
 			if (flag != value)
 			{
 				this.showTips = ((!value) ? 0 : 1);
@@ -1111,7 +1112,8 @@ public class DataManager : MonoBehaviour
 			// getPropbyID returns null on a miss and its result is dereferenced here, so every id
 			// in Player.props must exist in propData.
 			Prop propbyID = getPropbyID(player_prop3.id);
-			if (propbyID.Type.character.equip != 0)
+			// Only the id just added gets a new hold; the other held props keep their end times.
+			if (id == player_prop3.id && propbyID.Type.character.equip != 0)
 			{
 				long num2 = 0L;
 				bool flag2 = false;
@@ -1148,7 +1150,7 @@ public class DataManager : MonoBehaviour
 			// A positive vip day count overwrites any endtime set above with now plus that many
 			// days, and also pins num to 1.
 			int day = propbyID.Propertyvalue.vip.Day;
-			if (day > 0)
+			if (id == player_prop3.id && day > 0)
 			{
 				long ticks2 = DateTime.Now.AddDays(day).Ticks;
 				ticks2 /= 10000000;
@@ -2021,9 +2023,10 @@ public class DataManager : MonoBehaviour
 		if (succ)
 		{
 			rqback_maillist_result[] result = rqback.result;
+			// No new mail: the store is still saved and the caller called back.
 			if (result == null)
 			{
-				return;
+				result = new rqback_maillist_result[0];
 			}
 			rqback_maillist_result[] array = result;
 			foreach (rqback_maillist_result rqback_maillist_result in array)

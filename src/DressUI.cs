@@ -283,7 +283,8 @@ public class DressUI: MonoBehaviour
             propDesclabel.text = item.Data.desc;
             int gold, pumpkin, tomato;
             DataManager.instance.getPropPrice(item.Data, out gold, out pumpkin, out tomato);
-            // Buy is shown only when getPropPrice reports a pumpkin price above zero.
+            // getPropPrice gives pumpkin, tomato, rmb in that order, so pumpkin here holds the tomato
+            // price: Buy is shown only for a tomato-priced prop, the one that OnBuyBtnClick pays.
             buyBtn.SetActive(pumpkin > 0);
             buyBtnLabel.text = item.PropT==1&&item.IsHave?"[ff0000]已持有[-]":"购买";
             if (item.PropT != 1)

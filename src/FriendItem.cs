@@ -214,8 +214,8 @@ public class FriendItem : MonoBehaviour
 
         gameObject.SetActive(false);
         
-        // Repositions the grid so the hidden row leaves no gap.
-        GetComponentInParent<UIGrid>().Reposition();
+        // Repositions the grid (the row's parent) so the hidden row leaves no gap.
+        transform.parent.GetComponent<UIGrid>().Reposition();
 		UIController.Instance.ShowAlertUI("UI/Alert_yesUI", "提示", "删除成功！", null);
 		
     }

@@ -47,6 +47,7 @@ public class GameController : MonoBehaviour
 
     private Queue<rqback_checkVersion_resource> versionQueue;
     private Queue<string> loadQue;
+    private rqback_checkVersion_resource curVersion;
     private WWW www;
     private int curErro = 0;
     private int resouceNum = 0;
@@ -204,7 +205,20 @@ public class GameController : MonoBehaviour
     {
         if (loadQue == null || loadQue.Count == 0)
         {
-            rqback_checkVersion_resource res = NextVersion();
+            // A version is recorded once all its files are in; a failed one is offered again at the next start.
+            if (curVersion != null)
+            {
+                int resversion = curVersion.resversion;
+                if (Application.platform == RuntimePlatform.Android)
+                {
+                    PrefabManager.Android_resversion = resversion;
+                }
+                else
+                {
+                    PrefabManager.IOS_resversion = resversion;
+                }
+            }
+            rqback_checkVersion_resource res = curVersion = NextVersion();
             if (res != null)
             {
                 if (loadQue == null)
@@ -215,15 +229,6 @@ public class GameController : MonoBehaviour
                 for (int j = 0; j < resouceNum; j++)
                 {
                     loadQue.Enqueue(res.resdata[j]);
-                }
-                int resversion = res.resversion;
-                if (Application.platform == RuntimePlatform.Android)
-                {
-                    PrefabManager.Android_resversion = resversion;
-                }
-                else
-                {
-                    PrefabManager.IOS_resversion = resversion;
                 }
             }
         }
@@ -266,7 +271,9 @@ public class GameController : MonoBehaviour
         yield return www;
         if (www.error != null)
         {
+            // The update stops here and the game goes on with the resources it has.
             Debuger.LogError(www.error);
+            DownLoadResourceFinish();
             yield break;
         }
         if (www.isDone)
@@ -280,6 +287,12 @@ public class GameController : MonoBehaviour
             if (Util.UnZipFile(Util.getfilePath() + "/" + filename, Util.getfilePath() + "/", out error))
             {
                 File.Delete(Util.getfilePath() + "/" + filename);
+            }
+            else
+            {
+                Debuger.LogError(error);
+                DownLoadResourceFinish();
+                yield break;
             }
             DownLoadResource();
         }
@@ -934,7 +947,7 @@ public class GameController : MonoBehaviour
             StoreProp sp = DataManager.instance.getStoreProp(id);
             if (sp != null)
             {
-                Player.tomato += sp.tomato;
+                Player.tomato += sp.tomato * num;
                 if (p.item_icon.Contains("mianfei"))
                 {
                     DataManager.instance.AddFreeProp(p.item_id);
@@ -947,22 +960,22 @@ public class GameController : MonoBehaviour
         immediateAttribute ia = p.Propertyvalue.instant_attribute;
         if (ia.pumpkin > 0)
         {
-            Player.pumpkin += ia.pumpkin;
+            Player.pumpkin += ia.pumpkin * num;
             isProp = false;
         }
         if (ia.tomato > 0)
         {
-            Player.tomato += ia.tomato;
+            Player.tomato += ia.tomato * num;
             isProp = false;
         }
         if (ia.manua > 0)
         {
-            Player.energy += ia.manua;
+            Player.energy += ia.manua * num;
             isProp = false;
         }
         if (isProp)
         {
-            DataManager.instance.AddProp(p.item_id, 1);
+            DataManager.instance.AddProp(p.item_id, num);
         }
         if (p.item_icon.Contains("mianfei"))
         {

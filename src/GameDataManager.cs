@@ -283,6 +283,7 @@ public class GameDataManager : MonoBehaviour
 
 			// protectState stays set until BianshenEnd, which then opens a fresh shield.
 			protectState = true;
+			propState[powerUps] = true;
 			StartCoroutine(BianshenEnd(prop.Propertyvalue.duration));
 		}else if (powerUps.Equals(PowerUps.Magnetism))
 		{	
@@ -293,13 +294,12 @@ public class GameDataManager : MonoBehaviour
             {
                 return;
             }
+			if(hControllerScriptCS.aLayer.Equals(AnimLayer.Feichuan)){
+				return;
+			}
 			// The pending end is cancelled so a renewed magnet runs its full duration.
 			if(magnetism.activeSelf){
 				CancelInvoke("EndMagnetism");
-			}
-
-			if(hControllerScriptCS.aLayer.Equals(AnimLayer.Feichuan)){
-				return;
 			}
 			propState[PowerUps.Magnetism] = true;
 			powerupsCollider.SetActive(true);
@@ -330,6 +330,8 @@ public class GameDataManager : MonoBehaviour
 
 			powerupsCollider.SetActive(true);
 			propState[powerUps] = true;
+			// The pending end is cancelled so a renewed double score runs its full duration.
+			CancelInvoke("EndDoubleScore");
 			Invoke("EndDoubleScore", prop.Propertyvalue.duration);
 		}else if (powerUps.Equals(PowerUps.SpeedUp))
 		{	
@@ -341,15 +343,16 @@ public class GameDataManager : MonoBehaviour
                 return;
             }
 
+			// recoverySpeed must run before the speed is saved; otherwise currentWalkSpeed would
+			// store a boosted speed instead of the normal one. It runs before the shield below
+			// takes over, so the shield an ended speed-up opens cannot clear it mid-boost.
+			recoverySpeed();
 			if(protectState){
 				play_fx("fx_baohuzhao",false);
 				StopCoroutine("deleteBaohuzhao");
 				playerTwinkle();
 			}
 			protectState = true;
-			// recoverySpeed must run before the speed is saved; otherwise currentWalkSpeed would
-			// store a boosted speed instead of the normal one.
-			recoverySpeed();
 
 			// 道具提示
 			gameUI.ShowPrompt(prop.item_icon, prop.name);
@@ -713,6 +716,14 @@ public class GameDataManager : MonoBehaviour
 		iDeathStatus = 0;
 		// Health refills to Player.hp, without the bonus added in Start.
 		CurrentEnergy = Player.hp;
+		// A speed effect whose end death cancelled gives back the speed it saved.
+		if (!currentWalkSpeed.Equals(0))
+		{
+			fCurrentWalkSpeed = currentWalkSpeed;
+			currentWalkSpeed = 0f;
+			play_fx("fx_jiasuhuoyan", false);
+			hCameraControllerCS.ResetAllCameraControl();
+		}
 		hCameraControllerCS.launchGame();
 		playerFrontCollider.enabled = true;
 		bGameOver = false;

@@ -382,8 +382,8 @@ public class MailUI : MonoBehaviour
         
         //显示附件信息
         Fixed attachments = curMail.Data.attachments;
-        // The next free attachment slot. Pumpkin, tomato and the props each take one slot in that
-        // order, so FileItemList needs at least three entries.
+        // The next free attachment slot. Pumpkin, tomato and each prop take one slot in that
+        // order.
         int itemIndex = 0;
         if(attachments != null)
         {
@@ -409,8 +409,8 @@ public class MailUI : MonoBehaviour
 	         
 	        if(itemNumber > 0)
 	        {
-	            // Every prop with an id above 0 is written into the same slot, so only the last
-	            // one stays visible. Props with id 0 or below are skipped.
+	            // Each prop with an id above 0 takes the next slot. Props with id 0 or below are
+	            // skipped.
 	            for(int i = 0; i < attachments.prop.Length; i ++)
 	            {
 	               int id =  attachments.prop[i].id;
@@ -420,9 +420,8 @@ public class MailUI : MonoBehaviour
                    UISprite itemSprite = FileItemList[itemIndex].transform.FindChild("Sprite_FileItemIcon").GetComponent<UISprite>();
                    itemSprite.spriteName = DataManager.instance.getPropbyID(id).item_icon;
                    itemSprite.gameObject.SetActive(true);
+	               itemIndex ++;
 	            }
-	            // The index advances once for the whole prop array, not once per prop.
-	            itemIndex ++;
 	        }
 	    }          
 	        // The attachment panel is shown only when at least one slot was filled. Nulls, zero

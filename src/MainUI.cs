@@ -191,8 +191,8 @@ public class MainUI : MonoBehaviour
             CheckPlayer();
             CheckRank();
             CheckFriends();
-            // Sign-in is asynchronous, so its badge joins the queue only when the reply arrives,
-            // possibly after showE has already drained it.
+            // Sign-in is asynchronous, so its badge joins the queue only when the reply arrives;
+            // a reply after showE has drained the queue shows it itself.
             CheckSgin();
             // First check waits 2 seconds so badges appear after the menu settles; later checks
             // show at once.
@@ -307,7 +307,7 @@ public class MainUI : MonoBehaviour
         if (Player.level < lastLevel.level)
         {
             Level thislvl = DataManager.instance.getLevelbylevel(Player.level);
-            showDebug = Player.pumpkin >= thislvl.upgrade_cost || Player.tomato >= thislvl.super_upgrade_cost;
+            showDebug = Player.pumpkin >= thislvl.upgrade_cost || (thislvl.super_upgrade_cost > 0 && Player.tomato >= thislvl.super_upgrade_cost);
             if (showDebug)
             {
                 // Enough tomatoes for a super upgrade counts every remaining level as available.
@@ -318,12 +318,14 @@ public class MainUI : MonoBehaviour
                 }
                 else if (thislvl.upgrade_cost > 0)
                 {
-                    // count can upgrade num
+                    // count can upgrade num, each paid from what the ones before leave
+                    int pumpkin = Player.pumpkin;
                     do
                     {
-                        if (Player.pumpkin >= thislvl.upgrade_cost)
+                        if (pumpkin >= thislvl.upgrade_cost)
                         {
                             canUpgradeMaxCount += 1;
+                            pumpkin -= thislvl.upgrade_cost;
                         }
                         thislvl = DataManager.instance.getLevelbylevel(thislvl.level + 1);
                     } while (thislvl.level < lastLevel.level);
@@ -407,6 +409,10 @@ public class MainUI : MonoBehaviour
             else
             {
                 notices.Enqueue(new Exdata(signbt.gameObject));
+                if (isChecked && !IsInvoking("showE"))
+                {
+                    showE();
+                }
             }
         }
         else

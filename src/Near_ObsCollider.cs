@@ -137,7 +137,7 @@ public class Near_ObsCollider : MonoBehaviour
     IEnumerator Daoxia(Transform target)
     {
         bool isOver = false;
-        newV = target.localEulerAngles;
+        Vector3 newV = target.localEulerAngles;
         while (!isOver)
         {
             // Tips at 180 degrees per second, so going from 0 to the -90 clamp takes about 0.5 s.
@@ -158,7 +158,7 @@ public class Near_ObsCollider : MonoBehaviour
     IEnumerator fallDown(Transform target,Vector3 fallPoint,float speed)
     {
         bool isOver = false;
-        newV = target.position;
+        Vector3 newV = target.position;
         while (!isOver)
         {
             newV.y -= speed * Time.deltaTime;

@@ -144,9 +144,9 @@ public struct Player
     public static int userPropFromID(int vID)
     {
         int num = 0;
-        // If every item has expired, props is null and reading Length here throws.
-        int count = Player.props.Length;
         player_prop[] temp = Player.props;
+        // If every item has expired, props is null and there is nothing to take.
+        int count = temp != null ? temp.Length : 0;
         for (int i = 0; i < count; i++)
         {
             if (temp[i].id == vID)
@@ -257,8 +257,6 @@ public struct Player
             // the clock.
             if (DateTime.TryParse(energyRefreshTime, out time))
             {
-                // At full stamina the refresh time is not moved forward, so minutes after the last
-                // refill count as soon as stamina drops below 25.
                 if (value < 25)
                 {
                     TimeSpan span = DateTime.Now - time;
@@ -274,6 +272,12 @@ public struct Player
                         // writes preferences.
                         Player.energy = value;
                     }
+                }
+                else
+                {
+                    // At full stamina the refresh time keeps up with now, so idle minutes at 25
+                    // are not credited once stamina drops.
+                    energyRefreshTime = DateTime.Now.ToString();
                 }
             }
             else
@@ -349,13 +353,13 @@ public struct Player
         {
             // The 0 to 2 range is enforced by the setter's clamp.
             int value = PlayerPrefs.GetInt("freeRewardTimes", 2);
-            // Refilled to 2 only when read during local hour 0, and only in memory; if the game is
-            // not opened during that hour, no refill happens that day.
-            if (value < 1)
+            // Refilled to 2, and saved, at the first read of each day.
+            string today = System.DateTime.Now.ToShortDateString();
+            if (PlayerPrefs.GetString("freeRewardDay") != today)
             {
-                int hours = System.DateTime.Now.Hour;
-                if (hours == 0)
-                    value = 2;
+                PlayerPrefs.SetString("freeRewardDay", today);
+                value = 2;
+                Player.freeRewardTimes = value;
             }
             return value;
         }

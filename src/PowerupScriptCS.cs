@@ -47,7 +47,7 @@ public class PowerupScriptCS : MonoBehaviour
             defaultMusicTime = gameDataManager.StartingWalkSpeed / gameDataManager.fCurrentWalkSpeed * defaultMusicTime;
             ray = new RaycastHit();
             // With no hit below, no fall is started and the pickup stays where it is.
-            if (Physics.Raycast(powerTrans.position, Vector3.down, out ray, mask))
+            if (Physics.Raycast(powerTrans.position, Vector3.down, out ray, Mathf.Infinity, mask))
             {
                 // A drop of 5 over 2.5 seconds gives 2 units per second.
                 speed = ray.distance / defaultMusicTime;

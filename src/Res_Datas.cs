@@ -751,7 +751,7 @@ public class rqback_acceptChallenge
     /// <summary>
     /// 数据
     /// </summary>
-    public rqback_challenge_result result;
+    public rqback_acceptChallenge_result result;
 }
 
 /// <summary>

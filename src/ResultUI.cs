@@ -77,6 +77,11 @@ public class ResultUI : MonoBehaviour
     /// </summary>
     private void OnBattleOver(bool win)
     {
+        // This can run before Start has cached the label, so the lookup is done here as well.
+        if (startGameBtLabel == null)
+        {
+            startGameBtLabel = startGameBt.GetComponentInChildren<UILabel>();
+        }
         if (!GameController.Instance.curBattleEnum.Equals(battleEnum.Normal))
         {
             if (win)
@@ -91,11 +96,6 @@ public class ResultUI : MonoBehaviour
         else
         {
             winLabel.gameObject.SetActive(false);
-            // This can run before Start has cached the label, so the lookup is done here as well.
-            if (startGameBtLabel == null)
-            {
-                startGameBtLabel = startGameBt.GetComponentInChildren<UILabel>();
-            }
             startGameBtLabel.text = "开始游戏";
             startGameBt.gameObject.SetActive(true);
         }

@@ -136,8 +136,8 @@ public class ShopUI : MonoBehaviour
     /// <param name="list"></param>
     private void FilterData(List<Prop> list)
     {
-        // A null player array is replaced by a single null entry. When a level-1 item is reached,
-        // reading prop.id on that entry throws.
+        // A null player array is replaced by a single null entry, which owns nothing: against it
+        // only the level check below applies.
         player_prop[] propArr = Player.props;
         if (propArr == null)
         {
@@ -152,23 +152,18 @@ public class ShopUI : MonoBehaviour
             {
                 foreach (player_prop prop in propArr)
                 {
-                    if (prop.id != list[i].item_id && prop.id.ToString().Substring(0, 3) == list[i].item_id.ToString().Substring(0, 3))
+                    if (prop != null && prop.id != list[i].item_id && prop.id.ToString().Substring(0, 3) == list[i].item_id.ToString().Substring(0, 3))
                     {
+                        // The item is gone: the owned props left are not compared with the one before it.
                         list.RemoveAt(i);
                         i--;
-                        if (i < 0)
-                        {
-                            break;
-                        }
+                        break;
                     }
                     else if (list[i].level > 1)
                     {
                         list.RemoveAt(i);
                         i--;
-                        if (i < 0)
-                        {
-                            break;
-                        }
+                        break;
                     }
                 }
             }
@@ -186,9 +181,10 @@ public class ShopUI : MonoBehaviour
                 }
                 list.RemoveAt(i);
                 i--;
+                // Removing the first item goes on with the next one too.
                 if (i < 0)
                 {
-                    break;
+                    continue;
                 }
             }
         }

@@ -193,6 +193,31 @@ public class AccountTests
     }
 
     [Fact]
+    public void AFailedDownloadOrUnzipGoesOnWithTheResourcesItHasAndIsOfferedAgain()
+    {
+        string dir = Directory.CreateTempSubdirectory("res-").FullName;
+        File.WriteAllText(Path.Combine(dir, "broken.zip"), "not a zip");
+        Server server = new Server(0);
+        server.OfferResources(2, Path.Combine(dir, "missing.zip"));
+        server.Start();
+        try
+        {
+            string save = Directory.CreateTempSubdirectory("game-").FullName;
+            Assert.Contains("[LoginUI]", StartWatching(server, save).Last());
+            Assert.Equal(1, PrefabManager.Android_resversion);
+            server.OfferResources(2, Path.Combine(dir, "broken.zip"));
+            List<string> seen = StartWatching(server, save);
+            Assert.Contains(seen, s => s.Contains("正在更新资源...(0/1)"));
+            Assert.Contains("[LoginUI]", seen.Last());
+            Assert.Equal(1, PrefabManager.Android_resversion);
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    [Fact]
     public void TheHeartbeatFetchesNewMail()
     {
         using (Game game = new Game("account-beat-mail").ToMainScreen())

@@ -113,6 +113,8 @@ public class MenuTests
             game.Do("wait 6");
             Player.level = 2;
             Player.fragment = new[] { new player_fragment { id = 1, num = 10 } };
+            // no sign-in reply kept: the re-check's comes after its other badges are shown
+            DataManager.instance.rqbackSignin = null;
             game.Do("press MainUI.setbt_click");
             game.Do("press SettingUI.OnBtnClick returnBtn");
             Assert.Equal("1", Mark("emailbt"));
@@ -159,8 +161,6 @@ public class MenuTests
     {
         using (Game game = new Game("menus-draw"))
         {
-            // free turns are given back whenever read in hour 0 (Player.freeRewardTimes): then every spin is free
-            bool refill = DateTime.Now.Hour == 0;
             game.Do("press LoginUI.OnTouristBtClick");
             Assert.EndsWith("| 免费", Line(game, "LucydrawUI"));
             List<Reward> wheel = DataManager.instance.getRandomRewardbyType(1);
@@ -173,12 +173,12 @@ public class MenuTests
                 string shown = Line(game, "GetGiftUI");
                 game.Do("press GetGiftUI.OnGetBtnClick");
                 int[] gained = Totals(ids).Zip(before, (a, b) => a - b).ToArray();
-                if (spin == 2 && !refill)
+                if (spin == 2)
                     gained[0] += 500;
                 Reward prize = wheel.Single(r => gained.SequenceEqual(Totals(r.Fix, ids)));
                 Assert.True(prize.probability > 0);
                 Assert.Contains("| X" + gained.Max(), shown);
-                Assert.EndsWith(spin == 0 || refill ? "| 免费" : "| 500", Line(game, "LucydrawUI"));
+                Assert.EndsWith(spin == 0 ? "| 免费" : "| 500", Line(game, "LucydrawUI"));
                 game.Do("wait 5");
                 Assert.True(MainTop.Instance.enabled);
             }
@@ -186,7 +186,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void APaidLuckyDrawSpinWithTooFewPumpkinsIsRefused()
+    public void APaidLuckyDrawSpinWithTooFewPumpkinsIsRefusedTillANewDayGivesTheFreeTurnsBack()
     {
         using (Game game = OnMain("menus-draw-short"))
         {
@@ -194,15 +194,16 @@ public class MenuTests
             Player.pumpkin = 499;
             game.Do("press MainUI.gotTurntable");
             game.Do("press LucydrawItem.OngoBtnClick");
-            if (DateTime.Now.Hour == 0)
-            {
-                // the free turns come back in hour 0
-                Assert.Contains("[GetGiftUI]", game.Screen);
-                return;
-            }
             Assert.Contains("[Alert_yesUI] | 前往商店 | 提示 | 南瓜不足!", game.Screen);
             Assert.DoesNotContain("[GetGiftUI]", game.Screen);
             Assert.Equal(499, Player.pumpkin);
+            game.Do("click closeBt");
+
+            // the last free turns were taken yesterday
+            PlayerPrefs.SetString("freeRewardDay", DateTime.Now.AddDays(-1).ToShortDateString());
+            game.Do("press LucydrawItem.OngoBtnClick");
+            Assert.Contains("[GetGiftUI]", game.Screen);
+            Assert.Equal(1, Player.freeRewardTimes);
         }
     }
 

@@ -189,7 +189,7 @@ public class RunTests
     [Fact]
     public void PickUpsAddPumpkinsAndScoreAndEachPowerUpRunsItsTime()
     {
-        using (Game game = Run("run-pickups"))
+        using (Game game = Run("run-pickups", () => DataManager.instance.AddProp(183001, 1)))
         {
             Until(game, () => X > 1160);
             Assert.Equal(16, Data.CurrentLevelPumpkin);
@@ -221,6 +221,10 @@ public class RunTests
             Until(game, () => Runner.aLayer == AnimLayer.Dayang);
             float transformed = Time.time;
             Assert.False(Data.player.activeSelf);
+            // the other power-ups wait out the transform: a magnet prop is refused and kept
+            game.Do("click item(Clone)");
+            Assert.False(Data.getPropState(PowerUps.Magnetism));
+            Assert.Equal(1, Player.getPropNumFromID(183001));
             float[] ends = Ends(game, () => Data.getPropState(PowerUps.DoubleScore), () => Runner.aLayer == AnimLayer.Dayang);
             Assert.Equal(10, ends[0] - doubled, 0);
             Assert.Equal(8, ends[1] - transformed, 0);
@@ -271,24 +275,34 @@ public class RunTests
     {
         using (Game game = Run("run-props", () =>
         {
-            foreach (int id in new[] { 183001, 185001, 186001, 101001 })
+            foreach (int id in new[] { 183001, 185001, 185001, 186001, 186001, 101001 })
                 DataManager.instance.AddProp(id, 1);
             Player.equipment = 101001;
         }))
         {
-            Assert.Contains("[GameUI] | X1 | X1 | X1 | ", game.Screen);
+            Assert.Contains("[GameUI] | X1 | X2 | X2 | ", game.Screen);
             game.Do("click item(Clone)");
             Assert.True(Data.getPropState(PowerUps.Magnetism));
             game.Do("click item(Clone)#1");
             Assert.True(Data.getPropState(PowerUps.DoubleScore));
-            float used = Time.time;
             game.Do("click item(Clone)#2");
             Assert.True(Data.getPropState(PowerUps.SpeedUp));
             Assert.Equal(300, Data.fCurrentWalkSpeed);
+            // used again a second later, each runs its full time from then, the speed-up shielded throughout
+            game.Do("wait 1");
+            float doubled = Time.time;
+            game.Do("click item(Clone)#1");
+            float used = Time.time;
+            game.Do("click item(Clone)#2");
             Assert.Contains("[GameUI] | X0 | X0 | X0 | ", game.Screen);
             Assert.Equal(0, Player.getPropNumFromID(186001));
-            Until(game, () => !Data.getPropState(PowerUps.SpeedUp));
-            Assert.Equal(5, Time.time - used, 0);
+            game.Do("wait 4");
+            // past the box in the centre lane at 2300, unhurt
+            Assert.True(X > 2300 && Data.getPropState(PowerUps.SpeedUp) && Data.getProtectState);
+            Assert.Equal(50, Data.getCurrentEnergy());
+            float[] ends = Ends(game, () => Data.getPropState(PowerUps.SpeedUp), () => Data.getPropState(PowerUps.DoubleScore));
+            Assert.Equal(5, ends[0] - used, 0);
+            Assert.Equal(10, ends[1] - doubled, 0);
             Assert.Equal(140, Data.fCurrentWalkSpeed);
             game.Do("click item(Clone)#2");
             Assert.False(Data.getPropState(PowerUps.SpeedUp));

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -139,6 +140,15 @@ public class ShopTests
             Assert.InRange(seconds, 58, 59);
             game.Do("wait 3");
             Assert.Equal(seconds - 3, int.Parse(Regex.Match(game.Screen, left).Groups[1].Value));
+            // another outfit bought leaves the kart the time it has left (here set to a day)
+            player_prop[] held = Player.props;
+            held.Single(p => p.id == 101001).endtime = (DateTime.Now.AddDays(1).Ticks / 10000000).ToString();
+            Player.props = held;
+            Player.tomato += 150;
+            game.Do("press DressItem#1.ItemOnClick");
+            game.Do("press DressUI.OnBuyBtnClick");
+            Assert.Equal(102001, Player.equipment);
+            Assert.Contains("倒计时:23小时59分", game.Do("press DressItem#0.ItemOnClick"));
 
             // a decoration is put on the hero
             game.Do("press DressItem#4.ItemOnClick");

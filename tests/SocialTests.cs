@@ -136,6 +136,8 @@ public class SocialTests
             Assert.Contains("求助信息已发送!", g.Screen);
             g.Do("press PropItem#1.OnBtnClick");
             Assert.Equal(200, Player.tomato);
+            // none of the treasures can be given
+            Assert.DoesNotContain("一车南瓜", g.Do("press ShopUI.OnPreciousTogClick"));
         }
         using (Game g = Enter(a))
         {
@@ -163,15 +165,17 @@ public class SocialTests
     {
         Dev a = new Dev("social-system");
         using (Enter(a)) { }
-        Game.Server.SendMail(a.Id, 1, "新年礼包", "{\"reward_id\":501}");
+        Game.Server.SendMail(a.Id, 1, "新年礼包", "{\"reward_id\":502}");
         Game.Server.SendMail(a.Id, 0, "维护公告 [@+]http://example.com/[@-]", "{}");
         using (Game g = Enter(a))
         {
             g.Do("press MainUI.emailbt_click");
-            Assert.Contains("新年礼包", g.Do("click MailItem#0"));
+            // pumpkins, tomatoes and each prop in a slot of their own
+            Assert.Contains("| 新年礼包 | 100 | 5 | 2 | 1 |", g.Do("click MailItem#0"));
             g.Do("click Btn_Gift");
             g.Do("press GetGiftUI.OnGetBtnClick");
-            Assert.Equal((2500, 210), (Player.pumpkin, Player.tomato));
+            // 一车南瓜 is 1000 pumpkins at once
+            Assert.Equal((3100, 205, 2), (Player.pumpkin, Player.tomato, Player.getPropNumFromID(192001)));
             Assert.Contains("已领取", g.Screen);
             Assert.Contains("http://example.com/", g.Do("click MailItem#1"));
             g.Do("click Btn_ItemDelete#1");

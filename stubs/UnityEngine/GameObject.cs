@@ -105,8 +105,10 @@ namespace UnityEngine
             return list.ToArray();
         }
 
+        // as the engine does, an inactive object finds nothing, not even in an active parent
         public T GetComponentInParent<T>() where T : Component
         {
+            if (!activeInHierarchy) return null;
             for (Transform t = transform; t != null; t = t.parent) { T c = t.go.GetComponent<T>(); if (c != null) return c; }
             return null;
         }
