@@ -154,8 +154,8 @@ public class CommonResource {
       {
           // Whole seconds between UTC now and a base of 1970-01-01 08:00, so the result runs 28800
           // below Unix time. For example, at 09:00 UTC on that day it gives 3600. Dividing by
-          // 10000000 ticks per second truncates the fraction.
-          return (DateTime.Now.ToUniversalTime().Ticks - compterTime.Ticks) / 10000000;
+          // the ticks per second truncates the fraction.
+          return (DateTime.Now.ToUniversalTime().Ticks - compterTime.Ticks) / TimeSpan.TicksPerSecond;
       }
     }
     /// <summary>
@@ -167,7 +167,7 @@ public class CommonResource {
         // Inverse of TimeUnix, but it returns DateTime ticks rather than seconds. For example,
         // 3600 gives the ticks of 1970-01-01 09:00, and getServerTime(TimeUnix) equals UTC now cut
         // to the second.
-        return time * 10000000 + compterTime.Ticks;
+        return time * TimeSpan.TicksPerSecond + compterTime.Ticks;
     }
 
 

@@ -386,14 +386,14 @@ public class DataManager : MonoBehaviour
 		{
 			// Clamped to 0 to 1 and written only on change. The live background source follows at
 			// once.
-			float num = Mathf.Clamp(value, 0f, 1f);
-			if (num != this.bgmVolume)
+			float volume = Mathf.Clamp(value, 0f, 1f);
+			if (volume != this.bgmVolume)
 			{
-				this.bgmVolume = num;
+				this.bgmVolume = volume;
 				PlayerPrefs.SetFloat("playerprefs_bgmvolume", this.bgmVolume);
 				if (this.BgmAudio != null)
 				{
-					this.BgmAudio.volume = num;
+					this.BgmAudio.volume = volume;
 				}
 			}
 		}
@@ -411,11 +411,11 @@ public class DataManager : MonoBehaviour
 		}
 		set
 		{
-			float num = Mathf.Clamp(value, 0f, 1f);
+			float volume = Mathf.Clamp(value, 0f, 1f);
 			// Unlike BgmVolume, running effect sources keep their volume until their next Play.
-			if (num != this.soundVolume)
+			if (volume != this.soundVolume)
 			{
-				this.soundVolume = num;
+				this.soundVolume = volume;
 				PlayerPrefs.SetFloat("playerprefs_soundvolume", this.soundVolume);
 			}
 		}
@@ -436,8 +436,7 @@ public class DataManager : MonoBehaviour
 		set
 		{
 			// Read through the getter, so a value not yet loaded is compared as stored.
-			bool flag = this.ShowTips;
-			if (flag != value)
+			if (this.ShowTips != value)
 			{
 				this.showTips = ((!value) ? 0 : 1);
 				PlayerPrefs.SetInt("playerprefs_showtips", this.showTips);
@@ -604,12 +603,11 @@ public class DataManager : MonoBehaviour
 		{
 			AssetBundle bundle = www.assetBundle;
 			object[] objs = bundle.LoadAll();
-			object[] array = objs;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < objs.Length; i++)
 			{
 				// Every object in the config bundle is cast to TextAsset, so the bundle may hold
 				// text assets only. Names with no case, including sts_config_rank, are skipped.
-				TextAsset asset = (TextAsset)array[i];
+				TextAsset asset = (TextAsset)objs[i];
 				switch (asset.name)
 				{
 				case "sts_config_achievement":
@@ -879,8 +877,7 @@ public class DataManager : MonoBehaviour
 	public string getUIfontKey(string key)
 	{
 		string result = string.Empty;
-		font[] array = this.uiFontTable;
-		foreach (font font in array)
+		foreach (font font in this.uiFontTable)
 		{
 			if (font.key == key)
 			{
@@ -908,10 +905,9 @@ public class DataManager : MonoBehaviour
 	public Level getlastLevel()
 	{
 		Level result = new Level();
-		Level[] array = this.levelData;
 		// Returns the entry with the highest level. If none exceeds the fresh Level's own value,
 		// that fresh Level is returned.
-		foreach (Level level in array)
+		foreach (Level level in this.levelData)
 		{
 			if (level.level > result.level)
 			{
@@ -945,38 +941,36 @@ public class DataManager : MonoBehaviour
 
 	public int getFragmentNum(int id)
 	{
-		int num = 0;
+		int count = 0;
 		player_fragment[] fragment = Player.fragment;
 		if (fragment == null)
 		{
-			return num;
+			return count;
 		}
-		player_fragment[] array = fragment;
 		// Duplicate entries for one id are summed.
-		foreach (player_fragment player_fragment in array)
+		foreach (player_fragment player_fragment in fragment)
 		{
 			if (player_fragment.id == id)
 			{
-				num += player_fragment.num;
+				count += player_fragment.num;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public int getFragmentNum()
 	{
-		int num = 0;
+		int count = 0;
 		player_fragment[] fragment = Player.fragment;
 		if (fragment == null)
 		{
-			return num;
+			return count;
 		}
-		player_fragment[] array = fragment;
-		foreach (player_fragment player_fragment in array)
+		foreach (player_fragment player_fragment in fragment)
 		{
-			num += player_fragment.num;
+			count += player_fragment.num;
 		}
-		return num;
+		return count;
 	}
 
 	public void UseFragment(int id, int num)
@@ -989,8 +983,7 @@ public class DataManager : MonoBehaviour
 		// Entries are changed in place. Any entry at zero or below, not just the used id, is
 		// dropped, and no entries left stores an empty array.
 		List<player_fragment> list = new List<player_fragment>();
-		player_fragment[] array = fragment;
-		foreach (player_fragment player_fragment in array)
+		foreach (player_fragment player_fragment in fragment)
 		{
 			if (player_fragment.id == id)
 			{
@@ -1022,8 +1015,7 @@ public class DataManager : MonoBehaviour
 		if (array != null)
 		{
 			List<player_fragment> list = new List<player_fragment>();
-			player_fragment[] array2 = array;
-			foreach (player_fragment player_fragment in array2)
+			foreach (player_fragment player_fragment in array)
 			{
 				// An existing entry is increased in place and the method returns. Otherwise a new
 				// entry is appended on a copied array.
@@ -1035,10 +1027,10 @@ public class DataManager : MonoBehaviour
 				}
 				list.Add(player_fragment);
 			}
-			player_fragment player_fragment2 = new player_fragment();
-			player_fragment2.id = id;
-			player_fragment2.num = num;
-			list.Add(player_fragment2);
+			player_fragment added = new player_fragment();
+			added.id = id;
+			added.num = num;
+			list.Add(added);
 			array = new player_fragment[list.Count];
 			for (int j = 0; j < list.Count; j++)
 			{
@@ -1049,10 +1041,10 @@ public class DataManager : MonoBehaviour
 		else
 		{
 			array = new player_fragment[1];
-			player_fragment player_fragment3 = new player_fragment();
-			player_fragment3.id = id;
-			player_fragment3.num = num;
-			array.SetValue(player_fragment3, 0);
+			player_fragment added = new player_fragment();
+			added.id = id;
+			added.num = num;
+			array.SetValue(added, 0);
 			Player.fragment = array;
 		}
 	}
@@ -1083,7 +1075,7 @@ public class DataManager : MonoBehaviour
 	{
 		player_prop[] props = Player.props;
 		List<player_prop> list = new List<player_prop>();
-		bool flag = true;
+		bool notHeld = true;
 		if (props != null && props.Length > 0)
 		{
 			for (int i = 0; i < props.Length; i++)
@@ -1092,72 +1084,72 @@ public class DataManager : MonoBehaviour
 				if (player_prop.id == id)
 				{
 					player_prop.num += num;
-					flag = false;
+					notHeld = false;
 				}
 				list.Add(player_prop);
 			}
 		}
-		if (flag)
+		if (notHeld)
 		{
-			player_prop player_prop2 = new player_prop();
-			player_prop2.id = id;
-			player_prop2.num = num;
-			list.Add(player_prop2);
+			player_prop added = new player_prop();
+			added.id = id;
+			added.num = num;
+			list.Add(added);
 		}
 		int count = list.Count;
 		player_prop[] array = new player_prop[count];
 		for (int k = 0; k < list.Count; k++)
 		{
-			player_prop player_prop3 = list[k];
+			player_prop entry = list[k];
 			// getPropbyID returns null on a miss and its result is dereferenced here, so every id
 			// in Player.props must exist in propData.
-			Prop propbyID = getPropbyID(player_prop3.id);
+			Prop propbyID = getPropbyID(entry.id);
 			// Only the id just added gets a new hold; the other held props keep their end times.
-			if (id == player_prop3.id && propbyID.Type.character.equip != 0)
+			if (id == entry.id && propbyID.Type.character.equip != 0)
 			{
-				long num2 = 0L;
-				bool flag2 = false;
+				long end = 0L;
+				bool stillHeld = false;
 				// For the id just added, a still-valid endtime is extended from where it stands.
 				// For example, endtime 1,000 s, now 900 s and hold_time 3,600 give 4,600. A lapsed
 				// or unparsable endtime restarts from now below.
-				if (id == player_prop3.id)
+				if (id == entry.id)
 				{
-					flag2 = long.TryParse(player_prop3.endtime, out num2);
-					if (flag2)
+					stillHeld = long.TryParse(entry.endtime, out end);
+					if (stillHeld)
 					{
 						long ticks = DateTime.Now.Ticks;
-						ticks /= 10000000;
-						if (num2 > ticks)
+						ticks /= TimeSpan.TicksPerSecond;
+						if (end > ticks)
 						{
-							num2 += propbyID.Propertyvalue.hold_time;
+							end += propbyID.Propertyvalue.hold_time;
 						}
 						else
 						{
-							flag2 = false;
+							stillHeld = false;
 						}
 					}
 				}
-				if (!flag2)
+				if (!stillHeld)
 				{
-					num2 = DateTime.Now.AddSeconds(propbyID.Propertyvalue.hold_time).Ticks;
-					num2 /= 10000000;
+					end = DateTime.Now.AddSeconds(propbyID.Propertyvalue.hold_time).Ticks;
+					end /= TimeSpan.TicksPerSecond;
 				}
-				player_prop3.endtime = num2.ToString();
+				entry.endtime = end.ToString();
 				// Time-limited items are tracked by endtime, so their count is pinned to 1 however
 				// many were added.
-				player_prop3.num = 1;
+				entry.num = 1;
 			}
 			// A positive vip day count overwrites any endtime set above with now plus that many
 			// days, and also pins num to 1.
 			int day = propbyID.Propertyvalue.vip.Day;
-			if (id == player_prop3.id && day > 0)
+			if (id == entry.id && day > 0)
 			{
-				long ticks2 = DateTime.Now.AddDays(day).Ticks;
-				ticks2 /= 10000000;
-				player_prop3.endtime = ticks2.ToString();
-				player_prop3.num = 1;
+				long vipEnd = DateTime.Now.AddDays(day).Ticks;
+				vipEnd /= TimeSpan.TicksPerSecond;
+				entry.endtime = vipEnd.ToString();
+				entry.num = 1;
 			}
-			array.SetValue(player_prop3, k);
+			array.SetValue(entry, k);
 		}
 		Player.props = array;
 	}
@@ -1169,8 +1161,7 @@ public class DataManager : MonoBehaviour
 		{
 			return false;
 		}
-		player_prop[] array = props;
-		foreach (player_prop player_prop in array)
+		foreach (player_prop player_prop in props)
 		{
 			// Items are grouped by the first three digits of their id, so any held prop in the
 			// same group counts. For example, holding 1012 makes IsHoldProp(1013) true. Both ids
@@ -1184,18 +1175,18 @@ public class DataManager : MonoBehaviour
 			Prop propbyID = getPropbyID(id);
 			if (propbyID.Type.character.equip != 0)
 			{
-				long num = 0L;
-				bool flag = long.TryParse(player_prop.endtime, out num);
-				if (flag)
+				long end = 0L;
+				bool held = long.TryParse(player_prop.endtime, out end);
+				if (held)
 				{
 					// DateTime ticks are 100 ns units counted from year 1, so dividing by
 					// 10,000,000 gives whole seconds on that same scale, not Unix time. For
 					// example, 635,000,000,000,000,000 ticks becomes 63,500,000,000 s.
 					long ticks = DateTime.Now.Ticks;
-					ticks /= 10000000;
-					flag = (num > ticks);
+					ticks /= TimeSpan.TicksPerSecond;
+					held = (end > ticks);
 				}
-				return flag;
+				return held;
 			}
 			return true;
 		}
@@ -1258,36 +1249,36 @@ public class DataManager : MonoBehaviour
 			{
 				continue;
 			}
-			// The last digit of an id is its upgrade level, and id + 1 is the next level's entry.
+			// The last idText of an id is its upgrade level, and id + 1 is the next level's entry.
 			// For example, 2013 is level 3; if its table level is above 3, it becomes 2014. The
 			// upgrade keeps num, and an equipped or decorated slot follows the new id.
-			string text = id.ToString();
-			text = text.Substring(text.Length - 1, 1);
-			int num = int.Parse(text);
+			string idText = id.ToString();
+			idText = idText.Substring(idText.Length - 1, 1);
+			int level = int.Parse(idText);
 			Prop propbyID = this.getPropbyID(id);
-			if (num < propbyID.level)
+			if (level < propbyID.level)
 			{
 				propbyID = this.getPropbyID(id + 1);
-				player_prop player_prop2 = new player_prop();
-				player_prop2.id = propbyID.item_id;
-				player_prop2.num = player_prop.num;
+				player_prop upgraded = new player_prop();
+				upgraded.id = propbyID.item_id;
+				upgraded.num = player_prop.num;
 				if (propbyID.Type.character.equip != 0)
 				{
 					// An upgraded time-limited item gets a fresh hold_time from now rather than
 					// keeping the old remaining time.
 					long ticks = DateTime.Now.AddSeconds(propbyID.Propertyvalue.hold_time).Ticks;
-					ticks /= 10000000;
-					player_prop2.endtime = ticks.ToString();
+					ticks /= TimeSpan.TicksPerSecond;
+					upgraded.endtime = ticks.ToString();
 					if (Player.equipment == id)
 					{
-						Player.equipment = player_prop2.id;
+						Player.equipment = upgraded.id;
 					}
 				}
 				else if (Player.decoration == id)
 				{
-					Player.decoration = player_prop2.id;
+					Player.decoration = upgraded.id;
 				}
-				props.SetValue(player_prop2, i);
+				props.SetValue(upgraded, i);
 				break;
 			}
 		}
@@ -1310,18 +1301,17 @@ public class DataManager : MonoBehaviour
 
 	public int getRewardAchievement()
 	{
-		int num = 0;
-		int num2 = this.achievementData.Length;
-		for (int i = 0; i < num2; i++)
+		int count = 0;
+		for (int i = 0; i < this.achievementData.Length; i++)
 		{
 			Achievement achievement = this.achievementData[i];
 			// Counts completed achievements whose id is above Player.achievementID.
 			if (Player.achievementID < achievement.achievement_id && achievement.IsCompleted)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public Task getTaskbyID(int id)
@@ -1353,8 +1343,8 @@ public class DataManager : MonoBehaviour
 	public Dictionary<shopType, List<Prop>> getShoplist()
 	{
 		Dictionary<shopType, List<Prop>> dictionary = new Dictionary<shopType, List<Prop>>();
-		List<Prop> list = new List<Prop>();
-		List<Prop> list2 = new List<Prop>();
+		List<Prop> props = new List<Prop>();
+		List<Prop> treasures = new List<Prop>();
 		for (int i = 0; i < this.propData.Length; i++)
 		{
 			// is_del of 1 marks an item that the server shop currently lists, as set by
@@ -1374,42 +1364,42 @@ public class DataManager : MonoBehaviour
 					{
 						continue;
 					}
-					list2.Add(this.propData[i]);
+					treasures.Add(this.propData[i]);
 				}
 				else
 				{
-					list.Add(this.propData[i]);
+					props.Add(this.propData[i]);
 				}
 			}
 		}
-		// This is a selection-style swap sort, ascending by propp rank. The treasure list below is
+		// This is a selection-style swap sort, ascending by propp rank. The treasure props below is
 		// sorted the same way by treasure rank.
-		for (int j = 0; j < list.Count; j++)
+		for (int j = 0; j < props.Count; j++)
 		{
-			for (int k = j + 1; k < list.Count; k++)
+			for (int k = j + 1; k < props.Count; k++)
 			{
-				if (list[j].Type.shop.propp > list[k].Type.shop.propp)
+				if (props[j].Type.shop.propp > props[k].Type.shop.propp)
 				{
-					Prop prop = list[j];
-					list[j] = list[k];
-					list[k] = prop;
+					Prop prop = props[j];
+					props[j] = props[k];
+					props[k] = prop;
 				}
 			}
 		}
-		for (int l = 0; l < list2.Count; l++)
+		for (int l = 0; l < treasures.Count; l++)
 		{
-			for (int m = l + 1; m < list2.Count; m++)
+			for (int m = l + 1; m < treasures.Count; m++)
 			{
-				if (list2[l].Type.shop.treasure > list2[m].Type.shop.treasure)
+				if (treasures[l].Type.shop.treasure > treasures[m].Type.shop.treasure)
 				{
-					Prop prop2 = list2[l];
-					list2[l] = list2[m];
-					list2[m] = prop2;
+					Prop prop = treasures[l];
+					treasures[l] = treasures[m];
+					treasures[m] = prop;
 				}
 			}
 		}
-		dictionary.Add(shopType.treasure, list2);
-		dictionary.Add(shopType.propp, list);
+		dictionary.Add(shopType.treasure, treasures);
+		dictionary.Add(shopType.propp, props);
 		return dictionary;
 	}
 
@@ -1699,8 +1689,7 @@ public class DataManager : MonoBehaviour
 	public string getErrorbyKey(int key)
 	{
 		string result = null;
-		ErrorCode[] array = this.errorsTable;
-		foreach (ErrorCode errorCode in array)
+		foreach (ErrorCode errorCode in this.errorsTable)
 		{
 			if (errorCode.key == key)
 			{
@@ -1741,8 +1730,7 @@ public class DataManager : MonoBehaviour
 	public List<Reward> getRandomRewardbyType(int type)
 	{
 		List<Reward> list = new List<Reward>();
-		Reward[] array = this.rewardData;
-		foreach (Reward reward in array)
+		foreach (Reward reward in this.rewardData)
 		{
 			if (reward.random_type == type)
 			{
@@ -1763,8 +1751,7 @@ public class DataManager : MonoBehaviour
 	public List<CheckPoint> getNomarlCheck()
 	{
 		List<CheckPoint> list = new List<CheckPoint>();
-		CheckPoint[] array = this.checkPointData;
-		foreach (CheckPoint checkPoint in array)
+		foreach (CheckPoint checkPoint in this.checkPointData)
 		{
 			if (checkPoint.join_need == 0)
 			{
@@ -1815,8 +1802,7 @@ public class DataManager : MonoBehaviour
 		{
 			return;
 		}
-		rqback_goodsData_result[] array = this.goodsData;
-		foreach (rqback_goodsData_result rqback_goodsData_result in array)
+		foreach (rqback_goodsData_result rqback_goodsData_result in this.goodsData)
 		{
 			if (rqback_goodsData_result.goods_id == p.item_id)
 			{
@@ -1830,8 +1816,7 @@ public class DataManager : MonoBehaviour
 
 	public StoreProp getStoreProp(int propId)
 	{
-		StoreProp[] array = this.storeProps;
-		foreach (StoreProp storeProp in array)
+		foreach (StoreProp storeProp in this.storeProps)
 		{
 			// Only entries for the current IAP channel are considered, so the same prop_id can
 			// carry a different price per channel.
@@ -1849,8 +1834,7 @@ public class DataManager : MonoBehaviour
 
 	public SigninData getSigninData(int type, int day)
 	{
-		SigninData[] array = this.signinData;
-		foreach (SigninData signinData in array)
+		foreach (SigninData signinData in this.signinData)
 		{
 			if (signinData.type == type && signinData.day == day)
 			{
@@ -2028,8 +2012,7 @@ public class DataManager : MonoBehaviour
 			{
 				result = new rqback_maillist_result[0];
 			}
-			rqback_maillist_result[] array = result;
-			foreach (rqback_maillist_result rqback_maillist_result in array)
+			foreach (rqback_maillist_result rqback_maillist_result in result)
 			{
 				SingleMailInfo singleMailInfo = new SingleMailInfo();
 				singleMailInfo.smiID = rqback_maillist_result.mail_id;
@@ -2056,20 +2039,20 @@ public class DataManager : MonoBehaviour
 					}
 					else
 					{
-						int num = (rqback_maillist_result_attachment.goods == null) ? 0 : rqback_maillist_result_attachment.goods.Length;
-						if (num > 0)
+						int goodsCount = (rqback_maillist_result_attachment.goods == null) ? 0 : rqback_maillist_result_attachment.goods.Length;
+						if (goodsCount > 0)
 						{
-							Item_Prop[] array2 = new Item_Prop[num];
-							for (int j = 0; j < num; j++)
+							Item_Prop[] props = new Item_Prop[goodsCount];
+							for (int j = 0; j < goodsCount; j++)
 							{
 								Item_Prop item_Prop = new Item_Prop();
 								item_Prop.id = rqback_maillist_result_attachment.goods[j].goods_id;
 								item_Prop.num = rqback_maillist_result_attachment.goods[j].goods_num;
-								array2.SetValue(item_Prop, j);
+								props.SetValue(item_Prop, j);
 							}
-							Fixed fixed2 = new Fixed();
-							fixed2.prop = array2;
-							singleMailInfo.attachments = fixed2;
+							Fixed attachment = new Fixed();
+							attachment.prop = props;
+							singleMailInfo.attachments = attachment;
 						}
 					}
 				}
@@ -2220,16 +2203,15 @@ public class DataManager : MonoBehaviour
 		List<free_prop> list = new List<free_prop>();
 		if (freeProps != null)
 		{
-			free_prop[] array = freeProps;
-			foreach (free_prop free_prop in array)
+			foreach (free_prop free_prop in freeProps)
 			{
-				long num = 0L;
-				// buyTime holds DateTime.Now.Ticks as text, so new DateTime(num) restores the
+				long ticks = 0L;
+				// buyTime holds DateTime.Now.Ticks as text, so new DateTime(ticks) restores the
 				// local purchase time. Entries from another calendar day, or with unparsable text,
 				// are pruned from Player.freeProps as a side effect.
-				if (long.TryParse(free_prop.buyTime, out num))
+				if (long.TryParse(free_prop.buyTime, out ticks))
 				{
-					DateTime dateTime = new DateTime(num);
+					DateTime dateTime = new DateTime(ticks);
 					DateTime now = DateTime.Now;
 					if (dateTime.Year == now.Year && dateTime.Month == now.Month && dateTime.Day == now.Day)
 					{
@@ -2269,13 +2251,12 @@ public class DataManager : MonoBehaviour
 		List<free_prop_friend> list = new List<free_prop_friend>();
 		if (freePropFriends != null)
 		{
-			free_prop_friend[] array = freePropFriends;
-			foreach (free_prop_friend free_prop_friend in array)
+			foreach (free_prop_friend free_prop_friend in freePropFriends)
 			{
-				long num = 0L;
-				if (long.TryParse(free_prop_friend.buyTime, out num))
+				long ticks = 0L;
+				if (long.TryParse(free_prop_friend.buyTime, out ticks))
 				{
-					DateTime dateTime = new DateTime(num);
+					DateTime dateTime = new DateTime(ticks);
 					DateTime now = DateTime.Now;
 					if (dateTime.Year == now.Year && dateTime.Month == now.Month && dateTime.Day == now.Day)
 					{
@@ -2357,8 +2338,7 @@ public class DataManager : MonoBehaviour
 		{
 			','
 		}));
-		CheckPoint[] array = this.checkPointData;
-		foreach (CheckPoint checkPoint in array)
+		foreach (CheckPoint checkPoint in this.checkPointData)
 		{
 			// Adds each map whose total_distance is reached and that is not already listed, then
 			// rejoins the list with commas. For example, "1,2" with distance 500 and map 3 needing
@@ -2387,9 +2367,8 @@ public class DataManager : MonoBehaviour
 	public Prop getPropIdByName(string objName)
 	{
 		Prop result = null;
-		Prop[] array = this.propData;
 		// With no break, the last prop with this objname wins. getPropbyObjName returns the first.
-		foreach (Prop prop in array)
+		foreach (Prop prop in this.propData)
 		{
 			if (prop.objname.Equals(objName))
 			{
@@ -2508,11 +2487,11 @@ public class DataManager : MonoBehaviour
 		int day = DateTime.Now.Day;
 		for (int i = 0; i < 28; i++)
 		{
-			int day2 = this.getDay(this.rqbackSignin.result, i);
-			int num = i + 1;
-			if (num < day)
+			int mark = this.getDay(this.rqbackSignin.result, i);
+			int slotDay = i + 1;
+			if (slotDay < day)
 			{
-				if (day2 > 0)
+				if (mark > 0)
 				{
 					this.signinNum++;
 				}
@@ -2523,11 +2502,11 @@ public class DataManager : MonoBehaviour
 			}
 			else
 			{
-				if (day == num)
+				if (day == slotDay)
 				{
-					this.signined = (day2 > 0);
+					this.signined = (mark > 0);
 				}
-				if (day2 > 0)
+				if (mark > 0)
 				{
 					this.signinNum++;
 				}
@@ -2537,95 +2516,95 @@ public class DataManager : MonoBehaviour
 
 	public int getDay(rqback_Signin_result result, int index)
 	{
-		int result2 = 0;
+		int mark = 0;
 		switch (index)
 		{
 		case 0:
-			result2 = result.signin.Day1;
+			mark = result.signin.Day1;
 			break;
 		case 1:
-			result2 = result.signin.Day2;
+			mark = result.signin.Day2;
 			break;
 		case 2:
-			result2 = result.signin.Day3;
+			mark = result.signin.Day3;
 			break;
 		case 3:
-			result2 = result.signin.Day4;
+			mark = result.signin.Day4;
 			break;
 		case 4:
-			result2 = result.signin.Day5;
+			mark = result.signin.Day5;
 			break;
 		case 5:
-			result2 = result.signin.Day6;
+			mark = result.signin.Day6;
 			break;
 		case 6:
-			result2 = result.signin.Day7;
+			mark = result.signin.Day7;
 			break;
 		case 7:
-			result2 = result.signin.Day8;
+			mark = result.signin.Day8;
 			break;
 		case 8:
-			result2 = result.signin.Day9;
+			mark = result.signin.Day9;
 			break;
 		case 9:
-			result2 = result.signin.Day10;
+			mark = result.signin.Day10;
 			break;
 		case 10:
-			result2 = result.signin.Day11;
+			mark = result.signin.Day11;
 			break;
 		case 11:
-			result2 = result.signin.Day12;
+			mark = result.signin.Day12;
 			break;
 		case 12:
-			result2 = result.signin.Day13;
+			mark = result.signin.Day13;
 			break;
 		case 13:
-			result2 = result.signin.Day14;
+			mark = result.signin.Day14;
 			break;
 		case 14:
-			result2 = result.signin.Day15;
+			mark = result.signin.Day15;
 			break;
 		case 15:
-			result2 = result.signin.Day16;
+			mark = result.signin.Day16;
 			break;
 		case 16:
-			result2 = result.signin.Day17;
+			mark = result.signin.Day17;
 			break;
 		case 17:
-			result2 = result.signin.Day18;
+			mark = result.signin.Day18;
 			break;
 		case 18:
-			result2 = result.signin.Day19;
+			mark = result.signin.Day19;
 			break;
 		case 19:
-			result2 = result.signin.Day20;
+			mark = result.signin.Day20;
 			break;
 		case 20:
-			result2 = result.signin.Day21;
+			mark = result.signin.Day21;
 			break;
 		case 21:
-			result2 = result.signin.Day22;
+			mark = result.signin.Day22;
 			break;
 		case 22:
-			result2 = result.signin.Day23;
+			mark = result.signin.Day23;
 			break;
 		case 23:
-			result2 = result.signin.Day24;
+			mark = result.signin.Day24;
 			break;
 		case 24:
-			result2 = result.signin.Day25;
+			mark = result.signin.Day25;
 			break;
 		case 25:
-			result2 = result.signin.Day26;
+			mark = result.signin.Day26;
 			break;
 		case 26:
-			result2 = result.signin.Day27;
+			mark = result.signin.Day27;
 			break;
 		case 27:
-			result2 = result.signin.Day28;
+			mark = result.signin.Day28;
 			break;
 		}
-		return result2;
+		return mark;
 	}
 
 	public static DataManager instance;

@@ -68,11 +68,11 @@ public class DressItem : MonoBehaviour
         this.data = data;
         iconSprite.spriteName = data.item_icon;
 
-        int num1, num2, unlocktime;
-        DataManager.instance.getPropPrice(data, out num1, out num2, out unlocktime);
+        int pumpkin, tomato, rmb;
+        DataManager.instance.getPropPrice(data, out pumpkin, out tomato, out rmb);
 
-        // num2 is the price shown. Zero or less shows the free label.
-        priceLabel.text = num2 > 0 ? "" + num2 : "免费";
+        // tomato is the price shown. Zero or less shows the free label.
+        priceLabel.text = tomato > 0 ? "" + tomato : "免费";
 
         propT = data.Type.character.equip != 0 ? 0 : 1;
 

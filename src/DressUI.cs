@@ -281,11 +281,10 @@ public class DressUI: MonoBehaviour
 
             propTimeLabel.text = "使用时间:[00ff00]" + str + "[-]";
             propDesclabel.text = item.Data.desc;
-            int gold, pumpkin, tomato;
-            DataManager.instance.getPropPrice(item.Data, out gold, out pumpkin, out tomato);
-            // getPropPrice gives pumpkin, tomato, rmb in that order, so pumpkin here holds the tomato
-            // price: Buy is shown only for a tomato-priced prop, the one that OnBuyBtnClick pays.
-            buyBtn.SetActive(pumpkin > 0);
+            int pumpkin, tomato, rmb;
+            DataManager.instance.getPropPrice(item.Data, out pumpkin, out tomato, out rmb);
+            // Buy is shown only for a tomato-priced prop, the one that OnBuyBtnClick pays.
+            buyBtn.SetActive(tomato > 0);
             buyBtnLabel.text = item.PropT==1&&item.IsHave?"[ff0000]已持有[-]":"购买";
             if (item.PropT != 1)
             {
@@ -391,9 +390,9 @@ public class DressUI: MonoBehaviour
 
     void UMengbuy()
     {
-        int gold, pumpkin, tomato;
-        DataManager.instance.getPropPrice(curItem.Data, out gold, out pumpkin, out tomato);
-        Umeng.GA.Buy(curItem.Data.item_id.ToString(), 1, pumpkin);
+        int pumpkin, tomato, rmb;
+        DataManager.instance.getPropPrice(curItem.Data, out pumpkin, out tomato, out rmb);
+        Umeng.GA.Buy(curItem.Data.item_id.ToString(), 1, tomato);
     }
 
     /// <summary>
@@ -410,7 +409,7 @@ public class DressUI: MonoBehaviour
         {
             // Ticks are 100 ns units, so dividing by 10,000,000 gives seconds to compare with
             // endtime.
-            long localtime = System.DateTime.Now.Ticks / 10000000;
+            long localtime = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerSecond;
             holdTime -= localtime;
             if (holdTime > 0)
             {

@@ -57,7 +57,7 @@ public struct Player
                         // seconds since 0001-01-01 local time; end times must be stored on that
                         // same scale, not Unix seconds.
                         long currentTime = System.DateTime.Now.Ticks;
-                        currentTime = currentTime / 10000000;
+                        currentTime = currentTime / TimeSpan.TicksPerSecond;
                         // An item is kept only while its end time is strictly later than now; at
                         // the exact second it expires it is removed.
                         bo = time > currentTime;
