@@ -83,10 +83,10 @@ public class AndroidNativeClass : MonoBehaviour
 	public void Weixincallback_shareSuccess(string str)
 	{
 		GameObject gift=UIController.Instance.ShowTopUI("UI/GetGiftUI");
-		GetGiftUI getGiftUI= gift.GetComponent<GetGiftUI>() as GetGiftUI;
-		Fixed fixeds = new Fixed();	
-		fixeds.tomato=50;
-		getGiftUI.Gift=fixeds;
+		GetGiftUI getGiftUI= gift.GetComponent<GetGiftUI>();
+		Fixed shareGift = new Fixed();	
+		shareGift.tomato=50;
+		getGiftUI.Gift=shareGift;
 	}
 
 	/// <summary>

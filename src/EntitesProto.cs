@@ -88,22 +88,22 @@ public class SingleMailInfo : ScrollDataBase
         {
             smiContent = value;
 
-            switch (smiType)
+            switch ((EMailType)smiType)
             {
                     //切水果 胜负结果
-                case 8:
+                case EMailType.emtDekaronResult:
                     // Type 8 content must be JSON with an integer "winner"; the function becomes 3
                     // when someone other than the local player won, 4 when the local player won.
                     JsonData jd = JsonMapper.ToObject(smiContent);
-                    int win = (int)jd["winner"];
-                    if (win != Player.ID)//对方胜利 复仇
+                    int winnerId = (int)jd["winner"];
+                    if (winnerId != Player.ID)//对方胜利 复仇
                     {
-                        smiFunction = 3;
+                        smiFunction = (int)EMailFunction.emfDekaronFail;
 
                     }
                     else//我胜利 领取
                     {
-                        smiFunction = 4;
+                        smiFunction = (int)EMailFunction.emfDekaronVictory;
                     }
 
                     break;
@@ -129,10 +129,10 @@ public class SingleMailInfo : ScrollDataBase
                 return string.Empty;
             }
 
-            switch (smiType)
+            switch ((EMailType)smiType)
             {
                     //邀请游戏 
-                case 6:
+                case EMailType.emtAddFriends:
                     // Types 2 to 6 share one naming rule: use "playername", or "好友ID:" plus
                     // "playerid" when the name is empty.
                     JsonData jd = JsonMapper.ToObject(smiContent);
@@ -145,7 +145,7 @@ public class SingleMailInfo : ScrollDataBase
                     smiContentFormat=""+ name + " 希望和你一起游戏，赶紧答应吧!";
                     break;
                     //赠送
-                case 5:
+                case EMailType.emtGive:
                      jd = JsonMapper.ToObject(smiContent);
                      name = jd["playername"].ToString();
                      if (string.IsNullOrEmpty(name))
@@ -155,11 +155,11 @@ public class SingleMailInfo : ScrollDataBase
                     smiContentFormat=""+ name + " 赠送了你一件礼物，赶紧领取吧!";
                     break;
                 // Fixed thank-you text; type 7 content is not parsed, it only has to be non-empty.
-                case 7:
+                case EMailType.emtThanks:
                     smiContentFormat = "亲爱的朋友，收到您的礼物我非常高兴，谢谢您的礼物!";
                                      
                     break;
-                case 4:
+                case EMailType.emtSeekHelp:
                      jd = JsonMapper.ToObject(smiContent);
                     name = jd["playername"].ToString();
                     if (string.IsNullOrEmpty(name))
@@ -169,7 +169,7 @@ public class SingleMailInfo : ScrollDataBase
                     smiContentFormat=""+ name + " 遇到了困难，希望得到你的帮助!";
                     break;
                     //切水果挑战
-                case 2:
+                case EMailType.emtDekaron:
                      jd = JsonMapper.ToObject(smiContent);
                     name = jd["playername"].ToString();
                     if (string.IsNullOrEmpty(name))
@@ -179,7 +179,7 @@ public class SingleMailInfo : ScrollDataBase
                     smiContentFormat = "" + name + " 对你发起了挑战，赶紧应战赢取超级大奖吧!";
                     break;
                     //切水果掠夺
-                case 3:
+                case EMailType.emtPlunder:
                      jd = JsonMapper.ToObject(smiContent);
                      name = jd["playername"].ToString();
                     if (string.IsNullOrEmpty(name))
@@ -189,7 +189,7 @@ public class SingleMailInfo : ScrollDataBase
                      smiContentFormat=""+ name + " 对你进行了掠夺，立即复仇抢夺更多道具吧!";
                     break;
                     //切水果挑战结果
-                case 8:
+                case EMailType.emtDekaronResult:
                      // The named opponent is whichever side is not the local player: if "playerid"
                      // is someone else, that player is named, otherwise the "revenge_player"
                      // fields are used.
@@ -216,8 +216,8 @@ public class SingleMailInfo : ScrollDataBase
 
                     // Same winner test as the SmiContent setter, so the text agrees with a
                     // function of 3 or 4 derived there.
-                    int win = (int)jd["winner"];
-                    if (win != Player.ID)//对方胜利
+                    int winnerId = (int)jd["winner"];
+                    if (winnerId != Player.ID)//对方胜利
                     {
                         smiContentFormat="你对"+namejd+"发起的挑战失败了，请再接再厉！";
                     }

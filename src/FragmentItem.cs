@@ -21,18 +21,17 @@ public class FragmentItem : MonoBehaviour
     {
         this.data = data;
         iconSprite.spriteName = data.fragment_icon;
-        int n = DataManager.instance.getFragmentNum(data.id);
-        numLabel.text = string.Empty + n;
+        int held = DataManager.instance.getFragmentNum(data.id);
+        numLabel.text = string.Empty + held;
         nameLabel.text = Data.name;
         descLabel.text = Data.desc;
         // The button is enabled and tinted white only when owned count reaches fragment_num;
         // otherwise it is blacked out.
-        bool s = data.fragment_num <= n;
-        BtnCol.enabled = s;
-        UIWidget[] w = BtnCol.GetComponentsInChildren<UIWidget>();
-        foreach (var item in w)
+        bool canCompound = data.fragment_num <= held;
+        BtnCol.enabled = canCompound;
+        foreach (var item in BtnCol.GetComponentsInChildren<UIWidget>())
         {
-            item.color = s ? Color.white : Color.black;
+            item.color = canCompound ? Color.white : Color.black;
         }
     }
 

@@ -17,10 +17,8 @@ public class FragmentUI :MonoBehaviour
 
     void OnEnable()
     {
-        Fragment[] ff = DataManager.instance.getFraments;
-
         List<object> l = new List<object>();
-        foreach (var item in ff)
+        foreach (var item in DataManager.instance.getFraments)
         {
             l.Add(item);
         }

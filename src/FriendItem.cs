@@ -188,10 +188,10 @@ public class FriendItem : MonoBehaviour
         {
             for(int i = 0;i< list.Length;i++)
             {
-                rqback_FriendList_result temp = list[i];
-                if(temp.firend_id != data.firend_id)
+                rqback_FriendList_result friend = list[i];
+                if(friend.firend_id != data.firend_id)
                 {
-                    tempList.Add(temp);
+                    tempList.Add(friend);
                 }
             }
         }
@@ -202,8 +202,7 @@ public class FriendItem : MonoBehaviour
             list = new rqback_FriendList_result[count];
             for (int i = 0; i < count; i++)
             {
-                rqback_FriendList_result temp = tempList[i];
-                list.SetValue(temp, i);
+                list.SetValue(tempList[i], i);
             }
             DataManager.instance.FriendsData = list;
         }

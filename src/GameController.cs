@@ -72,10 +72,9 @@ public class GameController : MonoBehaviour
 
     void Init()
     {
-        GameObject umengManager = new GameObject("UmengManager",typeof(UmengManager));
-        GameObject andriodclass = new GameObject("AndriodClass",typeof(AndroidNativeClass),typeof(PayHelper));
-        int ingame = PrefabManager.ingame;
-        if (ingame > 0)
+        new GameObject("UmengManager",typeof(UmengManager));
+        new GameObject("AndriodClass",typeof(AndroidNativeClass),typeof(PayHelper));
+        if (PrefabManager.ingame > 0)
         {
             PrefabManager.ingame = 0;
         }
@@ -239,7 +238,7 @@ public class GameController : MonoBehaviour
                 loadingUI = UIController.Instance.ShowLoadingUI();
             }
             int nowResouceNum = resouceNum - loadQue.Count;
-            float sc = (nowResouceNum * 1.0f / resouceNum) * 1.0f;
+            float sc = nowResouceNum * 1.0f / resouceNum;
             loadingUI.SetMsg("正在更新资源...(" + nowResouceNum + "/" + resouceNum + ")");
             loadingUI.Schedule = sc;
             StartCoroutine(LoadResource(loadQue.Dequeue()));
@@ -388,7 +387,7 @@ public class GameController : MonoBehaviour
     /// <param name="finishmax">Finishmax.</param>
     void OnLocalDataLoading(int finish, int finishmax)
     {
-        float sc = (finish * 1.0f / finishmax) * 1.0f;
+        float sc = finish * 1.0f / finishmax;
         if (loadingUI == null)
         {
             loadingUI = UIController.Instance.ShowLoadingUI();
@@ -450,7 +449,7 @@ public class GameController : MonoBehaviour
     /// <param name="finishmax">Finishmax.</param>
     void OnScenceDataLoading(int finish, int finishmax)
     {
-        float sc = (finish * 1.0f / finishmax) * 1.0f;
+        float sc = finish * 1.0f / finishmax;
         loadingUI.SetMsg("正在载入游戏场景数据...(" + finish + "/" + finishmax + ")");
         loadingUI.Schedule = sc;
     }
@@ -548,8 +547,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     public void OnEnterGame()
     {
-        int ingame = PrefabManager.ingame;
-        switch (ingame)
+        switch (PrefabManager.ingame)
         {
             case 0:
                 PrefabManager.ingame = 1;
@@ -986,19 +984,19 @@ public class GameController : MonoBehaviour
     }
 
 
-    public void SetHeadImg(string url, UITexture text)
+    public void SetHeadImg(string url, UITexture texture)
     {
         if (Heads.ContainsKey(url))
         {
-            text.mainTexture = Heads[url] as Texture2D;
+            texture.mainTexture = Heads[url] as Texture2D;
         }
         else
         {
-            StartCoroutine(DownloadHeadImg(url, text));
+            StartCoroutine(DownloadHeadImg(url, texture));
         }
     }
 
-    IEnumerator DownloadHeadImg(string url, UITexture text)
+    IEnumerator DownloadHeadImg(string url, UITexture texture)
     {
         string path = Util.getfilePath() + "/head_" + url.GetHashCode() + ".png";
         Debuger.Log("头像路径:" + path);
@@ -1011,7 +1009,7 @@ public class GameController : MonoBehaviour
         }
         else
         {
-            text.mainTexture = www.texture;
+            texture.mainTexture = www.texture;
             try
             {
                 File.WriteAllBytes(path, www.texture.EncodeToPNG());

@@ -179,18 +179,17 @@ public class GameDataManager : MonoBehaviour
 
 	public void refreshZS()
 	{
-		Transform j = zs;
 		int dec = Player.decoration;
 		// The set is rebuilt only when no child of zs is named after Player.decoration; otherwise
 		// the existing one is kept.
-		Transform zsFx = j.FindChild(dec.ToString());
+		Transform zsFx = zs.FindChild(dec.ToString());
 		if(zsFx == null)
 		{
 			if(zs.childCount > 0)
 			{
-				foreach(Transform k in zs)
+				foreach(Transform child in zs)
 				{
-					GameObject.Destroy(k.gameObject);
+					GameObject.Destroy(child.gameObject);
 				}
 			}
 			dataManager.inPlyaer_zs(zs);

@@ -148,20 +148,20 @@ public class GetGiftUI : MonoBehaviour
 	{
 		Prop prop = DataManager.instance.getPropbyID (id);
 		immediateAttribute attr = prop.Propertyvalue.instant_attribute;
-		bool flag = true;
+		bool isProp = true;
 		if (attr.pumpkin > 0) {
 			Player.pumpkin += attr.pumpkin * num;
-			flag = false;
+			isProp = false;
 		}
 		if (attr.tomato > 0) {
 			Player.tomato += attr.tomato * num;
-			flag = false;
+			isProp = false;
 		}
 		if (attr.manua > 0) {
 			Player.energy += attr.manua * num;
-			flag = false;
+			isProp = false;
 		}
-		if (flag) { //使用时立即生效的道具
+		if (isProp) { //使用时立即生效的道具
 			DataManager.instance.AddProp (prop.item_id, num);
 		}
 	}

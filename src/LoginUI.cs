@@ -85,17 +85,17 @@ public class LoginUI : MonoBehaviour
 
 	void FixedUpdate ()
 	{
-		float remove = t1.localPosition.x;
+		float leadX = t1.localPosition.x;
 		// Once the leading texture has passed the left edge the two swap roles, so the trailing
 		// one becomes the leader.
-		if (remove <= -max_X) {
+		if (leadX <= -max_X) {
 			tempT=t1;
 			t1=t2;
 			t2=tempT;
 		}
 		// The trailing texture is pinned one width behind the leader with 2 units of overlap to
 		// hide a seam.
-		t2.localPosition = new Vector3 (remove - 2, t1.localPosition.y, 0) + new Vector3 (Tex_2.width, 0, 0);
+		t2.localPosition = new Vector3 (leadX - 2, t1.localPosition.y, 0) + new Vector3 (Tex_2.width, 0, 0);
 		Vector3 translate = Vector3.left * Time.deltaTime * 0.1f;
 		t1.Translate (translate);
 	}

@@ -91,13 +91,12 @@ public class LucydrawItem :MonoBehaviour
 
 	void TurnAround ()
 	{
-		bool flag = true;
+		bool canSpin = true;
 
 		if (Player.freeRewardTimes < 1) {
-			int pumpkin = Player.pumpkin;
-			if (pumpkin < 500) {
+			if (Player.pumpkin < 500) {
 				UIController.Instance.ShowAlertUI ("UI/Alert_yesUI", "提示", "南瓜不足!", null);
-				flag = false;
+				canSpin = false;
 			} else {
 				GameController.Instance.UpdatePumpkin (-500);
 			}
@@ -107,7 +106,7 @@ public class LucydrawItem :MonoBehaviour
 		}
 		// Refreshes price and top bar even when the spin is refused.
 		SetData ();
-		if (!flag)
+		if (!canSpin)
 			return;
 		MainTop.Instance.enabled = canGo = false;
 		mask.SetActive(true);

@@ -130,8 +130,7 @@ public class MailUI : MonoBehaviour
         }
 
         List<object> listMail = new List<object>();
-        Dictionary<int, SingleMailInfo> mailDic = MailDataClass.Instance.mMailInfoDic;
-        foreach (KeyValuePair<int, SingleMailInfo> pair in mailDic)
+        foreach (KeyValuePair<int, SingleMailInfo> pair in MailDataClass.Instance.mMailInfoDic)
         {
             listMail.Add(pair.Value);
         }
@@ -269,9 +268,9 @@ public class MailUI : MonoBehaviour
             
             pos2 = vContent.IndexOf("[@-]");
             // "[@+]" is 4 characters long, so the link text starts at index 4 and runs up to
-            // "[@-]". For "[@+]abc[@-]xyz", pos2 is 7 and str is "abc".
-            string str = vContent.Substring(4, pos2 - 4);   //距离[@+]距离为4 
-            newLabel.text = str;
+            // "[@-]". For "[@+]abc[@-]xyz", pos2 is 7 and linkText is "abc".
+            string linkText = vContent.Substring(4, pos2 - 4);   //距离[@+]距离为4 
+            newLabel.text = linkText;
             
           
             // Drops the link and its closing "[@-]" (also 4 characters), so the next pass of the
@@ -282,17 +281,17 @@ public class MailUI : MonoBehaviour
             newLabel.gameObject.AddComponent("BoxCollider");	
 		    newLabel.gameObject.AddComponent("UIButton");	
 		    
-		    BoxCollider bbb = newLabel.gameObject.GetComponent<BoxCollider>(); 
+		    BoxCollider linkCollider = newLabel.gameObject.GetComponent<BoxCollider>(); 
 		    // NGUI only sends clicks to objects that have a collider. The box is sized to the
 		    // printed text and offset by half its size, so it covers the label from its top-left
 		    // corner down and to the right.
-		    bbb.size =  new Vector3(newLabel.printedSize.x, newLabel.printedSize.y, 0f);
-		    bbb.center =  new Vector3(newLabel.printedSize.x / 2, -newLabel.printedSize.y / 2, 0f);
+		    linkCollider.size =  new Vector3(newLabel.printedSize.x, newLabel.printedSize.y, 0f);
+		    linkCollider.center =  new Vector3(newLabel.printedSize.x / 2, -newLabel.printedSize.y / 2, 0f);
 		    UIButton uiButton = newLabel.gameObject.GetComponent<UIButton>();
 		    EventDelegate onClickEvent = new EventDelegate(this, "ClickEvent_OpenURL");
 		    // The parameter is bound by position. The slot is taken from the signature of
 		    // ClickEvent_OpenURL, which takes one string, so index 0 is the link text.
-		    onClickEvent.parameters[0] = new EventDelegate.Parameter(str);
+		    onClickEvent.parameters[0] = new EventDelegate.Parameter(linkText);
 
 		    uiButton.onClick.Add(onClickEvent);		    		    
 		    //===添加内容点击自动开启网页事件===
@@ -693,7 +692,7 @@ public class MailUI : MonoBehaviour
         // The smiFunction values written by the click handlers are the states that the matching
         // ShowMailInfo switch reads. Calling ShowSingleMail again redraws the mail in its new
         // state.
-        curMail.Data.smiFunction = 1;
+        curMail.Data.smiFunction = (int)EMailFunction.emfGifted;
         ShowSingleMail(curMail);
     }
     
@@ -727,7 +726,7 @@ public class MailUI : MonoBehaviour
     
     private void OnGetDekaronGive()
     {
-         curMail.Data.smiFunction = 5;
+         curMail.Data.smiFunction = (int)EMailFunction.emfDekaronVictoryed;
          ShowSingleMail(curMail);   
     }
     
@@ -751,7 +750,7 @@ public class MailUI : MonoBehaviour
         DataManager.instance.Play(DataManager.BUTTON_SOUND);
         
        Debug.LogWarning("ClickEvent_HelpIgnore");       
-       curMail.Data.smiFunction = 9;
+       curMail.Data.smiFunction = (int)EMailFunction.emfHelpIgnored;
        ShowSingleMail(curMail);
     }
     
@@ -772,11 +771,11 @@ public class MailUI : MonoBehaviour
     
     private void OnPayProp()
     {
-        // The give request is sent without waiting for its reply. The mail is marked as agreed (8)
+        // The give request is sent without waiting for its reply. The mail is marked as agreed
         // right away, and OnGiveCall only reports the result.
         GameController.Instance.GameNet.giveCall(OnGiveCall, curMail.Data.smiSendID
             , curMail.Data.attachments.prop[0].id, 1);
-        curMail.Data.smiFunction = 8;
+        curMail.Data.smiFunction = (int)EMailFunction.emfHelpAgreed;
         ShowSingleMail(curMail); 
     }
     
@@ -799,7 +798,7 @@ public class MailUI : MonoBehaviour
     
     private void OnGetReceiveGift()
     {
-         curMail.Data.smiFunction = 10;
+         curMail.Data.smiFunction = (int)EMailFunction.emfReceived;
          ShowSingleMail(curMail); 
     }
     
@@ -808,7 +807,7 @@ public class MailUI : MonoBehaviour
         DataManager.instance.Play(DataManager.BUTTON_SOUND);
         
        Debug.LogWarning("ClickEvent_Thank");        
-       curMail.Data.smiFunction = 11;
+       curMail.Data.smiFunction = (int)EMailFunction.emfThanked;
        ShowSingleMail(curMail);
        
        UIController.Instance.ShowAlertUI("UI/Alert_yesUI", "提示", "答谢成功!");

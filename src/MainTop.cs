@@ -57,7 +57,7 @@ public class MainTop : MonoBehaviour
         var winui = obj.GetComponent<ShopUI>();
         if (winui != null) {
             winui.FriendId = -1;
-            winui.Operate = 0;
+            winui.Operate = PropOperate.up;
             winui.ShowPrecious();
         }
     }
@@ -69,7 +69,7 @@ public class MainTop : MonoBehaviour
         var winui = obj.GetComponent<ShopUI>();
         if (winui != null) {
             winui.FriendId = -1;
-            winui.Operate = 0;
+            winui.Operate = PropOperate.up;
             winui.ShowProps();
         }
     }
@@ -82,7 +82,6 @@ public class MainTop : MonoBehaviour
         this.PumpkinLabel.text = "" + Player.pumpkin;
         this.TomatoLabel.text = "" + Player.tomato;
 
-        int curEnergy = Player.energy;
         this.EnergyLabel.text = "" + Player.energy;
     }
     float time;

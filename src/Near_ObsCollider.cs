@@ -15,7 +15,7 @@ public class Near_ObsCollider : MonoBehaviour
     private Transform tPlayer;
     private ObstacleScriptCS obstacleScriptCS;
     private Obstruction obstruction;
-    private RaycastHit ray;
+    private RaycastHit hit;
     private Vector3 newV;
 
     void Start()
@@ -64,17 +64,17 @@ public class Near_ObsCollider : MonoBehaviour
                 {
                     if (obstacleScriptCS.moveType.Equals(MoveType.down))
                     {                       
-                        ray = new RaycastHit();
-                        if(Physics.Raycast(collider.transform.parent.position,Vector3.down,out ray,200f,mask))
+                        hit = new RaycastHit();
+                        if(Physics.Raycast(collider.transform.parent.position,Vector3.down,out hit,200f,mask))
                         {
                             // Speed is set so the drop always takes about 0.3 s, whatever the
                             // height. For example, a floor 60 units below gives 200 units per
                             // second.
-                            float mSpeed = ray.distance / 0.3f;
+                            float mSpeed = hit.distance / 0.3f;
                             StartCoroutine(
                                 fallDown(
                                     collider.transform.root
-                                    , ray.point
+                                    , hit.point
                                     , mSpeed)
                                 );
                         }

@@ -49,9 +49,9 @@ public struct Player
                 if (!string.IsNullOrEmpty(endtime))
                 {
                     long time = 0;
-                    // A non-numeric end time leaves bo false, so that item is dropped as expired.
-                    bool bo = long.TryParse(temps[i].endtime, out time);
-                    if (bo)
+                    // A non-numeric end time leaves valid false, so that item is dropped as expired.
+                    bool valid = long.TryParse(temps[i].endtime, out time);
+                    if (valid)
                     {
                         // DateTime ticks are 100 ns units, so dividing by 10,000,000 gives whole
                         // seconds since 0001-01-01 local time; end times must be stored on that
@@ -60,9 +60,9 @@ public struct Player
                         currentTime = currentTime / TimeSpan.TicksPerSecond;
                         // An item is kept only while its end time is strictly later than now; at
                         // the exact second it expires it is removed.
-                        bo = time > currentTime;
+                        valid = time > currentTime;
                     }
-                    if (!bo)
+                    if (!valid)
                     {
                         continue;
                     }

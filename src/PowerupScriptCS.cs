@@ -12,7 +12,7 @@ public class PowerupScriptCS : MonoBehaviour
     private GameDataManager gameDataManager;
 
     private LayerMask mask;
-    private RaycastHit ray;
+    private RaycastHit hit;
     private Vector3 point;
     private float speed;
     private float defaultMusicTime = 2.5f;
@@ -45,13 +45,13 @@ public class PowerupScriptCS : MonoBehaviour
             // Fall time shrinks as the run speeds up. Starting speed 10 and current speed 20 give
             // 1.25 seconds.
             defaultMusicTime = gameDataManager.StartingWalkSpeed / gameDataManager.fCurrentWalkSpeed * defaultMusicTime;
-            ray = new RaycastHit();
+            hit = new RaycastHit();
             // With no hit below, no fall is started and the pickup stays where it is.
-            if (Physics.Raycast(powerTrans.position, Vector3.down, out ray, Mathf.Infinity, mask))
+            if (Physics.Raycast(powerTrans.position, Vector3.down, out hit, Mathf.Infinity, mask))
             {
                 // A drop of 5 over 2.5 seconds gives 2 units per second.
-                speed = ray.distance / defaultMusicTime;
-                point = ray.point;
+                speed = hit.distance / defaultMusicTime;
+                point = hit.point;
                 StartCoroutine("musicMove");
             }
         }

@@ -167,8 +167,7 @@ public class PropItem : ReferGameObjects
                 btn = "领取";
             }
             PriceLabel.text = "免费";
-            // Literal 1 is compared here where other branches use PropOperate constants.
-            if (operate == 1)
+            if (operate == PropOperate.give)
             {
                 DescLabel.text = "每日可向好友免费赠送一次活力！";
             }

@@ -668,12 +668,12 @@ public struct Achievement
                 return false;
             if (Player.integral < completeCondition.total_score)
                 return false;
-            Achievement_Prop[] temp = completeCondition.prop;
-            if (temp != null)
+            Achievement_Prop[] requiredProps = completeCondition.prop;
+            if (requiredProps != null)
             {
-                for (int i = 0; i < temp.Length; i++)
+                for (int i = 0; i < requiredProps.Length; i++)
                 {
-                    Achievement_Prop prop = temp[i];
+                    Achievement_Prop prop = requiredProps[i];
                     // use == 1 counts past uses through DataManager; any other value counts items
                     // held now, after expired ones are pruned.
                     int count = prop.use == 1 ? DataManager.instance.getusePropNumById(prop.id) : Player.getPropNumFromID(prop.id);

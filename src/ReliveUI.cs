@@ -31,8 +31,8 @@ public class ReliveUI : MonoBehaviour
 
     public void SetData(Prop p)
     {
-        int vp, vt, rmb;
-        DataManager.instance.getPropPrice(p, out vp, out vt, out rmb);
+        int pumpkin, tomato, rmb;
+        DataManager.instance.getPropPrice(p, out pumpkin, out tomato, out rmb);
 
         // Clear first so the button never holds a handler bound to an earlier prop.
         buyProp.onClick.Clear();
@@ -42,15 +42,15 @@ public class ReliveUI : MonoBehaviour
         propSprite.spriteName = p.item_icon;
         // Only the first positive price is shown: pumpkin beats tomato beats RMB. If all three are
         // zero, the label keeps its previous text.
-        if (vp > 0)
+        if (pumpkin > 0)
         {
             prictType.spriteName = "icon_pumpkin";
-            price.text = vp.ToString();
+            price.text = pumpkin.ToString();
         }
-        else if (vt > 0)
+        else if (tomato > 0)
         {
             prictType.spriteName = "icon_tomato";
-            price.text = vt.ToString();
+            price.text = tomato.ToString();
         }
         else if (rmb > 0)
         {

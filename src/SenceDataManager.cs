@@ -241,7 +241,7 @@ public class SenceDataManager : MonoBehaviour
         foreach (var item in objs)
         {
             if (item.name.StartsWith("Powerup"))
-                Powerups_prefabTable.Add(item.name, item as Object);
+                Powerups_prefabTable.Add(item.name, item);
         }
 
         //道具配置数据
@@ -382,7 +382,7 @@ public class SenceDataManager : MonoBehaviour
             if (item.name.StartsWith("Patch"))
             {
                 //加入状态块元素预置资源
-                Patch_prefabTable.Add(item.name, item as Object);
+                Patch_prefabTable.Add(item.name, item);
             }
         }
 
@@ -419,7 +419,7 @@ public class SenceDataManager : MonoBehaviour
             if (item.name.StartsWith("Patch"))
             {
                 //加入状态块元素预置资源
-                Patch_prefabTable.Add(item.name, item as Object);
+                Patch_prefabTable.Add(item.name, item);
             }
         }
 
@@ -460,7 +460,7 @@ public class SenceDataManager : MonoBehaviour
             if (item.name.StartsWith("Player"))
             {
                 //加入玩家元素预置资源
-                Players_prefabTable.Add(item.name, item as Object);
+                Players_prefabTable.Add(item.name, item);
             }
         }
 

@@ -175,7 +175,7 @@ public class ShopUI : MonoBehaviour
             //剔除不可赠送道具
             if (Operate > 0 && list[i].is_handsel != 1)
             {
-                if (Operate == 1 && (Player.freePropFriends == null || Player.freePropFriends.Length < 10))
+                if (Operate == PropOperate.give && (Player.freePropFriends == null || Player.freePropFriends.Length < 10))
                 {
                     continue;
                 }

@@ -78,7 +78,7 @@ public class SigninUI : MonoBehaviour
         Transform Item;
         UISprite icon;
         UILabel label;
-        int num = 0;
+        int rewardNum = 0;
         // Cells are matched against the device's local day of the month.
         int today = System.DateTime.Now.Day;
         for (int i = 0; i < MAX_DAY; i++)
@@ -98,9 +98,9 @@ public class SigninUI : MonoBehaviour
             Reward rd = DataManager.instance.getRewartbyID(sd.reward_id);
 
             string iconStr;
-            getReward(rd.Fix, out iconStr, out num);
+            getReward(rd.Fix, out iconStr, out rewardNum);
             icon.spriteName = iconStr;
-            label.text = num > 0 ? "" + num : "";
+            label.text = rewardNum > 0 ? "" + rewardNum : "";
             
             // Today's unsigned reward enables the sign-in button. Earlier unsigned days are
             // collected for make-up sign-in, and their tomato costs are summed into bqxh.
@@ -128,26 +128,24 @@ public class SigninUI : MonoBehaviour
         {
             Transform t = leiqiantable.transform.FindChild("" + i + "day");
             UISprite icon = t.FindChild("reward").GetComponent<UISprite>();
-            UILabel num = t.FindChild("num").GetComponent<UILabel>();
+            UILabel numLabel = t.FindChild("num").GetComponent<UILabel>();
             SigninData sd = DataManager.instance.getSigninData(0, i);
             Reward rd = DataManager.instance.getRewartbyID(sd.reward_id);
             string iconStr;
             int iconnum;
             getReward(rd.Fix, out iconStr, out iconnum);
             icon.spriteName = iconStr;
-            num.text = iconnum > 0 ? "" + iconnum : "";
+            numLabel.text = iconnum > 0 ? "" + iconnum : "";
             t.FindChild("sign").gameObject.SetActive(signinNum >= i);
             SetGray(t, signinNum >= i ? Color.white : Color.black);
         }
         // Slider fill is the signed count over 28. For example, 14 days gives 0.5.
-        float value = signinNum * 1f / 28 * 1f;
-        leiqianslider.value = value;
+        leiqianslider.value = signinNum * 1f / MAX_DAY;
     }
 
     private void SetGray(Transform t, Color color)
     {
-        UISprite[] list = t.GetComponentsInChildren<UISprite>();
-        foreach (UISprite s in list)
+        foreach (UISprite s in t.GetComponentsInChildren<UISprite>())
         {
             s.color = color;
         }
@@ -174,11 +172,11 @@ public class SigninUI : MonoBehaviour
 
     private void SetBuqianbt()
     {
-        int num = DataManager.instance.unsigninNum;
-        buqianbt.gameObject.SetActive(num>0);
-        if (num > 0)
+        int unsignDays = DataManager.instance.unsigninNum;
+        buqianbt.gameObject.SetActive(unsignDays>0);
+        if (unsignDays > 0)
         {
-            buqianbt.GetComponentInChildren<UILabel>().text = string.Format("补签{0}天", num);
+            buqianbt.GetComponentInChildren<UILabel>().text = string.Format("补签{0}天", unsignDays);
         }
     }
 
@@ -217,8 +215,7 @@ public class SigninUI : MonoBehaviour
             }
             else
             {
-                int leng = f.prop.Length;
-                if (leng > 1)
+                if (f.prop.Length > 1)
                 {
                     iconStr = "dj_baodai";
                     num = 1;

@@ -123,7 +123,7 @@ public class UIController : MonoBehaviour
 
 	public void InitUIRole()
 	{
-		GameObject ob = GameController.LoadPrefab(UI_ROLE_PATH, mTran.parent, true);
+		GameController.LoadPrefab(UI_ROLE_PATH, mTran.parent, true);
 
 	}
 
@@ -477,7 +477,7 @@ public class UIController : MonoBehaviour
 				if(shopui != null)
 				{
 					shopui.FriendId = -1;
-					shopui.Operate = 0;
+					shopui.Operate = PropOperate.up;
 					shopui.ShowProps();
 				}
 			}
