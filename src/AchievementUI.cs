@@ -159,9 +159,9 @@ public class AchievementUI : MonoBehaviour
     private void SetBoxColliderStatus(bool vStatus)
     {
         Panel_ListColl.enabled = vStatus;
-        foreach (SingleAchievementUI uI in mAchievementItemList)
+        foreach (SingleAchievementUI item in mAchievementItemList)
         {
-            uI.GetComponent<BoxCollider>().enabled = vStatus;
+            item.GetComponent<BoxCollider>().enabled = vStatus;
         }
     }
 
@@ -440,11 +440,11 @@ public class AchievementUI : MonoBehaviour
                 continue;
             }
             //////////////////////////////////
-            int num = vItem.use == 1 ? DataManager.instance.getusePropNumById(vItem.id) : Player.getPropNumFromID(vItem.id);
+            int haveNum = vItem.use == 1 ? DataManager.instance.getusePropNumById(vItem.id) : Player.getPropNumFromID(vItem.id);
             // The player's real count is shown only while the achievement is unclaimed; once
             // claimed, it shows as full.
-            int skillNum = (Player.achievementID < mCurrentData.achievement_id) ? num : vItem.num;
-            param += string.Format("获得道具{0}{1}/{2} ", mDataManager.getPropbyID(vItem.id).name, skillNum, vItem.num);
+            int shownNum = (Player.achievementID < mCurrentData.achievement_id) ? haveNum : vItem.num;
+            param += string.Format("获得道具{0}{1}/{2} ", mDataManager.getPropbyID(vItem.id).name, shownNum, vItem.num);
         }
         if (!string.IsNullOrEmpty(param))
         {

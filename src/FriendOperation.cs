@@ -131,8 +131,7 @@ public class FriendOperation : MonoBehaviour
             if (ui != null)
             {
                 ui.FriendId = data.id;
-                // Operate 1 opens the shop for giving, while help uses 2.
-                ui.Operate = 1;
+                ui.Operate = PropOperate.give;
                 ui.ShowProps();///爲Operatege賦值後繞ShowProps方法顯示道具數據
             }
         }
@@ -154,7 +153,7 @@ public class FriendOperation : MonoBehaviour
             if (ui != null)
             {
                 ui.FriendId = data.id;
-                ui.Operate = 2;
+                ui.Operate = PropOperate.seekHelp;
                 ui.ShowProps();///爲Operatege賦值後繞ShowProps方法顯示道具數據
             }
         }

@@ -263,11 +263,10 @@ public class MainUI : MonoBehaviour
         int fragmentNum = DataManager.instance.getFragmentNum();
         FramentNumLabel.text = "" + fragmentNum;
         bool canComp = false;
-        Fragment[] frags = DataManager.instance.getFraments;
 
         // Stops at the first fragment type with enough pieces to compose; one is enough to badge
         // the bag.
-        foreach (Fragment frag in frags)
+        foreach (Fragment frag in DataManager.instance.getFraments)
         {
             fragmentNum = DataManager.instance.getFragmentNum(frag.id);
             canComp = fragmentNum >= frag.fragment_num;
@@ -301,14 +300,14 @@ public class MainUI : MonoBehaviour
         Level lastLevel = DataManager.instance.getlastLevel();
 
         int canUpgradeMaxCount = 0;
-        bool showDebug = false;
+        bool showNotice = false;
         // At the last level no upgrade is possible, so only the unowned-items check below can
         // raise the badge.
         if (Player.level < lastLevel.level)
         {
             Level thislvl = DataManager.instance.getLevelbylevel(Player.level);
-            showDebug = Player.pumpkin >= thislvl.upgrade_cost || (thislvl.super_upgrade_cost > 0 && Player.tomato >= thislvl.super_upgrade_cost);
-            if (showDebug)
+            showNotice = Player.pumpkin >= thislvl.upgrade_cost || (thislvl.super_upgrade_cost > 0 && Player.tomato >= thislvl.super_upgrade_cost);
+            if (showNotice)
             {
                 // Enough tomatoes for a super upgrade counts every remaining level as available.
                 if (thislvl.super_upgrade_cost > 0 && Player.tomato >= thislvl.super_upgrade_cost)
@@ -338,7 +337,7 @@ public class MainUI : MonoBehaviour
         }
         // With no upgrade possible, the badge still shows if any unowned equipment or decoration
         // is affordable.
-        if (!showDebug)
+        if (!showNotice)
         {
             List<Prop> eqProps = DataManager.instance.getEqAndDec();
             foreach (Prop prop in eqProps)
@@ -352,15 +351,15 @@ public class MainUI : MonoBehaviour
                     DataManager.instance.getPropPrice(prop, out usePumpkin, out useTomato, out rmb);
                     if (usePumpkin > 0)
                     {
-                        showDebug = Player.pumpkin >= usePumpkin;
+                        showNotice = Player.pumpkin >= usePumpkin;
                     }
                     // If an item has both prices, the tomato comparison overwrites the pumpkin
                     // one.
                     if (useTomato > 0)
                     {
-                        showDebug = Player.tomato >= useTomato;
+                        showNotice = Player.tomato >= useTomato;
                     }
-                    if (showDebug)
+                    if (showNotice)
                     {
                         break;
                     }
@@ -369,7 +368,7 @@ public class MainUI : MonoBehaviour
             }
 
         }
-        if (showDebug)
+        if (showNotice)
         {
             notices.Enqueue(new Exdata(mybt.gameObject));
             if (canUpgradeMaxCount > 0)
@@ -392,9 +391,8 @@ public class MainUI : MonoBehaviour
     void OnCheckSign(bool succ, rqback_Signin rqback)
     {
         if (!succ) return;
-        // The local is true when signined is false, meaning the player has not signed in yet.
-        bool signed = !DataManager.instance.signined;
-        if (signed)
+        bool notSigned = !DataManager.instance.signined;
+        if (notSigned)
         {
             string lastSign = DataManager.instance.lastSignTime;
             string nowTime = DateTime.Now.ToShortDateString();
@@ -652,7 +650,7 @@ public class MainUI : MonoBehaviour
             if (shop != null)
             {
                 shop.FriendId = -1;
-                shop.Operate = 0;
+                shop.Operate = PropOperate.up;
                 shop.ShowPrecious();
             }
 
@@ -721,7 +719,7 @@ public class MainUI : MonoBehaviour
         if (shop != null)
         {
             shop.FriendId = -1;
-            shop.Operate = 0;
+            shop.Operate = PropOperate.up;
             shop.ShowProps();
         }
 

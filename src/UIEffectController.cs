@@ -141,10 +141,9 @@ public class UIEffectController : MonoBehaviour
 
 	public void HideUINotice(GameObject parent)
 	{
-		GameObject key = parent;
-		if (uiEffects.ContainsKey(key)) {
-			GameObject temp = uiEffects[key];
-			uiEffects.Remove(key);
+		if (uiEffects.ContainsKey(parent)) {
+			GameObject temp = uiEffects[parent];
+			uiEffects.Remove(parent);
 			uiEffectPool.Enqueue(temp);			
 			NGUITools.SetActive (temp, false);
 		}
@@ -166,10 +165,9 @@ public class UIEffectController : MonoBehaviour
 	}
 
 	public void HideEmark(GameObject parent){
-		GameObject key = parent;
-		if (emarks.ContainsKey(key)) {
-			GameObject temp = emarks[key];
-			emarks.Remove(key);
+		if (emarks.ContainsKey(parent)) {
+			GameObject temp = emarks[parent];
+			emarks.Remove(parent);
 			emarkPool.Enqueue(temp);		
 			NGUITools.SetActive (temp, false);
 		}

@@ -128,8 +128,7 @@ public class WholeRankInfo
 	{
 		List<TestSingleRankInfo> vData = new List<TestSingleRankInfo>();
 
-		string aFilePath = FILEPATH_SAVE;
-		string aFileContent = Util.ReadFromFile(aFilePath);
+		string aFileContent = Util.ReadFromFile(FILEPATH_SAVE);
 		// The save file holds compressed JSON, so it is decompressed before parsing.
 		vData =  JsonMapper.ToObject<List<TestSingleRankInfo>>(Util.Decompress(aFileContent));
 
@@ -200,10 +199,8 @@ public class WholeRankInfo
 		// Plain JSON goes to the init file and a compressed copy to the save file. GetLocalData
 		// reads only the compressed copy.
 		string aJsonString = JsonMapper.ToJson(vData);
-		string aFilePath = FILEPAHT_INIT;
-		Util.WriteToFile(aFilePath, aJsonString);
+		Util.WriteToFile(FILEPAHT_INIT, aJsonString);
 
-		string aZipFilePath = FILEPATH_SAVE;
-		Util.WriteToFile(aZipFilePath, Util.Compress(aJsonString));
+		Util.WriteToFile(FILEPATH_SAVE, Util.Compress(aJsonString));
 	}
 }

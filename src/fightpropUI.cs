@@ -35,8 +35,8 @@ public class fightPropUI : MonoBehaviour
 	private void ItemAction(Transform t, object o){
 		Prop _prop = (Prop)o;
 		PropItem _propItem = t.GetComponent<PropItem>();
-		_propItem.SetData(_prop,-1,0);
-		_propItem.buybt.guideType = 2;
+		_propItem.SetData(_prop,-1,PropOperate.up);
+		_propItem.buybt.guideType = (int)GuideType.New_fightUI;
 		// Only item 183001 gets guide step 0. Clicking its buy button also resets the guide state
 		// of inGamebt.
 		if(_prop.item_id.Equals(183001)){
