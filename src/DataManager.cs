@@ -1011,18 +1011,18 @@ public class DataManager : MonoBehaviour
 
 	public void AddFragment(int id, int num)
 	{
-		player_fragment[] array = Player.fragment;
-		if (array != null)
+		player_fragment[] fragments = Player.fragment;
+		if (fragments != null)
 		{
 			List<player_fragment> list = new List<player_fragment>();
-			foreach (player_fragment player_fragment in array)
+			foreach (player_fragment player_fragment in fragments)
 			{
 				// An existing entry is increased in place and the method returns. Otherwise a new
-				// entry is appended on a copied array.
+				// entry is appended on a copied fragments.
 				if (player_fragment.id == id)
 				{
 					player_fragment.num += num;
-					Player.fragment = array;
+					Player.fragment = fragments;
 					return;
 				}
 				list.Add(player_fragment);
@@ -1031,21 +1031,21 @@ public class DataManager : MonoBehaviour
 			added.id = id;
 			added.num = num;
 			list.Add(added);
-			array = new player_fragment[list.Count];
+			fragments = new player_fragment[list.Count];
 			for (int j = 0; j < list.Count; j++)
 			{
-				array.SetValue(list[j], j);
+				fragments.SetValue(list[j], j);
 			}
-			Player.fragment = array;
+			Player.fragment = fragments;
 		}
 		else
 		{
-			array = new player_fragment[1];
+			fragments = new player_fragment[1];
 			player_fragment added = new player_fragment();
 			added.id = id;
 			added.num = num;
-			array.SetValue(added, 0);
-			Player.fragment = array;
+			fragments.SetValue(added, 0);
+			Player.fragment = fragments;
 		}
 	}
 
@@ -1097,7 +1097,7 @@ public class DataManager : MonoBehaviour
 			list.Add(added);
 		}
 		int count = list.Count;
-		player_prop[] array = new player_prop[count];
+		player_prop[] updated = new player_prop[count];
 		for (int k = 0; k < list.Count; k++)
 		{
 			player_prop entry = list[k];
@@ -1149,9 +1149,9 @@ public class DataManager : MonoBehaviour
 				entry.endtime = vipEnd.ToString();
 				entry.num = 1;
 			}
-			array.SetValue(entry, k);
+			updated.SetValue(entry, k);
 		}
-		Player.props = array;
+		Player.props = updated;
 	}
 
 	public bool IsHoldProp(int id)
@@ -1217,12 +1217,12 @@ public class DataManager : MonoBehaviour
 		int count = list.Count;
 		if (count > 0)
 		{
-			player_prop[] array = new player_prop[count];
+			player_prop[] kept = new player_prop[count];
 			for (int j = 0; j < count; j++)
 			{
-				array.SetValue(list[j], j);
+				kept.SetValue(list[j], j);
 			}
-			Player.props = array;
+			Player.props = kept;
 		}
 		else
 		{
