@@ -1018,7 +1018,7 @@ public class DataManager : MonoBehaviour
 			foreach (player_fragment player_fragment in fragments)
 			{
 				// An existing entry is increased in place and the method returns. Otherwise a new
-				// entry is appended on a copied fragments.
+				// entry is appended on a copied array.
 				if (player_fragment.id == id)
 				{
 					player_fragment.num += num;
@@ -1112,21 +1112,18 @@ public class DataManager : MonoBehaviour
 				// For the id just added, a still-valid endtime is extended from where it stands.
 				// For example, endtime 1,000 s, now 900 s and hold_time 3,600 give 4,600. A lapsed
 				// or unparsable endtime restarts from now below.
-				if (id == entry.id)
+				stillHeld = long.TryParse(entry.endtime, out end);
+				if (stillHeld)
 				{
-					stillHeld = long.TryParse(entry.endtime, out end);
-					if (stillHeld)
+					long ticks = DateTime.Now.Ticks;
+					ticks /= TimeSpan.TicksPerSecond;
+					if (end > ticks)
 					{
-						long ticks = DateTime.Now.Ticks;
-						ticks /= TimeSpan.TicksPerSecond;
-						if (end > ticks)
-						{
-							end += propbyID.Propertyvalue.hold_time;
-						}
-						else
-						{
-							stillHeld = false;
-						}
+						end += propbyID.Propertyvalue.hold_time;
+					}
+					else
+					{
+						stillHeld = false;
 					}
 				}
 				if (!stillHeld)
@@ -1249,7 +1246,7 @@ public class DataManager : MonoBehaviour
 			{
 				continue;
 			}
-			// The last idText of an id is its upgrade level, and id + 1 is the next level's entry.
+			// The last digit of an id is its upgrade level, and id + 1 is the next level's entry.
 			// For example, 2013 is level 3; if its table level is above 3, it becomes 2014. The
 			// upgrade keeps num, and an equipped or decorated slot follows the new id.
 			string idText = id.ToString();
@@ -1372,7 +1369,7 @@ public class DataManager : MonoBehaviour
 				}
 			}
 		}
-		// This is a selection-style swap sort, ascending by propp rank. The treasure props below is
+		// This is a selection-style swap sort, ascending by propp rank. The treasure list below is
 		// sorted the same way by treasure rank.
 		for (int j = 0; j < props.Count; j++)
 		{
